@@ -1,0 +1,10 @@
+using System.Collections;
+
+public class GenerateNewTimelineAction : CombatAction
+{
+    public override IEnumerator Execute(CombatStats stats)
+    {
+        stats.timeline.GenerateNewTimeline();
+        yield break;
+    }
+}

@@ -1,0 +1,7 @@
+public class PlayerNextTurnPressedImmediateAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+        stats.playerCombat.EndTurn();
+    }
+}

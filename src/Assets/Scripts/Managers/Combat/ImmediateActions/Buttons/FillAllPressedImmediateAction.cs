@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FillAllPressedImmediateAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+        stats.combatUI.TryFillAllCostBarButtonAction();
+    }
+}

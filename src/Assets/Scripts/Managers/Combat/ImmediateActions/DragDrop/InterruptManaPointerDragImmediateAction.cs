@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InterruptManaPointerDragImmediateAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+        stats.combatUI.TryInterruptManaPointerDrag();
+    }
+}

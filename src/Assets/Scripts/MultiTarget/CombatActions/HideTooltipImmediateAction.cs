@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideTooltipImmediateAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+        stats.combatUI.HideTooltip();
+    }
+}

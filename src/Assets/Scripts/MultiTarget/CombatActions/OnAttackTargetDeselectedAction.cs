@@ -1,0 +1,7 @@
+public class OnAttackTargetDeselectedAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+
+    }
+}

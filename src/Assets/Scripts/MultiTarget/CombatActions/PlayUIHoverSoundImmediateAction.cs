@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayUIHoverSoundImmediateAction : IImmediateAction
+{
+    public void Execute(CombatStats stats)
+    {
+        stats.audioController.PlayOneshotSound(stats.audioController.uiHover);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[CreateAssetMenu(
+    fileName = "ApplyDisemboweled_Effect", 
+    menuName = "ScriptableObjects/Data/Effects/ApplyDisemboweled_Effect", order = 1)]
+public class ApplyGuttedEffect : EffectSO
+{
+    public override bool PerformEffect(
+        CombatStats stats, IUnit caster, TargetSlotInfo[] targets, bool areTargetSlots, int entryVariable, out int exitAmount)
+    {
+        exitAmount = 0;
+        if (entryVariable <= 0)
+            return false;
+
+        Gutted_StatusEffect se = null;
+        stats.statusEffectDataBase.TryGetValue(StatusEffectType.Gutted, out StatusEffectInfoSO info);
+
+        for (int i = 0; i < targets.Length; i++)
+        {
+            if (targets[i].HasUnit)
+            {
+                se = new Gutted_StatusEffect(entryVariable, 0);
+                se.SetEffectInformation(info);
+                if (targets[i].Unit.ApplyStatusEffect(se, entryVariable))
+                    exitAmount += entryVariable;
+            }
+        }
+
+        return (exitAmount > 0);
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+[CreateAssetMenu(
+    fileName = "ApplyLinkedWith_newPerc_Effect", 
+    menuName = "ScriptableObjects/Data/Effects/Apply Linked With Percentage", order = 1)]
+public class ApplyLinkedWithPercentageEffect : EffectSO
+{
+    [SerializeField, Range(1, 100)] private int _percentageToApply = 100;
+    public override bool PerformEffect(
+        CombatStats stats, IUnit caster, TargetSlotInfo[] targets, bool areTargetSlots, int entryVariable, out int exitAmount)
+    {
+        exitAmount = 0;
+        if (entryVariable <= 0)
+            return false;
+        Linked_StatusEffect se = null;
+        stats.statusEffectDataBase.TryGetValue(StatusEffectType.Linked, out StatusEffectInfoSO info);
+
+        for (int i = 0; i < targets.Length; i++)
+        {
+            if (targets[i].HasUnit && Random.Range(0, 100) < _percentageToApply)
+            {
+                se = new Linked_StatusEffect(entryVariable, 0);
+                se.SetEffectInformation(info);
+                if (targets[i].Unit.ApplyStatusEffect(se, entryVariable))
+                    exitAmount += entryVariable;
+            }
+        }
+
+        return (exitAmount > 0);
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "MDM_Setter_W", menuName = "ScriptableObjects/Data/Wearables/MultiplierDamageModifier_Setter", order = 1)]
+public class MultiplierDamageModifierSetterWearable : BaseWearableSO
+{
+    [Header("Multiplier Data")]
+    [SerializeField] private bool _useDealt;
+    [SerializeField] private bool _useSimpleInt;
+    [SerializeField] private int _toMultiply = 1;
+
+    protected override bool IsItemImmediate => true;
+    protected override bool DoesItemTrigger => true;
+
+    protected override void TriggerPassive(object sender, object args)
+    {
+        if (_useSimpleInt)
+        {
+            IntValueChangeException a = args as IntValueChangeException;
+            if (a != null && !a.Equals(null))
+            {
+                a.AddModifier(new MultiplyIntValueModifier(_toMultiply));
+            }
+        }
+
+        else if (_useDealt)
+        {
+            DamageDealtValueChangeException a = args as DamageDealtValueChangeException;
+            if (a != null && !a.Equals(null))
+            {
+                a.AddModifier(new MultiplyIntValueModifier(_toMultiply));
+            }
+        }
+
+        else
+        {
+            DamageReceivedValueChangeException a = args as DamageReceivedValueChangeException;
+            if (a != null && !a.Equals(null))
+            {
+                a.AddModifier(new MultiplyIntValueModifier(_toMultiply));
+            }
+
+        }
+    }
+    
+    protected override void OnTriggerAttachedAction(IWearableEffector caller) { }
+    protected override void OnTriggerDettachedAction(IWearableEffector caller) { }
+
+    protected override void CustomOnTriggerAttached(IWearableEffector caller) { }
+    protected override void CustomOnTriggerDettached(IWearableEffector caller) { }
+
+    public override void FinalizeCustomTriggerItem(object sender, object args, int triggerID)
+    {
+    }
+}

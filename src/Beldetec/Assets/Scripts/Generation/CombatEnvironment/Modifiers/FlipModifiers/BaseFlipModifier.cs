@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class BaseFlipModifier : ScriptableObject
+{
+     public abstract bool WillFlip(SpriteRenderer renderer);
+}

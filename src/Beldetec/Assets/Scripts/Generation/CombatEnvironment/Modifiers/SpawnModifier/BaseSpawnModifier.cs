@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class BaseSpawnModifier : ScriptableObject
+{
+    public abstract Vector3 GetLocalSpawnPoint();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IFakeImmediateAction
+{
+    void Execute(CombatUIGymActionHandler stuff);
+}

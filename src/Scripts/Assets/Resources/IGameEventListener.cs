@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGameEventListener<T>
+{
+    void OnEventRaised(T item);
+}

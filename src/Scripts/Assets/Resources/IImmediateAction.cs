@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IImmediateAction
+{
+    void Execute(CombatStats stats);
+}

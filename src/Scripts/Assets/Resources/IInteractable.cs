@@ -1,0 +1,6 @@
+public interface IInteractable
+{
+    void OnInteract();
+    void OnPlayerCanInteract();
+    void OnPlayerCannotInteract();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IManaBarUIJumpInfo
+{
+    void AddManaToManaBar(int slot, ManaColorSO mana, bool playSound);
+    Vector3 GetManaSlotPosition(int slot);
+}

@@ -1,0 +1,5 @@
+public interface IMenuControlable
+{
+    void OnEscapePressed(bool close = true);
+    void SetMenuControl(bool enabled);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IMinimalItemInfo
+{
+    BaseWearableSO Item { get; }    
+    int CharacterHeldID { get; }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IMouseHoverable : IPointerEnterHandler, IPointerExitHandler
+{
+    bool IsHovering { get; }
+    void OnHovering();
+    void OnEndHovering();
+}

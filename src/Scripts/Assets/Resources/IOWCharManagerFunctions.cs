@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IOWCharManagerFunctions
+{
+    void PlayCharacterSound(Vector3 position);
+}

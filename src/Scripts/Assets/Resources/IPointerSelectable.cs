@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IPointerSelectable
+{
+    void OnSelect();
+    void OnDeselect();
+}

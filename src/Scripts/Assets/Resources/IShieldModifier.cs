@@ -1,0 +1,4 @@
+public interface IShieldModifier
+{
+    int CalculateShieldModifier(int amount);
+}

@@ -1,0 +1,5 @@
+public interface ITriggerEffect<T>
+{
+    void OnTriggerAttached(T caller);
+    void OnTriggerDettached(T caller);
+}

@@ -1,0 +1,9 @@
+public interface IWearableEffector : IEffectorChecks
+{
+    BaseWearableSO HeldItem { get; }
+
+    bool CanWearableTrigger { get; }
+    bool IsWearableConsumed { get; }
+    void ConsumeWearable();
+    bool TrySetUpNewItem(BaseWearableSO wearable);
+}

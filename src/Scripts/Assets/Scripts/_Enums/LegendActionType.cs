@@ -1,0 +1,6 @@
+using UnityEngine.InputSystem;
+
+public enum LegendActionType
+{
+    Legend, Move, Accept, Cancel, Action1
+}

@@ -1,0 +1,10 @@
+public enum MusicParameter
+{
+    RevolaStand,
+    Ungod,
+    Sax,
+    Guitar,
+    Piano,
+    CharcarrionDead,
+    OsmanSplit
+}

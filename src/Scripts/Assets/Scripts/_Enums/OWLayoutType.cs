@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum OWLayoutType
+{
+    PartyMemberSlot,
+    PartySlot,
+    ItemSlot,
+    LootSlot,
+    ExchangeItemSlot,
+    OutsiderSlot,
+    ExchangeMemberSlot,
+}

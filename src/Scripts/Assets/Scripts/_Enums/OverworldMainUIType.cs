@@ -1,0 +1,4 @@
+public enum OverworldMainUIType
+{
+    PartyCharacter, PartyItem, Fools, Shop, RankUp
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum OverworldTriggerCalls
+{
+    FlavourNPCTalked,
+    PrizeChestDirectOpened,
+    MoneyChestOpened,
+    ShopItemAcquired,
+    AfterBadEasyEnding,
+}
+
+public enum OverworldTutorialID
+{
+    FirstFlavourNPC, FirstItem, FirstMoneyChest, BadEasyEnding
+}

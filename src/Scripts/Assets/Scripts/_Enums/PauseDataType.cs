@@ -1,0 +1,4 @@
+public enum PauseDataType
+{
+    PauseMenu, Dialogue, SettingsMenu
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum PilePositionType
+{
+    Any, End, First, Middle, Last, Specific
+}

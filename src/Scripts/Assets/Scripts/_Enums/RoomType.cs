@@ -1,0 +1,4 @@
+public enum RoomType
+{
+    Prop, Enemy, Boss, Prize, Campfire, Shop, Fools, Void, Sacrifice
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum StatusEffectType
+{
+    Death = 0, Frail, Ruptured, Cursed, Gutted, Linked,
+    Stunned, Spotlight, Focused, OilSlicked, DivineProtection
+}

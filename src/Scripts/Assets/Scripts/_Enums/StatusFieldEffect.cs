@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum SlotStatusEffectType
+{
+    Shield = 0,
+    Constricted,
+    OnFire,
+
+    Count
+}

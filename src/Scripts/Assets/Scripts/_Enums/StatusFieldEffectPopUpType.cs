@@ -1,0 +1,6 @@
+public enum StatusFieldEffectPopUpType
+{
+    Number, Sign, Removed,
+    AllStatusRemoved, AllPositiveStatus, AllNegativeStatus,
+    AllPositiveField, AllNegativeField
+}

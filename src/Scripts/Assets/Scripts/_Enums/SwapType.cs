@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum SwapType
+{
+    CharacterSwap, EnemySwap, Mass, OilSlicked
+}

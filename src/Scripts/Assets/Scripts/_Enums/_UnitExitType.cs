@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum UnitExitType
+{
+    None, Fleeting, Boxing
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum BronzoPresentType
+{
+    SmallMoney,
+    BigMoney,
+    ShopItem,
+    TreasureItem,
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum BundleDifficulty { Easy, Medium, Hard, Boss, }

@@ -1,0 +1,1 @@
+public enum CardTypeGroup { Misc, Quest, Enemies, SellingPoints, Prizes, Encounters, }

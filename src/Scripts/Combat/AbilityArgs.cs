@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct AbilityArgs
+{
+    public AbilitySO ability;
+    public IUnit caster;
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum CombatActionType { None, UI, Sub, Root }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum DamageType
+{
+    None, Weak, Normal, Heavy, Deadly,
+    Mana, Fire, Ruptured, Linked, DivineProtection
+}

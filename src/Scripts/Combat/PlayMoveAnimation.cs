@@ -1,0 +1,33 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PlayAbilityAnimationAction : CombatAction
+{
+    BaseCombatTargettingSO _targetting;
+    AttackVisualsSO _visuals;
+    public IUnit _caster;
+
+    public PlayAbilityAnimationAction(AttackVisualsSO visuals,
+        BaseCombatTargettingSO targetting, IUnit caster)
+    {
+        _visuals = visuals;
+        _targetting = targetting;
+        _caster = caster;
+    }
+
+    public override IEnumerator Execute(CombatStats stats)
+    {
+        TargetSlotInfo[] targetSlots = null;
+        bool isEnemy = true;
+        if(_targetting != null)
+        {
+            targetSlots = _targetting.GetTargets(stats.combatSlots, 
+                _caster.SlotID, _caster.IsUnitCharacter);
+            isEnemy = _targetting.AreTargetSlots;
+        } 
+
+        yield return stats.combatUI.PlayAbilityAnimation(_visuals, 
+            targetSlots, isEnemy);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class ExtraAbilityInfo
+{
+    public AbilitySO ability;
+    public RaritySO rarity;
+    public ManaColorSO[] cost;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class IntentTargetInfo
+{
+    public BaseCombatTargettingSO targets;
+    public IntentType[] targetIntents;
+}

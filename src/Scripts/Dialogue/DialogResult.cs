@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum DialogResult { None, Abort, Confirm, Cancel };

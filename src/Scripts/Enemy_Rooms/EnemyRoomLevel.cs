@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum EnemyRoomLevel
+{
+    Easy,
+    Medium,
+    Hard,
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum GlossaryType { None, Passive, StatusField, Keyword }

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IClickable : IPointerClickHandler
+{
+    // Callbacks //
+
+    void OnSlotClicked();
+}

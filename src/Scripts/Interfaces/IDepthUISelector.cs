@@ -1,0 +1,10 @@
+using UnityEngine.UI;
+
+public interface IDepthUISelector
+{
+    // Getters //
+
+    Selectable InnerSelectable { get; }
+    Selectable OuterSelectable { get; }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using Yarn.Unity;
+
+public interface IDialogueManagerData
+{
+    void InitializeDialogueFunctions(DialogueRunner dialogueRunner);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IExtraCombatAmbienceOptions
+{
+    void TrySwapExtraCombatAmbienceEvent(string extraCombatName);
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum AchievementUnlockType
+{
+    BrutalOrchestra,
+    Narrative,
+    PartyMembers,
+    Bosses,
+    TheWitness,
+    TheDivine,
+    Strangers,
+    Areas,
+    Comedies,
+    Tragedies,
+}

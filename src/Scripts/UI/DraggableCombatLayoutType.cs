@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum DraggableCombatLayoutType { YellowSlot, MainSlot, CostSlot, CharacterSlot, EmptyCharacterSlot }

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum Experience { Basic, Normal, Advanced, }

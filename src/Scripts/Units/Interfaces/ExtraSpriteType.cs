@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ExtraSpriteType
+{
+    None, Focused, Unfocused, Vanish, MyFlesh
+}

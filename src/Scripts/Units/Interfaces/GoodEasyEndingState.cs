@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum GoodEasyEndingState { NoState, SecondTalk, ThirdTalk, ForthTalk, FifthTalk, OnOverworld }

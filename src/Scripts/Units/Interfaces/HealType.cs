@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum HealType { None, Heal, Linked }
