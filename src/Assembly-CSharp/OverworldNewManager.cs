@@ -777,7 +777,7 @@ public class OverworldNewManager : MonoBehaviour
         _dialogueHandler.DataInitialization(null, _informationHolder.Game,
             run, run.playerData, run.inGameData);
 
-        _miniMap.SetMiniMap();
+        _miniMap.SetMiniMap(run.CurrentZoneData.RoomsData, run.CurrentZoneData.RoomConnections);
 
         run.TryShowCurrentRoom();
         _miniMap.MiniMapRoomChangeSelected(run.CurrentCardID, -1, true);

@@ -47,7 +47,7 @@ public class OverworldCharactersManager : MonoBehaviour, IOWCharManagerFunctions
 			foreach (IMinimalCharacterInfo characterInfo in characters)
 			{
 				if (characterInfo == null) { continue; }
-				Character character = characterInfo.Character;
+				CharacterSO character = characterInfo.Character;
 				int partySlot = characterInfo.PartySlot;
 
 				if (partySlot < 0) { continue; }

@@ -57,7 +57,7 @@ public class CombatSlot : ISlotStatusEffector
                 // No sound, no pop up
                 bool countNotChanged = amount == 0;
                 CombatManager.Instance.AddUIAction(new SlotStatusEffectUpdatedUIAction(SlotID, IsCharacter, 
-                    i, StatusEffects[i].DisplayText, false, amount, countNotChanged));
+                    i, StatusEffects[i].DisplayText, false, amount, amount > 0, countNotChanged));
                 break;
             }
         }
@@ -103,7 +103,7 @@ public class CombatSlot : ISlotStatusEffector
                         break;
 
                     CombatManager.Instance.AddUIAction(new SlotStatusEffectUpdatedUIAction(SlotID, IsCharacter, 
-                    i, StatusEffects[i].DisplayText, false, -count, false));
+                    i, StatusEffects[i].DisplayText, false, -count, false, false));
                     break;
                 }
 

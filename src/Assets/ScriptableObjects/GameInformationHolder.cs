@@ -57,8 +57,8 @@ public class GameInformationHolder : ScriptableObject
         _unlockableManager.Initialization(_game);
     }
 
-    public void PrepareGameRun(RunDataSO run, OverworldTutorialHandler owTutorialData, MainTutorialDataSO mainTutorial,
-        TutorialBaseDataSO extraTutorial, bool tutorialRun)
+    public void PrepareGameRun(RunDataSO run, OverworldTutorialHandler owTutorialData = null, MainTutorialDataSO mainTutorial = null,
+        TutorialBaseDataSO extraTutorial = null, bool tutorialRun = false)
     {
         IsATutorialRun = tutorialRun;
         _run = run;

@@ -31,7 +31,7 @@ public class PerformItemCustomAction : CombatAction
     int _triggerID;
 
     public PerformItemCustomAction(BaseWearableSO item, object sender, object args,
-        int triggerID)
+        int triggerID = 0)
     {
         _item = item;
         _sender = sender;

@@ -1,3 +1,3 @@
 using UnityEngine;
 
-public enum DialogResult { None, Abort, Confirm, Cancel };
+public enum DialogResult { None, Abort, Confirm, Cancel, Waiting = None, Wait = None, Deny = None }; // Waiting/Wait/Deny: the player hasn't answered yet

@@ -32,7 +32,7 @@ public class PauseUIHandler : MonoBehaviour, IMenuControlable
     /// </summary>
     public void OpenPauseMenu()
     {
-        Tools.NtfUtils.notifications?.PostNotification(Tools.Utils.pauseTriggerNtf, data: new BooleanReference(true));
+        Tools.NtfUtils.notifications?.PostNotification(Tools.Utils.pauseTriggerNtf, args: new BooleanReference(true));
         RuntimeManager.PlayOneShot(_openMenuEvent);
         gameObject.SetActive(true);
         SetMenuControl(true);
@@ -43,7 +43,7 @@ public class PauseUIHandler : MonoBehaviour, IMenuControlable
     /// </summary>
     public void ClosePauseMenu()
     {
-        Tools.NtfUtils.notifications?.PostNotification(Tools.Utils.pauseTriggerNtf, data: new BooleanReference(false));
+        Tools.NtfUtils.notifications?.PostNotification(Tools.Utils.pauseTriggerNtf, args: new BooleanReference(false));
         RuntimeManager.PlayOneShot(_closeMenuEvent);
         gameObject.SetActive(false);
         SetMenuControl(false);

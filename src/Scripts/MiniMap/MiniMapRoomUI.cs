@@ -1,7 +1,7 @@
 using FMODUnity;
 using UnityEngine;
 using Tools;
-using Tools.NtfUtils;
+using static Tools.NtfUtils;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

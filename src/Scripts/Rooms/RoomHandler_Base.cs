@@ -1,4 +1,4 @@
-using Tools.NtfUtils;
+using static Tools.NtfUtils;
 using UnityEngine;
 
 public abstract class BaseRoomHandler : MonoBehaviour

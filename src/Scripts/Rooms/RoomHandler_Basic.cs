@@ -1,5 +1,5 @@
 using Tools;
-using Tools.NtfUtils;
+using static Tools.NtfUtils;
 using UnityEngine;
 
 public class BasicRoomHandler : BaseRoomHandler

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Tools.NtfUtils;
+using static Tools.NtfUtils;
 using Tools;
 
 public class BonfireRoomHandler : BaseRoomHandler

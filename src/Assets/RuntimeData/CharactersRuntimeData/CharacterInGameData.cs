@@ -1,4 +1,3 @@
-using DataUtilities.ForClasses;
 using UnityEngine;
 
 public class CharacterInGameData : IMinimalCharacterInfo

@@ -1,4 +1,3 @@
-using DataUtilities.ForClasses;
 
 public class ItemInGameData : IMinimalItemInfo
 {

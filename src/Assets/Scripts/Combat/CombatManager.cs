@@ -494,7 +494,7 @@ public class CombatManager : MonoBehaviour
         NtfUtils.notifications.RemoveObserver(handler, notificationName, sender);
     }
 
-    public void PostNotification(string notificationName, System.Object sender, System.Object args)
+    public void PostNotification(string notificationName, System.Object sender, System.Object args = null)
     {
         NtfUtils.notifications.PostNotification(notificationName, sender, args);
     }

@@ -189,6 +189,18 @@ public class RunDataSO : ScriptableObject, IRunDialogueData, IMinimalRunInfoData
     }
 
     public BaseRoomHandler GetCurrentRoomInstance() { return GetRoomInstance(_currentCardID); }
+    public IMinimalRoomData GetCurrentRoomData() { return GetRoomData(_currentCardID); }
+    private RoomData GetRoomData(int roomID)
+    {
+        RoomData[] rooms = CurrentZoneData.RoomsData;
+        return roomID >= 0 && roomID < rooms.Length ? rooms[roomID] : null;
+    }
+    public bool IsInFoward(int currentRoomID, int targetRoomID) // the target room lies ahead on the map
+    {
+        RoomData current = GetRoomData(currentRoomID), target = GetRoomData(targetRoomID);
+        if (current == null || target == null) return targetRoomID >= currentRoomID;
+        return target.GridPosition.x + target.GridPosition.y >= current.GridPosition.x + current.GridPosition.y;
+    }
   
     public BaseRoomHandler GetRoomInstance(int cardID)
     {

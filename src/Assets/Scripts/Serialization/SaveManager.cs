@@ -1,4 +1,3 @@
-using Challenges;
 using System.Collections.Generic;
 using System.IO;
 using Tools;

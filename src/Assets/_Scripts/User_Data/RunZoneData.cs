@@ -24,6 +24,34 @@ public class RunZoneData : IMinimalZoneInfoData
     public PrizeContentData[] PrizeDataArray => _zonePrizeData.ToArray();
     public TalkingEntityContentData[] TalkingEntityDataArray => _zoneTalkingEntityData.ToArray();
     public MoneyChestContentData[] MoneyChestDataArray => _zoneMoneyChestData.ToArray();
+    private RoomData[] _roomsData;
+    public RoomData[] RoomsData // The map's rooms, one a card (a room's ID is its card's ID)
+    {
+        get
+        {
+            if (_roomsData == null || _roomsData.Length != _zoneCards.Count)
+            {
+                _roomsData = new RoomData[_zoneCards.Count];
+                for (int i = 0; i < _roomsData.Length; i++) _roomsData[i] = new RoomData(_zoneCards[i], _roomsData.Length);
+            }
+            return _roomsData;
+        }
+    }
+    public Vector2Int[] RoomConnections // Each pair of connected rooms once, as (room A, room B)
+    {
+        get
+        {
+            List<Vector2Int> connections = new List<Vector2Int>();
+            foreach (RoomData room in RoomsData)
+            {
+                foreach (int connectedID in room.ConnectedRoomIDs)
+                {
+                    if (connectedID > room.RoomID) connections.Add(new Vector2Int(room.RoomID, connectedID));
+                }
+            }
+            return connections.ToArray();
+        }
+    }
 
     public RunZoneData(string zoneDB)
     {

@@ -8,6 +8,7 @@ public interface IMinimalRoomData
     Vector2Int GridPosition { get; }
     bool IsImportant { get; }
     string RoomPrefabName { get; }
+    int[] CloudsIndex { get; }
 
     bool IsHidden { get; set; }
     bool IsKnown { get; set; }

@@ -1,4 +1,3 @@
-using Events;
 using FMODUnity;
 using System.Collections.Generic;
 using Tools;
@@ -6,8 +5,6 @@ using TMPro;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.Assertions;
-using ArtifactUtility;
-using CustomCoroutine;
 using DG.Tweening;
 
 /// <summary>

@@ -98,7 +98,7 @@ public class ManaCostInfoSelectorHandler : PointerSelectableHandler
 
     protected override void PerformNavigatorSelection(PointerSelectableHandler previousNavigator, int index)
     {
-        _ = CombatManager.Instance.ProcessImmediateAction(new ManaCostSelectorSelectionAction(true));
+        CombatManager.Instance.ProcessImmediateAction(new ManaCostSelectorSelectionAction(true));
 
         if (previousNavigator == ManaBar && ManuallySelectedCostIndex < _numberOfMana)
         {
@@ -114,7 +114,7 @@ public class ManaCostInfoSelectorHandler : PointerSelectableHandler
 
     protected override void PerformNavigatorDeselection()
     {
-        _ = CombatManager.Instance.ProcessImmediateAction(new ManaCostSelectorSelectionAction(false));
+        CombatManager.Instance.ProcessImmediateAction(new ManaCostSelectorSelectionAction(false));
     }
     
     public override void OnSelect(int index)
@@ -173,14 +173,14 @@ public class ManaCostInfoSelectorHandler : PointerSelectableHandler
     {
         if (_onButtons)
         {
-            if (CurrentSelectionIndex == 0) { _ = CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(CharacterNavigator, _currentCharacter.SlotID, false)); }
-            else if (CurrentSelectionIndex == 1) { _ = CombatManager.Instance.ProcessImmediateAction(new FillAllPressedImmediateAction()); }
+            if (CurrentSelectionIndex == 0) { CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(CharacterNavigator, _currentCharacter.SlotID, false)); }
+            else if (CurrentSelectionIndex == 1) { CombatManager.Instance.ProcessImmediateAction(new FillAllPressedImmediateAction()); }
         }
         else
         {
             int slotID = -1;
             ManuallySelectedCostIndex = CurrentSelectionIndex;
-            _ = CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(ManaBar, slotID, false));
+            CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(ManaBar, slotID, false));
         }
     }
 
@@ -191,7 +191,7 @@ public class ManaCostInfoSelectorHandler : PointerSelectableHandler
 
     public override void OnCancel()
     {
-        _ = CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(CharacterNavigator, _currentCharacter.SlotID, false));
+        CombatManager.Instance.ProcessImmediateAction(new OnSetNewNavigatorAction(CharacterNavigator, _currentCharacter.SlotID, false));
     }
 
     public void OnPerformAttackClick() 

@@ -1,6 +1,7 @@
 public enum EntityIDs
 {
     None = 0,
+    Default = None,
     Agon = 1, Anton = 2, Arnold = 3, Bimini = 4, Boyle = 5, Clive = 6, Cranes = 7,
     Dimitri = 8, Gospel = 9, Griffin = 10, Hans = 11, Kleiver = 12, Leviat = 13, LongLiver = 14,
     Nowak = 15, Pearl = 16, Rags = 17, SmokeStacks = 18, Splig = 19, Thype = 20,

@@ -1,3 +1,3 @@
 using UnityEngine;
 
-public enum GoodEasyEndingState { NoState, SecondTalk, ThirdTalk, ForthTalk, FifthTalk, OnOverworld }
+public enum GoodEasyEndingState { NoState, NONE = NoState, SecondTalk, ThirdTalk, ForthTalk, FifthTalk, OnOverworld }

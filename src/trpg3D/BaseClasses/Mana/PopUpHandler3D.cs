@@ -294,21 +294,23 @@ public class PopUpHandler3D : MonoBehaviour
         switch (popUpType)
         {
             case StatusFieldEffectPopUpType.Number:
+            case StatusFieldEffectPopUpType.Positive: case StatusFieldEffectPopUpType.Negative:
+            case StatusFieldEffectPopUpType.PositiveValue: case StatusFieldEffectPopUpType.NegativeValue:
                 text = (amount >= 0 ? "+" : "") + amount;
                 break;
             case StatusFieldEffectPopUpType.Sign:
                 text = (amount >= 0 ? "+" : "-");
                 break;
-            case StatusFieldEffectPopUpType.AllPositiveStatus:
+            case StatusFieldEffectPopUpType.AllPositiveStatus: case StatusFieldEffectPopUpType.BuffTime:
                 text = "All positive Status\n" + (amount >= 0 ? "+" : "") + amount;
                 break;
-            case StatusFieldEffectPopUpType.AllNegativeStatus:
+            case StatusFieldEffectPopUpType.AllNegativeStatus: case StatusFieldEffectPopUpType.DebuffTime:
                 text = "All negative Status\n" + (amount >= 0 ? "+" : "") + amount;
                 break;
-            case StatusFieldEffectPopUpType.AllPositiveField:
+            case StatusFieldEffectPopUpType.AllPositiveField: case StatusFieldEffectPopUpType.SwapPositivesUp:
                 text = "All positive Field\n" + (amount >= 0 ? "+" : "") + amount;
                 break;
-            case StatusFieldEffectPopUpType.AllNegativeField:
+            case StatusFieldEffectPopUpType.AllNegativeField: case StatusFieldEffectPopUpType.SwapPositivesDown:
                 text = "All negative Field\n" + (amount >= 0 ? "+" : "") + amount;
                 break;
             case StatusFieldEffectPopUpType.Removed:

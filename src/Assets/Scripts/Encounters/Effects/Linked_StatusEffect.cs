@@ -83,7 +83,7 @@ public class Linked_StatusEffect : IStatusEffect, ITriggerEffect<IStatusEffector
         if (stateCheck)
         {
             if (sender as IUnit != _linkedUnit && (sender as IUnit).ContainsStatusEffect(StatusEffectType.Linked))
-                _linkedUnit.Heal((args as IntegerReference).value, HealType.Linked, buffed: false);
+                _linkedUnit.Heal((args as IntegerReference).value, HealType.Linked, directHeal: false);
         }
         //Damage.
         else
@@ -91,7 +91,7 @@ public class Linked_StatusEffect : IStatusEffect, ITriggerEffect<IStatusEffector
             if (sender as IUnit != _linkedUnit)
             {
                 if((sender as IUnit).ContainsStatusEffect(StatusEffectType.Linked) || (sender as IUnit).ContainsPassiveAbility(PassiveAbilityTypes.Catalyst))
-                    _linkedUnit.Damage((args as IntegerReference).value, attacker: null, DeathType.Linked, sourceID: -1, reducedByBlock: false, doNotCountAsAttack: false, directDamage: true, damageType: DamageType.Linked);
+                    _linkedUnit.Damage((args as IntegerReference).value, killer: null, DeathType.Linked, targetSlotOffset: -1, addHealthMana: false, directDamage: false, ignoresShield: true, specialDamage: DamageType.Linked);
             }
         }
     }

@@ -77,7 +77,7 @@ public class Ruptured_StatusEffect : IStatusEffect, ITriggerEffect<IStatusEffect
 
     public void OnSubActionTrigger(object sender, object args, bool stateCheck)
     {
-        (sender as IUnit).Damage(_ruptureDamage, attacker: null, DeathType.Rupture, sourceID: -1, reducedByBlock: false, doNotCountAsAttack: false, directDamage: true, damageType: DamageType.Ruptured);
+        (sender as IUnit).Damage(_ruptureDamage, killer: null, DeathType.Rupture, targetSlotOffset: -1, addHealthMana: true, directDamage: true, ignoresShield: true, specialDamage: DamageType.Ruptured);
     }
 
     //Action listeners

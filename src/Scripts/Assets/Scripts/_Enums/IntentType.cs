@@ -38,6 +38,10 @@ public enum IntentType
     Other_Exhaust = 86,
     Other_RestoreMovement = 87,
     Other_LoseMovement = 88,
+    Other_CharExhausted = 89,
+    Other_CharRecover = 90,
+    Other_CharSwapExhausted = 91,
+    Other_CharSwapRecover = 92,
 
     Misc = 100,
     Misc_Hidden = 101,

@@ -9,4 +9,5 @@ public enum OWLayoutType
     ExchangeItemSlot,
     OutsiderSlot,
     ExchangeMemberSlot,
+    Character = PartyMemberSlot,
 }

@@ -2,5 +2,7 @@ public enum StatusFieldEffectPopUpType
 {
     Number, Sign, Removed,
     AllStatusRemoved, AllPositiveStatus, AllNegativeStatus,
-    AllPositiveField, AllNegativeField
+    AllPositiveField, AllNegativeField,
+    Positive, Negative, PositiveValue, NegativeValue,
+    BuffTime, DebuffTime, SwapPositivesUp, SwapPositivesDown
 }

@@ -9,7 +9,7 @@ public class AchievementGetPanel : MonoBehaviour {
     [SerializeField] private Image _entityImage = null;
     [SerializeField] private GameObject _theText = null;
 
-    public void ShowInformation(string name, Sprite sprite, bool useThe) {
+    public void ShowInformation(string name, Sprite sprite, bool useThe = false) {
         if (_entityName != null && name != "") {
             _entityName.text = name;
         }

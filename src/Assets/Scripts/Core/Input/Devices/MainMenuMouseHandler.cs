@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
-using Viking.VariableContainers;
 
 public class MainMenuInputManager : MonoBehaviour {
     private void Awake() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
-using Viking.VariableContainers;
 
 public class CombatInputManager : MonoBehaviour {
     [Header("Pointer")]

@@ -355,7 +355,7 @@ public class CombatVisualizationController : MonoBehaviour {
         yield return manaBar.OnManaRandomized(slots, mana, previousInUse, previousGrabState, previouslyJumping);
     }
 
-    public IEnumerator RemoveManaFromManaBar(ManaBarType manaBarType, int slot, JumpAnimationInformation jumpInfo, string manaSound) {
+    public IEnumerator RemoveManaFromManaBar(ManaBarType manaBarType, int slot, JumpAnimationInformation jumpInfo = null, string manaSound = "") {
         ManaBarLayout manaBar = GetManaBar(manaBarType);
         ManaSlotUIInfo[] manaBarInfo = GetManaBarInfo(manaBarType);
 
@@ -378,7 +378,7 @@ public class CombatVisualizationController : MonoBehaviour {
         }
     }
 
-    public IEnumerator RemoveVariousManaFromManaBar(ManaBarType manaBarType, int[] slots, JumpAnimationInformation jumpInfo, string manaSound) {
+    public IEnumerator RemoveVariousManaFromManaBar(ManaBarType manaBarType, int[] slots, JumpAnimationInformation jumpInfo = null, string manaSound = "") {
         ManaBarLayout manaBar = GetManaBar(manaBarType);
         ManaSlotUIInfo[] manaBarInfo = GetManaBarInfo(manaBarType);
 
@@ -698,7 +698,7 @@ public class CombatVisualizationController : MonoBehaviour {
             return;
         }
 
-        int[] scores = Tools.Helpers.Populate(new int[_costBarInfo.Length], -1);
+        int[] scores = Helpers.Populate(new int[_costBarInfo.Length], -1);
         for (int i = 0; i < _costBarInfo.Length; i++) {
             CostSlotUIInfo link = _costBarInfo[i];
             if (link.HasManaSlot) {
@@ -1383,8 +1383,8 @@ public class CombatVisualizationController : MonoBehaviour {
     }
 
     private void UpdateCharacterSwapStates() {
-        bool[] inUse = Tools.Helpers.Populate(new bool[_characterSlots.Length], false);
-        bool[] swapInformation = Tools.Helpers.Populate(new bool[_characterSlots.Length], false);
+        bool[] inUse = Helpers.Populate(new bool[_characterSlots.Length], false);
+        bool[] swapInformation = Helpers.Populate(new bool[_characterSlots.Length], false);
         foreach (CharacterCombatUIInfo info in _charactersInCombat.Values) {
             inUse[info.SlotID] = true;
             swapInformation[info.SlotID] = info.CanSwap;

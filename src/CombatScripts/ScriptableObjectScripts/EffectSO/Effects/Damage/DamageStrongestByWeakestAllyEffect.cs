@@ -52,12 +52,12 @@ public class DamageStrongestByWeakestAllyEffect : EffectSO
             int amount = lowerHealthValue;
             if (_indirect)
             {
-                exitAmount += strongestTarget.Unit.Damage(amount, null, _deathType, slotID, indirect: true);
+                exitAmount += strongestTarget.Unit.Damage(amount, null, _deathType, slotID, addHealthMana: false, directDamage: false, ignoresShield: true);
             }
             else
             {
                 amount = caster.WillApplyDamage(amount, strongestTarget.Unit);
-                exitAmount += strongestTarget.Unit.Damage(amount, caster, _deathType, slotID, ignoreShield: _ignoreShield);
+                exitAmount += strongestTarget.Unit.Damage(amount, caster, _deathType, slotID, ignoresShield: _ignoreShield);
             }
         }
 

@@ -33,12 +33,12 @@ public class DamageTargetOrCasterOnPercentageEffect : EffectSO
                     int amount = entryVariable;
                     if (_indirect)
                     {
-                        exitAmount += target.Unit.Damage(amount, null, _deathType, slotID, indirect: true);
+                        exitAmount += target.Unit.Damage(amount, null, _deathType, slotID, addHealthMana: false, directDamage: false, ignoresShield: true);
                     }
                     else
                     {
                         amount = caster.WillApplyDamage(amount, target.Unit);
-                        exitAmount += target.Unit.Damage(amount, caster, _deathType, slotID, ignoreShield: _ignoreShield);
+                        exitAmount += target.Unit.Damage(amount, caster, _deathType, slotID, ignoresShield: _ignoreShield);
                     }
 
                 }
@@ -49,12 +49,12 @@ public class DamageTargetOrCasterOnPercentageEffect : EffectSO
             int amount = entryVariable;
             if (_indirect)
             {
-                exitAmount += caster.Damage(amount, null, _deathType, indirect: true);
+                exitAmount += caster.Damage(amount, null, _deathType, -1, addHealthMana: false, directDamage: false, ignoresShield: true);
             }
             else
             {
                 amount = caster.WillApplyDamage(amount, caster);
-                exitAmount += caster.Damage(amount, caster, _deathType, ignoreShield: _ignoreShield);
+                exitAmount += caster.Damage(amount, caster, _deathType, -1, ignoresShield: _ignoreShield);
             }
         }
 

@@ -41,12 +41,12 @@ public class DamageTargetRandomEffect : EffectSO
         int amount = entryVariable;
         if (_indirect)
         {
-            exitAmount = randomTarget.Unit.Damage(amount, null, DeathType.Basic, slotID, indirect: true);
+            exitAmount = randomTarget.Unit.Damage(amount, null, DeathType.Basic, slotID, addHealthMana: false, directDamage: false, ignoresShield: true);
         }
         else
         {
             amount = caster.WillApplyDamage(amount, randomTarget.Unit);
-            exitAmount = randomTarget.Unit.Damage(amount, caster, DeathType.Basic, slotID, ignoreShield: _ignoreShield);
+            exitAmount = randomTarget.Unit.Damage(amount, caster, DeathType.Basic, slotID, ignoresShield: _ignoreShield);
         }
 
         if (!_indirect && exitAmount > 0)

@@ -109,7 +109,7 @@ public class OilSlicked_StatusEffect : IStatusEffect, ITriggerEffect<IStatusEffe
 
     private void OnStatusTriggered(object sender, object args)
     {
-        CombatManager.Instance.AddSubAction(new PerformStatusEffectAction(this, sender, args));
+        CombatManager.Instance.AddSubAction(new PerformStatusEffectAction(this, sender, args, false));
     }
 
     private void OnStatusTick(object sender, object args)

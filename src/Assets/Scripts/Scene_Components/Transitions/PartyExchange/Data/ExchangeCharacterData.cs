@@ -30,7 +30,7 @@ public class ExchangeCharacterData
         PartyMemberID = partyMemberID;
     }
 
-    public ExchangeCharacterData(CharacterSO character, int rank, int firstAbility, int secondAbility)
+    public ExchangeCharacterData(CharacterSO character, int rank, int firstAbility = 0, int secondAbility = 1)
     {
         Character = character;
         IsMain = false;

@@ -8,7 +8,7 @@ public class ShowItemInformationUIAction : CombatAction
     private string _itemName;
     private bool _itemConsumed;
 
-    public ShowItemInformationUIAction(int id, string itemName, bool itemConsumed)
+    public ShowItemInformationUIAction(int id, string itemName, bool itemConsumed = false)
     {
         _id = id;
         _itemName = itemName;

@@ -46,14 +46,14 @@ public class CharacterZoneHandler : MonoBehaviour
 
         for (int i = 0; i < _slots.Length; i++)
         {
-            _slots[i].InitializeSlot(slotID: i, backHolder: _slotBackHolders[i], frontHolder: _slotFrontHolders[i]);
+            _slots[i].InitializeSlot(slotID: i, backLocation: _slotBackHolders[i], frontLocation: _slotFrontHolders[i]);
         }
     }
 
     public void InitializeCharacter(CharacterCombatUIInfo character)
     {
-        _characters[character.FieldID].InitializeCharacter(unitID: character.ID, slotID: character.SlotID, backHolder: _characterBackHolders[character.SlotID], frontHolder: _characterFrontHolders[character.SlotID], unitInfo: character);
-        _slots[character.SlotID].UpdateSwapLayout(inSwapMode: false, hasUnit: true, canSwap: character.CanSwap, isSwappingUnit: false);
+        _characters[character.FieldID].InitializeCharacter(id: character.ID, slotID: character.SlotID, backLocation: _characterBackHolders[character.SlotID], frontLocation: _characterFrontHolders[character.SlotID], charaInfo: character);
+        _slots[character.SlotID].UpdateSwapLayout(inSwapMode: false, hasUnit: true, canSwap: character.CanSwap, hasSwapUnit: false);
     }
 
     public void TransformCharacter(CharacterCombatUIInfo character)
@@ -65,8 +65,8 @@ public class CharacterZoneHandler : MonoBehaviour
     {
         _unitSoundsHandler.PlaySpawnEvent(SpawnType.Basic);
 
-        _characters[character.FieldID].InitializeCharacter(unitID: character.ID, slotID: character.SlotID, backHolder: _characterBackHolders[character.SlotID], frontHolder: _characterFrontHolders[character.SlotID], unitInfo: character);
-        _slots[character.SlotID].UpdateSwapLayout(inSwapMode: false, hasUnit: true, canSwap: character.CanSwap, isSwappingUnit: false);
+        _characters[character.FieldID].InitializeCharacter(id: character.ID, slotID: character.SlotID, backLocation: _characterBackHolders[character.SlotID], frontLocation: _characterFrontHolders[character.SlotID], charaInfo: character);
+        _slots[character.SlotID].UpdateSwapLayout(inSwapMode: false, hasUnit: true, canSwap: character.CanSwap, hasSwapUnit: false);
 
         _characters[character.FieldID].FieldEntity.StartCombatAnimations();
 
@@ -145,7 +145,7 @@ public class CharacterZoneHandler : MonoBehaviour
     {
         CharacterInfoLayout affectedCharacter = _characters[character.FieldID];
 
-        affectedCharacter.UpdateHealthAndAbilityLayout(unitColor: character.HealthColor, currentHealth: character.CurrentHealth, maxHealth: character.MaxHealth, character.HealthBarSpriteType);
+        affectedCharacter.UpdateHealthAndAbilityLayout(health: character.HealthColor, current: character.CurrentHealth, max: character.MaxHealth, character.HealthBarSpriteType);
         affectedCharacter.FieldEntity.DamageCharacter();
 
         yield return PlayDamageSoundsSequentially(damageType, character.CharacterBase.damageSound, affectedCharacter.FieldPosition);
@@ -166,7 +166,7 @@ public class CharacterZoneHandler : MonoBehaviour
     {
         PlayHealSounds(healType);
 
-        _characters[character.FieldID].UpdateHealthAndAbilityLayout(unitColor: character.HealthColor, currentHealth: character.CurrentHealth, maxHealth: character.MaxHealth, healthBarType: character.HealthBarSpriteType);
+        _characters[character.FieldID].UpdateHealthAndAbilityLayout(health: character.HealthColor, current: character.CurrentHealth, max: character.MaxHealth, barType: character.HealthBarSpriteType);
 
         yield return _waitForMiscTimer;
     }
@@ -186,14 +186,14 @@ public class CharacterZoneHandler : MonoBehaviour
 
     public void ChangeCharacterMaxHealth(CharacterCombatUIInfo character)
     {
-        _characters[character.FieldID].UpdateHealthAndAbilityLayout(unitColor: character.HealthColor, currentHealth: character.CurrentHealth, maxHealth: character.MaxHealth, healthBarType: character.HealthBarSpriteType);
+        _characters[character.FieldID].UpdateHealthAndAbilityLayout(health: character.HealthColor, current: character.CurrentHealth, max: character.MaxHealth, barType: character.HealthBarSpriteType);
     }
 
     public IEnumerator ChangeCharacterHealthColor(CharacterCombatUIInfo character)
     {
         _unitSoundsHandler.PlayHealthColorEvent();
 
-        _characters[character.FieldID].UpdateHealthAndAbilityLayout(unitColor: character.HealthColor, currentHealth: character.CurrentHealth, maxHealth: character.MaxHealth, healthBarType: character.HealthBarSpriteType);
+        _characters[character.FieldID].UpdateHealthAndAbilityLayout(health: character.HealthColor, current: character.CurrentHealth, max: character.MaxHealth, barType: character.HealthBarSpriteType);
 
         yield return _waitForMiscTimer;
     }
@@ -210,14 +210,14 @@ public class CharacterZoneHandler : MonoBehaviour
 
     public void UpdateCharacterAbilityUse(CharacterCombatUIInfo character)
     {
-        _characters[character.FieldID].UpdateHealthAndAbilityLayout(unitColor: character.HealthColor, currentHealth: character.CurrentHealth, maxHealth: character.MaxHealth, healthBarType: character.HealthBarSpriteType);
+        _characters[character.FieldID].UpdateHealthAndAbilityLayout(health: character.HealthColor, current: character.CurrentHealth, max: character.MaxHealth, barType: character.HealthBarSpriteType);
     }
 
     public void UpdateSwapState(bool inSwapMode, bool[] haveUnits, bool[] canSwap, int swappingSlot)
     {
         for (int i = 0; i < _slots.Length; i++)
         {
-            _slots[i].UpdateSwapLayout(inSwapMode, hasUnit: haveUnits[i], canSwap: canSwap[i], isSwappingUnit: swappingSlot == i);
+            _slots[i].UpdateSwapLayout(inSwapMode, hasUnit: haveUnits[i], canSwap: canSwap[i], hasSwapUnit: swappingSlot == i);
         }
     }
 

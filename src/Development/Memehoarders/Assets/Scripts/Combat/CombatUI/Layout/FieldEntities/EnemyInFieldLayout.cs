@@ -285,7 +285,7 @@ public class EnemyInFieldLayout : MonoBehaviour, IClickable, IPointerClickHandle
 
     public void OnTooltipShow()
     {
-        CombatManager.Instance.ProcessImmediateAction(new ShowTooltipImmediateAction(TooltipType, TooltipInfoFromID, TooltipSlotID, _rootTransform));
+        CombatManager.Instance.ProcessImmediateAction(new ShowTooltipImmediateAction(TooltipType, TooltipInfoFromID, TooltipSlotID, _rootTransform, null));
     }
 
     public void OnTooltipHide()

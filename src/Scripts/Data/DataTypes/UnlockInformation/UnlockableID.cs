@@ -1,0 +1,39 @@
+// The IDs of the game's unlockables (zones, bosses, endings, misc); UnlockablesDatabase maps each to its UnlockableData.
+public enum UnlockableID
+{
+    None,
+
+    // Zones
+    FarShore,
+    Orpheum,
+    Garden,
+    FarShoreNoCasualtiesHard,
+    OrpheumNoCasualtiesHard,
+    GardenNoCasualtiesHard,
+    AllZonesNoCasualtiesHard,
+
+    // Bosses
+    Roids,
+    Hickory,
+    TriggerFingers,
+    Mobius,
+    TheOuroboros,
+    Charcarrion,
+    Smoothskin,
+    PitifulCorpse,
+    OsmanSinnoks,
+    Heaven,
+    BossSlap,
+    AllBosses,
+    AllBossesSlap,
+
+    // Endings
+    Ending_CorpseKill,
+    Ending_CorpseSave,
+    Ending_HardMode,
+    Ending_GameOver,
+    NoNowakHardEnd,
+
+    // Misc
+    BasicSpeedrun,
+}

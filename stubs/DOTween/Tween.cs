@@ -1,0 +1,200 @@
+// Stand-in for DOTween's Tween, Tweener and Sequence: a tween moves its position through time (delay, loops,
+// direction), renders its value with its ease, fires its callbacks, completes and is killed; a sequence places
+// child tweens and callbacks on its own timeline and renders them in order.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public abstract class Tween
+    {
+        public float timeScale = 1f;
+        public bool isBackwards;
+        public object id, target;
+        public TweenCallback onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStart;
+
+        internal float duration, delay, elapsedDelay, position;
+        internal int loops = 1, completedLoops;
+        internal LoopType loopType;
+        internal Ease easeType = DOTween.defaultEaseType;
+        internal AnimationCurve easeCurve;
+        internal float overshoot = 1.70158f, period;
+        internal bool autoKill = DOTween.defaultAutoKill, active = true, isPlaying = true, isComplete, started, delayComplete, isSequenced;
+
+        internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * Math.Max(1, loops);
+
+        /// <summary>Captures start values the first time the tween is rendered.</summary>
+        protected virtual void Startup() { }
+        /// <summary>Shows the tween at <paramref name="local"/> seconds into loop <paramref name="loop"/>.</summary>
+        protected abstract void Render(float local, int loop);
+        protected virtual void OnKilled() { }
+
+        /// <summary>Moves the tween to a position on its whole timeline (loops included) and fires what it passes.</summary>
+        internal void Goto(float pos)
+        {
+            if (!active) return;
+            if (!started) { started = true; Startup(); onStart?.Invoke(); }
+            float full = FullDuration;
+            position = pos = pos < 0f ? 0f : pos > full ? full : pos;
+            int loop; float t;
+            if (duration <= 0f) { loop = loops > 0 ? loops - 1 : 0; t = 0f; }
+            else
+            {
+                loop = (int)(pos / duration); t = pos - loop * duration;
+                if (loops > 0 && loop >= loops) { loop = loops - 1; t = duration; }
+            }
+            Render(loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - t : t, loop);
+            if (!active) return;
+            onUpdate?.Invoke();
+            bool complete = loops >= 0 && pos >= full;
+            int done = complete ? Math.Max(1, loops) : loop;
+            if (done != completedLoops) { bool forward = done > completedLoops; completedLoops = done; if (forward) onStepComplete?.Invoke(); }
+            if (complete && !isComplete) { isComplete = true; onComplete?.Invoke(); }
+            else if (!complete) isComplete = false;
+        }
+
+        /// <summary>Advances a running tween by one frame's time.</summary>
+        internal void Update(float dt)
+        {
+            if (!active || !isPlaying) return;
+            dt *= timeScale;
+            if (!delayComplete && !isBackwards)
+            {
+                elapsedDelay += dt;
+                if (elapsedDelay < delay) return;
+                dt = elapsedDelay - delay; delayComplete = true;
+            }
+            Goto(isBackwards ? position - dt : position + dt);
+            if (!active) return;
+            if (isBackwards && position <= 0f) { isPlaying = false; onRewind?.Invoke(); }
+            else if (!isBackwards && isComplete) { isPlaying = false; if (autoKill) DoKill(); }
+        }
+
+        internal void DoComplete()
+        {
+            if (!active || loops < 0 || isSequenced) return;
+            delayComplete = true; isBackwards = false;
+            Goto(FullDuration);
+            isPlaying = false;
+            if (autoKill) DoKill();
+        }
+
+        internal void DoRewind(bool includeDelay)
+        {
+            if (!active) return;
+            isPlaying = false; isBackwards = false;
+            if (started && position > 0f) Goto(0f);
+            position = 0f; completedLoops = 0; isComplete = false;
+            if (includeDelay) { elapsedDelay = 0f; delayComplete = false; }
+            onRewind?.Invoke();
+        }
+
+        internal void DoKill()
+        {
+            if (!active) return;
+            active = false; isPlaying = false;
+            OnKilled();
+            onKill?.Invoke();
+        }
+
+        internal void SetPlaying(bool play, bool? backwards = null)
+        {
+            if (!active) return;
+            if (backwards.HasValue) isBackwards = backwards.Value;
+            isPlaying = play && (isBackwards ? position > 0f : !isComplete);
+        }
+    }
+
+    public abstract class Tweener : Tween { }
+
+    /// <summary>A tweener over a value of type T: start captured from the getter, value = evaluate(start, eased time).</summary>
+    internal sealed class TweenerCore<T> : Tweener
+    {
+        readonly Func<T> getter; readonly Action<T> setter; readonly Func<T, float, T> evaluate;
+        T startValue;
+
+        internal TweenerCore(Func<T> getter, Action<T> setter, Func<T, float, T> evaluate)
+        { this.getter = getter; this.setter = setter; this.evaluate = evaluate; }
+
+        protected override void Startup() => startValue = getter();
+
+        protected override void Render(float local, int loop)
+        {
+            if (target is UnityEngine.Object o && o == null) return; // target destroyed
+            setter(evaluate(startValue, EaseMath.Evaluate(this, duration > 0f ? local / duration : 1f)));
+        }
+    }
+
+    public sealed class Sequence : Tween
+    {
+        class Item { public float start; public Tween tween; public TweenCallback callback; public bool fired; }
+        readonly List<Item> items = new List<Item>();
+        internal float lastInsertTime;
+        float lastLocal; int lastLoop;
+
+        internal Sequence() { easeType = Ease.Linear; }
+
+        internal void Add(float at, Tween t)
+        {
+            if (t == null || !t.active || t.isSequenced || t == this || started) return;
+            t.isSequenced = true;
+            if (t.loops < 0) t.loops = 1;
+            lastInsertTime = at;
+            Place(new Item { start = at + t.delay, tween = t });
+            duration = Math.Max(duration, at + t.delay + t.FullDuration);
+        }
+
+        internal void AddCallback(float at, TweenCallback callback)
+        {
+            if (callback == null || started) return;
+            Place(new Item { start = at, callback = callback });
+            duration = Math.Max(duration, at);
+        }
+
+        /// <summary>Moves everything later by <paramref name="by"/> seconds (for the Prepend calls).</summary>
+        internal void Shift(float by)
+        {
+            foreach (var i in items) i.start += by;
+            duration += by; lastInsertTime = 0f;
+        }
+
+        void Place(Item it) => items.Insert(items.FindLastIndex(i => i.start <= it.start) + 1, it);
+
+        protected override void Render(float local, int loop)
+        {
+            float to = duration > 0f ? EaseMath.Evaluate(this, local / duration) * duration : 0f;
+            if (loop > lastLoop)
+            {
+                if (loopType == LoopType.Yoyo) RenderTo(lastLoop % 2 == 0 ? duration : 0f);
+                else { RenderTo(duration); RenderTo(0f); foreach (var i in items) i.fired = false; }
+            }
+            lastLoop = loop;
+            RenderTo(to);
+        }
+
+        void RenderTo(float to)
+        {
+            bool forward = to >= lastLocal;
+            lastLocal = to;
+            for (int n = 0; n < items.Count; n++)
+            {
+                if (!active) return;
+                var it = items[forward ? n : items.Count - 1 - n];
+                if (it.callback != null)
+                {
+                    if (to < it.start) it.fired = false;
+                    else if (forward && !it.fired) { it.fired = true; it.callback(); }
+                    continue;
+                }
+                var c = it.tween;
+                float local = to - it.start, target = local < 0f ? 0f : Math.Min(local, c.FullDuration);
+                if (!c.started ? local < 0f : c.position == target) continue;
+                c.Goto(target);
+            }
+        }
+
+        protected override void OnKilled() { foreach (var i in items) i.tween?.DoKill(); }
+    }
+}

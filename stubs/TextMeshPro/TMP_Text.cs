@@ -1,0 +1,25 @@
+// Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI and TextMeshPro: a UI graphic that keeps its text and look; nothing is drawn.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        [SerializeField] protected float m_fontSize = 36f;
+        [SerializeField] protected TMP_ColorGradient m_fontColorGradientPreset;
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+        public void SetText(string sourceText) => text = sourceText;
+        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
+        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
+        public TMP_ColorGradient colorGradientPreset { get => m_fontColorGradientPreset; set => m_fontColorGradientPreset = value; }
+    }
+
+    /// <summary>TextMeshPro text on a UI canvas.</summary>
+    public class TextMeshProUGUI : TMP_Text { }
+
+    /// <summary>TextMeshPro text in the 3D world.</summary>
+    public class TextMeshPro : TMP_Text { }
+}

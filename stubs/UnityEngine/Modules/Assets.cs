@@ -1,0 +1,100 @@
+// Stand-in for Unity's asset types (Sprite, Material, Shader, AnimationCurve): blank placeholders that keep their values; nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>A blank sprite: only a name (the data loader makes one per art reference).</summary>
+    public class Sprite : Object
+    {
+        public Sprite() { }
+    }
+
+    /// <summary>Shader properties are ids made from names; global values are kept in a table.</summary>
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
+        private static readonly List<string> Names = new List<string>();
+        private static readonly Dictionary<int, float> GlobalFloats = new Dictionary<int, float>();
+        public static int PropertyToID(string name)
+        {
+            lock (Ids)
+            {
+                if (!Ids.TryGetValue(name, out int id)) { id = Names.Count; Ids[name] = id; Names.Add(name); }
+                return id;
+            }
+        }
+        internal static string IdToName(int id) { lock (Ids) return id >= 0 && id < Names.Count ? Names[id] : id.ToString(); }
+        public static void SetGlobalFloat(string name, float value) => SetGlobalFloat(PropertyToID(name), value);
+        public static void SetGlobalFloat(int nameID, float value) { lock (GlobalFloats) GlobalFloats[nameID] = value; }
+        public static float GetGlobalFloat(string name) => GetGlobalFloat(PropertyToID(name));
+        public static float GetGlobalFloat(int nameID) { lock (GlobalFloats) return GlobalFloats.TryGetValue(nameID, out var v) ? v : 0f; }
+    }
+
+    /// <summary>A material keeps the property values set on it ("_Color" is its colour); copies are independent.</summary>
+    public class Material : Object
+    {
+        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+        public Material() { }
+        public Material(Material source)
+        {
+            if (source == null) return;
+            name = source.name;
+            foreach (var kv in source._floats) _floats[kv.Key] = kv.Value;
+            foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
+        }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public void SetFloat(string name, float value) => _floats[name] = value;
+        public void SetFloat(int id, float value) => SetFloat(Shader.IdToName(id), value);
+        public float GetFloat(string name) => _floats.TryGetValue(name, out var v) ? v : 0f;
+        public float GetFloat(int id) => GetFloat(Shader.IdToName(id));
+        public void SetColor(string name, Color value) => _colors[name] = value;
+        public void SetColor(int id, Color value) => SetColor(Shader.IdToName(id), value);
+        public Color GetColor(string name) => _colors.TryGetValue(name, out var v) ? v : (name == "_Color" ? Color.white : default);
+        public Color GetColor(int id) => GetColor(Shader.IdToName(id));
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    /// <summary>A curve of keys, evaluated with Hermite interpolation between keys (clamped outside them).</summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public int length => keys.Length;
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
+        {
+            float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
+            return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
+        }
+        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
+            new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            var last = keys[keys.Length - 1];
+            if (time >= last.time) return last.value;
+            for (int i = 0; i < keys.Length - 1; i++)
+            {
+                Keyframe a = keys[i], b = keys[i + 1];
+                if (time > b.time) continue;
+                float dt = b.time - a.time; if (dt <= 0f) return b.value;
+                float t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+                return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * a.outTangent * dt
+                     + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * b.inTangent * dt;
+            }
+            return last.value;
+        }
+    }
+}

@@ -1,0 +1,151 @@
+// Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem (current, selection), event data, the handler
+// interfaces and ExecuteEvents, which the host uses to send clicks, hovers, drags and drops to objects.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+
+    public class BaseEventData
+    {
+        private readonly EventSystem m_EventSystem;
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public GameObject selectedObject
+        {
+            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
+            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public InputButton button { get; set; }
+        public Vector2 position { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+    }
+
+    /// <summary>Sends an event to the enabled components of an object that implement the handler (as Unity's).</summary>
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag((PointerEventData)d);
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag((PointerEventData)d);
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag((PointerEventData)d);
+        public static EventFunction<IDropHandler> dropHandler { get; } = (h, d) => h.OnDrop((PointerEventData)d);
+        public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
+        public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
+        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
+
+        private static List<T> Handlers<T>(GameObject target) where T : IEventSystemHandler =>
+            target == null || !target.activeInHierarchy ? new List<T>()
+            : target.GetComponents<Component>().Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)).Cast<T>().ToList();
+
+        public static bool CanHandle<T>(GameObject target) where T : IEventSystemHandler => Handlers<T>(target).Count > 0;
+
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var handlers = Handlers<T>(target);
+            foreach (var h in handlers) functor(h, eventData);
+            return handlers.Count > 0;
+        }
+
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (CanHandle<T>(t.gameObject)) return t.gameObject;
+            return null;
+        }
+
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            var go = GetEventHandler<T>(root);
+            if (go != null) Execute(go, eventData, callbackFunction);
+            return go;
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+        [SerializeField] private GameObject m_FirstSelected;
+        [System.NonSerialized] private GameObject m_CurrentSelected;
+        [System.NonSerialized] private bool m_Selecting;
+
+        /// <summary>The first enabled EventSystem (null when the scene has none).</summary>
+        public static EventSystem current
+        {
+            get { s_Systems.RemoveAll(s => s == null); return s_Systems.Count > 0 ? s_Systems[0] : null; }
+            set { s_Systems.Remove(value); if (value != null) s_Systems.Insert(0, value); }
+        }
+
+        public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
+        public GameObject currentSelectedGameObject => m_CurrentSelected != null ? m_CurrentSelected : null;
+        public bool alreadySelecting => m_Selecting;
+
+        protected override void OnEnable() { if (!s_Systems.Contains(this)) s_Systems.Add(this); }
+        protected override void OnDisable() => s_Systems.Remove(this);
+        protected override void Start() { if (m_FirstSelected != null && m_CurrentSelected == null) SetSelectedGameObject(m_FirstSelected); }
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+
+        /// <summary>Deselects the old object and selects the new one, sending IDeselectHandler / ISelectHandler.</summary>
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (m_Selecting) { Debug.LogError("Attempting to select " + selected + " while already selecting an object."); return; }
+            if (selected == m_CurrentSelected) return;
+            m_Selecting = true;
+            try
+            {
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
+                m_CurrentSelected = selected;
+                ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
+            }
+            finally { m_Selecting = false; }
+        }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour { }
+}
+
+namespace UnityEngine.InputSystem.UI
+{
+    /// <summary>Unity's UI input module for the new input system: the host sends the UI events itself (ExecuteEvents).</summary>
+    public class InputSystemUIInputModule : UnityEngine.EventSystems.BaseInputModule { }
+}
