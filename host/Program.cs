@@ -1,14 +1,128 @@
-// The program's start: plays Unity's part for the game's scripts. It builds the scenes the code asks for,
-// runs the frames of the UnityEngine stand-in and reads the player's input as typed lines.
+// The program's start: plays Unity's part for the game's scripts. It builds the scenes the code asks for
+// (Scenes), runs the frames of the UnityEngine stand-in from "MainMenu_Scene", reads the player's input as typed
+// lines and prints what the active UI shows.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Program
 {
+    /// <summary>Frames run after each command, so that fades and coroutines it starts can end.</summary>
+    public const int FramesPerCommand = 240;
+
+    const string Help = "commands: press <button> | click <object> | drag <object> <object> | wait <frames> | show | scene | quit";
+
+    static HashSet<string> s_lastScreen = new HashSet<string>();
+
     public static int Main(string[] args)
     {
-        EngineLoop.SceneBuilder = name => false;
-        Console.WriteLine("No scene can be built yet.");
+        Console.WriteLine(Boot());
+        Console.WriteLine(Help);
+        string line;
+        while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            Console.WriteLine(Command(line));
+        }
         return 0;
+    }
+
+    /// <summary>Starts the game as Unity does: the first scene, "MainMenu_Scene", then its first frames.</summary>
+    public static string Boot()
+    {
+        EngineLoop.Reset();
+        Scenes.Install();
+        s_lastScreen.Clear();
+        SceneManager.LoadScene(Scenes.First);
+        EngineLoop.Run(FramesPerCommand);
+        return Screen(false);
+    }
+
+    /// <summary>Runs one typed command, then the frames that follow it; returns what changed on screen.</summary>
+    public static string Command(string line)
+    {
+        var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        int frames = FramesPerCommand;
+        switch (words[0])
+        {
+            case "press":
+                var button = FindButton(rest);
+                if (button == null) return $"No button \"{rest}\" on screen.";
+                if (!button.IsInteractable()) return $"\"{rest}\" can't be pressed now.";
+                button.onClick.Invoke();
+                break;
+            case "click":
+                var clicked = Find(rest);
+                if (clicked == null || !ExecuteEvents.Execute(clicked, Pointer(clicked), ExecuteEvents.pointerClickHandler))
+                    return $"Nothing \"{rest}\" to click on screen.";
+                break;
+            case "drag":
+                var names = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                var from = names.Length == 2 ? Find(names[0]) : null;
+                var to = names.Length == 2 ? Find(names[1]) : null;
+                if (from == null || to == null) return "drag needs two objects on screen.";
+                var data = Pointer(from);
+                ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
+                data.pointerEnter = to;
+                ExecuteEvents.Execute(to, data, ExecuteEvents.dropHandler);
+                ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
+                break;
+            case "wait":
+                if (!int.TryParse(rest, out frames) || frames < 0) return "wait needs a number of frames.";
+                break;
+            case "show":
+                return Screen(true);
+            case "scene":
+                return SceneManager.GetActiveScene().name;
+            default:
+                return $"Unknown command \"{words[0]}\". {Help}";
+        }
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) EngineLoop.Step();
+        return Screen(false);
+    }
+
+    static PointerEventData Pointer(GameObject target) =>
+        new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = target, pointerDrag = target, pointerEnter = target };
+
+    /// <summary>The active button whose object or label has this name.</summary>
+    public static Button FindButton(string name) =>
+        SceneKit.ActiveObjects().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && (Same(b.name, name) || Same(Label(b.gameObject), name)));
+
+    /// <summary>The active object with this name (or label).</summary>
+    public static GameObject Find(string name) =>
+        SceneKit.ActiveObjects().FirstOrDefault(g => Same(g.name, name)) ?? SceneKit.ActiveObjects().FirstOrDefault(g => Same(Label(g), name));
+
+    static bool Same(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
+
+    static string Label(GameObject g) =>
+        g.GetComponentInChildren<Text>()?.text ?? g.GetComponentInChildren<TMP_Text>()?.text;
+
+    /// <summary>The texts and buttons the active UI shows: all of them, or those new since the last look.</summary>
+    public static string Screen(bool all)
+    {
+        var lines = new List<string> { "[scene " + SceneManager.GetActiveScene().name + "]" };
+        foreach (var g in SceneKit.ActiveObjects())
+        {
+            if (g.GetComponent<Button>() is Button b)
+                lines.Add($"[button {Label(g) ?? g.name}{(b.IsInteractable() ? "" : " (disabled)")}]");
+            else if (g.GetComponent<Toggle>() is Toggle t)
+                lines.Add($"[toggle {g.name}: {(t.isOn ? "on" : "off")}]");
+            else if (g.GetComponent<Slider>() is Slider s)
+                lines.Add($"[slider {g.name}: {s.value}]");
+            else if (g.GetComponent<Text>() is Text text && text.enabled && !string.IsNullOrWhiteSpace(text.text) && g.transform.parent?.GetComponent<Button>() == null)
+                lines.Add(text.text);
+            else if (g.GetComponent<TMP_Text>() is TMP_Text tmp && tmp.enabled && !string.IsNullOrWhiteSpace(tmp.text) && g.transform.parent?.GetComponent<Button>() == null)
+                lines.Add(tmp.text);
+        }
+        var shown = all ? lines : lines.Where(l => !s_lastScreen.Contains(l)).ToList();
+        s_lastScreen = new HashSet<string>(lines);
+        return string.Join(Environment.NewLine, shown);
     }
 }

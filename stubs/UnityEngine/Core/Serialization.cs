@@ -446,12 +446,8 @@ namespace UnityEngine
             return t.Assembly == typeof(object).Assembly || n.StartsWith("System") || n.StartsWith("Microsoft") || n == "netstandard" || n == "mscorlib";
         }
 
-        // UnityEvents keep their listeners to themselves: a copy keeps the fresh event its constructor made.
-        static bool IsEvent(Type t)
-        {
-            for (; t != null; t = t.BaseType) if (t.Namespace == "UnityEngine.Events" || typeof(Delegate).IsAssignableFrom(t)) return true;
-            return false;
-        }
+        // Delegates (a UnityEvent's runtime listeners) are not copied; a UnityEvent's persistent calls are.
+        static bool IsEvent(Type t) => typeof(Delegate).IsAssignableFrom(t);
 
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
         {

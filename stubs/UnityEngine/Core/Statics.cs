@@ -44,6 +44,7 @@ namespace UnityEngine
         internal static void Log(LogType type, string message, string trace = "")
         {
             Console.Out.WriteLine(type == LogType.Log ? message : $"[{type}] {message}");
+            if (type == LogType.Exception) Console.Error.WriteLine(trace);
             logMessageReceived?.Invoke(message, trace, type);
         }
     }

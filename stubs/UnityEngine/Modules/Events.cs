@@ -1,6 +1,9 @@
-// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0..T3> hold listeners (runtime ones and host-wired ones) and Invoke them in order.
+// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0..T3> Invoke their persistent calls (a target object and a
+// method name, as a scene wires a button; the host adds them with AddPersistentListener) and then their runtime listeners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -10,16 +13,70 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
+    /// <summary>A call wired as in a scene: the method named on the target, given the event's arguments, or the one fixed argument, or none.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField] private Object m_Target;
+        [SerializeField] private string m_TargetAssemblyTypeName;
+        [SerializeField] private string m_MethodName;
+        [SerializeField] private object m_Argument;
+        public PersistentCall() { }
+        public PersistentCall(Object target, string methodName, object argument = null) { m_Target = target; m_MethodName = methodName; m_Argument = argument; }
+        /// <summary>The target; a GameObject given with a type name (as data gives "#path") stands for its component of that type.</summary>
+        public Object target => m_Target is GameObject go && !string.IsNullOrEmpty(m_TargetAssemblyTypeName)
+            ? go.GetComponent(Serialization.SerializedFields.FindType(m_TargetAssemblyTypeName)) : m_Target;
+        public string methodName => m_MethodName;
+
+        internal void Invoke(object[] args)
+        {
+            var target = this.target;
+            if (target == null || string.IsNullOrEmpty(m_MethodName)) return;
+            object[] use = m_Argument != null ? new[] { m_Argument } : args;
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+            var methods = target.GetType().GetMethods(all).Where(m => m.Name == m_MethodName).ToList();
+            var method = methods.FirstOrDefault(m => Fits(m, use)) ?? methods.FirstOrDefault(m => m.GetParameters().Length == 0);
+            if (method == null) { Debug.LogError($"No method {m_MethodName} on {target.GetType().Name} for its persistent call."); return; }
+            var ps = method.GetParameters();
+            object[] pass = ps.Length == 0 ? null : use.Select((v, i) => Arg(v, ps[i].ParameterType)).ToArray();
+            method.Invoke(method.IsStatic ? null : target, pass);
+        }
+        private static bool Fits(MethodInfo m, object[] args)
+        {
+            var ps = m.GetParameters();
+            if (ps.Length != args.Length || ps.Length == 0) return false;
+            for (int i = 0; i < ps.Length; i++)
+            {
+                Type t = ps[i].ParameterType;
+                bool ok = args[i] == null ? !t.IsValueType : t.IsInstanceOfType(args[i]) || (args[i] is IConvertible && (t.IsPrimitive || t.IsEnum));
+                if (!ok) return false;
+            }
+            return true;
+        }
+        // A fixed argument from data (a number as double) converted to the parameter's type.
+        private static object Arg(object v, Type t) =>
+            v == null || t.IsInstanceOfType(v) ? v : t.IsEnum ? Enum.ToObject(t, Convert.ToInt64(v)) : Convert.ChangeType(v, t);
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
-        private readonly List<Delegate> _listeners = new List<Delegate>();
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] private readonly List<Delegate> _listeners = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
         protected void Remove(Delegate d) => _listeners.RemoveAll(x => x.Equals(d));
         public void RemoveAllListeners() => _listeners.Clear();
-        /// <summary>Number of listeners added at runtime (the host's wiring included).</summary>
-        public int GetListenerCount() => _listeners.Count;
-        protected Delegate[] Snapshot() => _listeners.ToArray();
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
+        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
+        /// <summary>Stand-in: wires a call the way a scene does (Unity does this in the editor).</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null) =>
+            m_PersistentCalls.Add(new PersistentCall(target, methodName, argument));
+        protected Delegate[] Calls(params object[] args)
+        {
+            foreach (var c in m_PersistentCalls.ToArray()) c?.Invoke(args);
+            return _listeners.ToArray();
+        }
     }
 
     [Serializable]
@@ -27,7 +84,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction d in Snapshot()) d(); }
+        public void Invoke() { foreach (UnityAction d in Calls()) d(); }
     }
 
     [Serializable]
@@ -35,7 +92,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 a0) { foreach (UnityAction<T0> d in Snapshot()) d(a0); }
+        public void Invoke(T0 a0) { foreach (UnityAction<T0> d in Calls(a0)) d(a0); }
     }
 
     [Serializable]
@@ -43,7 +100,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1) { foreach (UnityAction<T0, T1> d in Snapshot()) d(a0, a1); }
+        public void Invoke(T0 a0, T1 a1) { foreach (UnityAction<T0, T1> d in Calls(a0, a1)) d(a0, a1); }
     }
 
     [Serializable]
@@ -51,7 +108,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2) { foreach (UnityAction<T0, T1, T2> d in Snapshot()) d(a0, a1, a2); }
+        public void Invoke(T0 a0, T1 a1, T2 a2) { foreach (UnityAction<T0, T1, T2> d in Calls(a0, a1, a2)) d(a0, a1, a2); }
     }
 
     [Serializable]
@@ -59,6 +116,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) { foreach (UnityAction<T0, T1, T2, T3> d in Snapshot()) d(a0, a1, a2, a3); }
+        public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) { foreach (UnityAction<T0, T1, T2, T3> d in Calls(a0, a1, a2, a3)) d(a0, a1, a2, a3); }
     }
 }

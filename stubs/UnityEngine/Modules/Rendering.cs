@@ -10,12 +10,16 @@ namespace UnityEngine
         [System.NonSerialized] private bool _instanced;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public Material sharedMaterial { get => m_Material; set { m_Material = value; _instanced = false; } }
-        /// <summary>As Unity's: the first read makes this renderer its own copy of the shared material.</summary>
+        /// <summary>As Unity's: the first read makes this renderer its own copy of the shared (or default) material.</summary>
         public Material material
         {
             get
             {
-                if (!_instanced && m_Material != null) { m_Material = new Material(m_Material) { name = m_Material.name + " (Instance)" }; _instanced = true; }
+                if (!_instanced || m_Material == null)
+                {
+                    m_Material = m_Material != null ? new Material(m_Material) { name = m_Material.name + " (Instance)" } : new Material { name = "Default (Instance)" };
+                    _instanced = true;
+                }
                 return m_Material;
             }
             set { m_Material = value; _instanced = true; }
