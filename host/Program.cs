@@ -15,7 +15,9 @@ public static class Program
     /// <summary>Frames run after each command, so that fades and coroutines it starts can end.</summary>
     public const int FramesPerCommand = 240;
 
-    const string Help = "commands: press <button> | click <object> | drag <object> <object> | wait <frames> | show | scene | quit";
+    const string Help = "commands: press <button> | click <object> | point <object> | set <slider> <value> | drag <object> <object> | wait <frames> | load <scene> | show | scene | quit";
+
+    static GameObject s_pointed;
 
     static HashSet<string> s_lastScreen = new HashSet<string>();
 
@@ -36,6 +38,9 @@ public static class Program
     public static string Boot()
     {
         EngineLoop.Reset();
+        // A new program: the game's static state starts over too.
+        LoadedAssetsHandler.ClearLoadedAssets();
+        Tools.MiscUtils.gamestarted = false;
         Scenes.Install();
         s_lastScreen.Clear();
         SceneManager.LoadScene(Scenes.First);
@@ -63,6 +68,19 @@ public static class Program
                 if (clicked == null || !ExecuteEvents.Execute(clicked, Pointer(clicked), ExecuteEvents.pointerClickHandler))
                     return $"Nothing \"{rest}\" to click on screen.";
                 break;
+            case "point":
+                var pointed = Find(rest);
+                if (pointed == null) return $"Nothing \"{rest}\" to point at on screen.";
+                if (s_pointed != null) ExecuteEvents.Execute(s_pointed, Pointer(s_pointed), ExecuteEvents.pointerExitHandler);
+                ExecuteEvents.Execute(s_pointed = pointed, Pointer(pointed), ExecuteEvents.pointerEnterHandler);
+                break;
+            case "set":
+                int cut = rest.LastIndexOf(' ');
+                var slider = cut > 0 ? Find(rest[..cut])?.GetComponent<Slider>() : null;
+                if (slider == null || !float.TryParse(rest[(cut + 1)..], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
+                    return "set needs a slider on screen and a number.";
+                slider.value = value;
+                break;
             case "drag":
                 var names = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                 var from = names.Length == 2 ? Find(names[0]) : null;
@@ -76,6 +94,10 @@ public static class Program
                 break;
             case "wait":
                 if (!int.TryParse(rest, out frames) || frames < 0) return "wait needs a number of frames.";
+                break;
+            case "load":
+                if (!Application.CanStreamedLevelBeLoaded(rest)) return $"No scene \"{rest}\".";
+                SceneManager.LoadScene(rest);
                 break;
             case "show":
                 return Screen(true);

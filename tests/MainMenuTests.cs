@@ -1,16 +1,172 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class MainMenuTests
 {
+    static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
+    static MainMenuController Menu => Object.FindObjectOfType<MainMenuController>();
+    static SaveDataHandler Saves => Object.FindObjectOfType<SaveDataHandler>();
+
+    /// <summary>A player who has done the first tutorial: versions written by a first boot, then the game's saves.</summary>
+    internal static string BootAfterTutorial()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        SaveManager.SaveFirstTutorialState(true);
+        SaveManager.FullSaveGameData(null);   // the game's default unlocks: Nowak, Boyle and Hans
+        return Program.Boot();
+    }
+
+    static string[] Party() => Holder.Run.playerData.CharactersInParty.Select(c => c.Character.name).ToArray();
+
+    /// <summary>The scene a command asks for: the one it loads, or the one SceneManager says it can't build yet.</summary>
+    internal static string SceneAskedFor(string command)
+    {
+        string asked = null;
+        Application.LogCallback log = (message, trace, type) =>
+        {
+            if (message.StartsWith("Scene '")) asked = message.Split('\'')[1];
+        };
+        Application.logMessageReceived += log;
+        try { Program.Command(command); }
+        finally { Application.logMessageReceived -= log; }
+        return asked ?? SceneManager.GetActiveScene().name;
+    }
+
     [Fact]
     public void FirstBootShowsTheTutorialMenuWithContinueDisabled()
     {
         GameTest.ClearSaves();
         string screen = Program.Boot();
 
-        Assert.Contains("[scene MainMenu_Scene]", screen);
         Assert.Contains("[button Play Tutorial]", screen);
+        Assert.DoesNotContain("[button Start]", screen);
+        Assert.False(((Button)SceneKit.Get(Menu, "_continueButton")).interactable);
+        var characters = SceneKit.Asset<SelectableCharactersSO>().Characters;
+        Assert.Equal(new[] { true, false, false }, characters.Select(c => c.HasCharacter));
+        Assert.Equal(4, SceneKit.Asset<UnlockInformationDatabase>().ShopItems.Concat(SceneKit.Asset<UnlockInformationDatabase>().TreasureItems).Count(i => i.LoadedItem != null));
+        Assert.False(((BlackScreenHandler)SceneKit.Get(Menu, "_blackScreen")).IsFadeActive);
         Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void NewRunTakesTheChosenCharacterAndAsksForTheOverworld()
+    {
+        string screen = BootAfterTutorial();
+        Assert.Contains("[button Continue (disabled)]", screen);
+        Assert.Contains("[button Boyle]", Program.Command("press Start"));
+
+        Assert.Contains("Boyle", Program.Command("press Boyle"));
+        Assert.Equal("OWBG_Scene", SceneAskedFor("press Embark"));
+
+        var party = Party();
+        Assert.Equal(3, party.Length);
+        Assert.Contains("Burnout_CH", party);
+        Assert.Contains("Boyle_CH", party);
+        Assert.False(Holder.IsATutorialRun);
+    }
+
+    [Fact]
+    public void ContinueLoadsTheSavedRunAndAsksForItsZone()
+    {
+        BootAfterTutorial();
+        Program.Command("press Start");
+        SceneAskedFor("press Embark");
+        SaveManager.FullSaveRunData(Holder.Run);   // as the overworld does when the zone starts
+
+        Assert.Contains("[button Continue]", Program.Boot());
+        Assert.Equal("OWBG_Scene", SceneAskedFor("press Continue"));
+        Assert.Equal(ZoneLoadingType.MainMenu, Holder.Run.zoneLoadingType);
+        Assert.Equal(3, Party().Length);
+    }
+
+    [Fact]
+    public void FirstTutorialPreparesATutorialRunAndAsksForTheIntro()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+
+        Assert.Equal("Intro", SceneAskedFor("press Play Tutorial"));
+        Assert.True(Holder.IsATutorialRun);
+        Assert.Equal(new[] { "Burnout_CH" }, Party());
+    }
+
+    [Fact]
+    public void OptionsChangeAndAreReadBackAtTheNextBoot()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        Program.Command("press Options");
+        foreach (var command in new[] { "set Music 40", "set Sound 55", "set Ambience 10", "click Fullscreen", "click Timer", "click Attack Animations" })
+            Program.Command(command);
+
+        Program.Boot();
+        string options = Program.Command("press Options");
+        foreach (var shown in new[] { "[slider Music: 40]", "[slider Sound: 55]", "[slider Ambience: 10]", "[toggle Fullscreen: off]", "[toggle Timer: on]", "[toggle Attack Animations: off]" })
+            Assert.Contains(shown, options);
+        Assert.Equal(40, SceneKit.Asset<OptionsDataManager>().MusicPercentage);
+    }
+
+    [Fact]
+    public void UnlocksListUnlockedAndLockedEntriesAndShowNewOnes()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        Holder.UnlockableManager.TryUnlockContentFromID(UnlockableID.Orpheum);   // Hans, the Rusty Knife and the Orpheum achievement
+        SaveManager.FullSaveGameData(Holder.Game);
+        SaveManager.SaveFirstTutorialState(true);
+
+        Assert.Contains("Hans", Program.Boot());
+        Assert.Contains("Rusty Knife", Program.Command("press OK"));
+        Program.Command("press OK");
+        Assert.DoesNotContain("[button OK]", Program.Screen(true));
+
+        Program.Command("press Items");
+        Assert.Contains("Rusty Knife", Program.Command("point Shop Item 2"));
+        Assert.Contains("Allegro", Program.Command("point Treasure Item 2"));   // locked: the achievement that unlocks it
+        Program.Command("press Close");
+        Program.Command("press Achievements");
+        Assert.Contains("Orpheum", Program.Command("point Areas 2"));
+        Assert.Equal(new[] { "Ach_Area2", "LockedAchievement" }, new[] { "Areas 2", "Areas 1" }.Select(n => Program.Find(n).GetComponentInChildren<Image>().sprite.name));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void GlossaryListsEntriesFromItsDatabaseWithTheirTexts()
+    {
+        BootAfterTutorial();
+        Program.Command("press Glossary");
+        Program.Command("press Passives");
+        Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
+        Program.Command("press Back");
+        Program.Command("press Status and Field Effects");
+        Assert.Contains("Ruptured", Program.Command("point Status 1"));
+        Assert.Contains("Shield", Program.Command("point Field 1"));
+        Program.Command("press Back");
+        string keywords = Program.Command("press Keywords");
+        Assert.Contains("Overflow", keywords);
+        Assert.Contains("The coloured mana that pays for abilities.", Program.Command("point Keyword 1"));
+    }
+
+    [Fact]
+    public void GoodEndingContinueQuitAndDiscordDoWhatTheirHandlersSay()
+    {
+        BootAfterTutorial();
+        SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.OnOverworld);
+        string screen = Program.Boot();
+        Assert.Contains("[button Continue Story]", screen);
+        Assert.DoesNotContain("[button Start]", screen);
+        Assert.Equal("GoodEndingOWBG_Scene", SceneAskedFor("press Continue Story"));
+
+        SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.NoState);
+        Program.Boot();
+        Program.Command("press Discord");
+        Assert.Equal("https://community.example/invite", Assert.Single(Application.openedURLs));
+        Program.Command("press Quit");
+        Assert.True(EngineLoop.QuitRequested);
     }
 }

@@ -41,6 +41,11 @@ public class CombatUIGym : MonoBehaviour
     public InputField statusInfoInput;
     public InputField fieldInfoInput;
 
+    private void Start() {
+        CVC.ManaInitialization();
+        CVC.LuckyManaInitialization(0, manas[0]);
+    }
+
     #region Fast Test Methods Thingy
     public void OnFastTest1Clicked() {
     }

@@ -4,7 +4,7 @@ using static Tools.NtfUtils;
 
 public class BasicRoomItem : BaseRoomItem
 {
-    private string _clickNotification = "";
+    [UnityEngine.SerializeField] private string _clickNotification = "";
     private object _clickData;
 
     public void SetClickData(string notification, object data)
@@ -12,6 +12,8 @@ public class BasicRoomItem : BaseRoomItem
         _clickNotification = notification;
         _clickData = data;
     }
+
+    public void SetClickData(object data) => _clickData = data;
 
     protected override void OnItemClicked()
     {

@@ -13,7 +13,10 @@ public class BasicRoomHandler : BaseRoomHandler
     public override OverworldRoomState GetRoomState => OverworldRoomState.NPCNear;
 
 
-    protected override void PopulateRoom(IGameCheckData gameData, IMinimalRunInfoData runData, IMinimalZoneInfoData zoneData, int dataID) { }
+    protected override void PopulateRoom(IGameCheckData gameData, IMinimalRunInfoData runData, IMinimalZoneInfoData zoneData, int dataID)
+    {
+        foreach (var item in _selectables) (item as BasicRoomItem)?.SetClickData(new IntegerReference(dataID));
+    }
     public override void PrepareRoom() { }
 
 }

@@ -93,7 +93,9 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        // Unity keeps the window mode between launches (in its player preferences): here a file beside the saves.
+        static string FullScreenFile => Path.Combine(Application.persistentDataPath, "Screen.fullScreen");
+        public static bool fullScreen { get => !File.Exists(FullScreenFile) || File.ReadAllText(FullScreenFile) != "False"; set => File.WriteAllText(FullScreenFile, value.ToString()); }
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
     }
 

@@ -1,0 +1,265 @@
+// "OWBG_Scene": the overworld, its OverworldManagerBG with the HUD (currency, timer, Bosch, card bubbles, portal),
+// the party, shop, fools and rank-up menus, the item exchange and loot screens, the confirm dialog, the unlock getter and the pause menu.
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+
+public static class OverworldScene
+{
+    [Scene("OWBG_Scene")]
+    static void Build()
+    {
+        var canvas = SceneKit.Make<Canvas>("Canvas").transform;
+        DialogueParts.Build(canvas);
+        var manager = SceneKit.Make<OverworldManagerBG>("Overworld", canvas);
+        SceneKit.Set(manager, "_mainMenuSceneName", "MainMenu_Scene");
+        SceneKit.Set(manager, "_combatSceneName", "CombatScene");
+
+        BuildHud((OverworldUIHandler)SceneKit.Get(manager, "_overworldUIHandler"));
+        BuildParty((OverworldCharactersManager)SceneKit.Get(manager, "_characterVisuals"));
+        BuildMainMenus((OverworldMainUIHandler)SceneKit.Get(manager, "_mainUIHandler"));
+        BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler"));
+        BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
+        BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(SceneKit.Get(manager, "_extraUIHandler"), "_itemExMenu"));
+        BuildAchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler"));
+        BuildPause(manager, canvas);
+        foreach (var menu in new[] { "_extraUIHandler", "_bossVSHandler" })
+            ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
+    }
+
+    // Currency, timer, the Bosch button, the card bubbles (one a pile) and the portal to the next zone.
+    static void BuildHud(OverworldUIHandler hud)
+    {
+        Own<PriceUILayout>(hud, "_playerMoneyLayout", "Coins");
+        var bosch = SceneKit.Button("Bosch", hud.transform, hud.OnBoschButtonClicked);
+        Replace(hud, "_pileButton", bosch);
+        bosch.interactable = false;
+        SceneKit.Set(hud, "_boschShowAnimName", "BoschShow");
+        SceneKit.Set(hud, "_boschHideAnimName", "BoschHide");
+        SceneKit.Set(SceneKit.Get(hud, "_boschButtonAnimation"), "m_Animations", new[] { new AnimationClip { name = "BoschShow" }, new AnimationClip { name = "BoschHide" } });
+
+        var template = SceneKit.Make<CardVisuals>("Card", hud.transform);
+        var holder = SceneKit.Make<Button>("CardButton", template.transform);
+        holder.onClick.AddPersistentListener(template, nameof(CardVisuals.OnCardClicked));
+        var icon = SceneKit.Make<Image>("Icon", holder.transform);
+        Replace(template, "_holderButton", holder);
+        SceneKit.Set(template, "_portalContents", icon);
+        SceneKit.Make<SpriteName>("Label", holder.transform).Image = icon;
+        template.gameObject.SetActive(false);
+        Replace(hud, "_cardBubbleTemplate", template);
+
+        var portal = (PortalVisuals)SceneKit.Get(hud, "_portalBubble");
+        var portalButton = SceneKit.Button("Portal", portal.transform, portal.OnPortalClicked);
+        Replace(portal, "_holderButton", portalButton);
+        portal.gameObject.SetActive(false);
+    }
+
+    // The party on the overworld: a place a party slot for the characters that walk and for those that stay.
+    static void BuildParty(OverworldCharactersManager party)
+    {
+        foreach (var (field, holder) in new[] { ("_movableCharacters", "_charactersMovableHolder"), ("_staticCharacters", "_characterStationaryHolder") })
+        {
+            var characters = new CharacterInOverworld[5];
+            for (int i = 0; i < characters.Length; i++)
+            {
+                characters[i] = SceneKit.Make<CharacterInOverworld>("PartySlot" + i, ((Transform)SceneKit.Get(party, holder)));
+                var renderer = (SpriteRenderer)SceneKit.Get(characters[i], "_spriteRenderer");
+                SceneKit.Make<SpriteName>("Label", characters[i].transform).Renderer = renderer;
+                characters[i].gameObject.SetActive(false);
+            }
+            SceneKit.Set(party, field, characters);
+        }
+    }
+
+    static void BuildMainMenus(OverworldMainUIHandler main)
+    {
+        var shop = (ShopMenuUIHandler)SceneKit.Get(main, "_shopMenu");
+        Own<PriceUILayout>(shop, "_playerCurrency", "Coins");
+        var items = new ShopItemUILayout[6];
+        for (int i = 0; i < items.Length; i++)
+        {
+            int slot = i;
+            items[i] = SceneKit.Make<ShopItemUILayout>("ShopItem" + i, shop.transform);
+            var button = (Button)SceneKit.Get(items[i], "_itemButton");
+            button.onClick.AddListener(() => shop.TryBuyItem(slot));
+            SceneKit.Set(items[i], "_name", SceneKit.Make<TextMeshProUGUI>("Name", button.transform));
+            Own<PriceUILayout>(items[i], "_priceLayout", "Price");
+        }
+        SceneKit.Set(shop, "_shopItemUILayouts", items);
+
+        var fools = (FoolsMenuUIHandler)SceneKit.Get(main, "_foolsMenu");
+        Own<PriceUILayout>(fools, "_playerCurrency", "Coins");
+        var foolLayouts = new FoolUILayout[3];
+        for (int i = 0; i < foolLayouts.Length; i++)
+        {
+            int slot = i;
+            foolLayouts[i] = SceneKit.Make<FoolUILayout>("Fool" + i, fools.transform);
+            var button = (Button)SceneKit.Get(foolLayouts[i], "_foolButton");
+            button.onClick.AddListener(() => fools.TryBuyFool(slot));
+            var character = Own<CharacterUILayout>(foolLayouts[i], "_characterUILayout", "Character");
+            SceneKit.Set(character, "_name", SceneKit.Make<TextMeshProUGUI>("Name", button.transform));
+            Own<PriceUILayout>(foolLayouts[i], "_priceLayout", "Price");
+        }
+        SceneKit.Set(fools, "_foolUILayouts", foolLayouts);
+
+        var rank = (RankUpMenuUIHandler)SceneKit.Get(main, "_rankUpMenu");
+        Own<PriceUILayout>(rank, "_playerPriceLayout", "Coins");
+        Own<PriceUILayout>(rank, "_rankPriceLayout", "RankPrice");
+        var members = new RankUpCharacterUILayout[5];
+        for (int i = 0; i < members.Length; i++)
+        {
+            int slot = i;
+            members[i] = SceneKit.Make<RankUpCharacterUILayout>("Member" + i, rank.transform);
+            SceneKit.Button("Member " + (i + 1), members[i].transform, () => rank.SelectPartySlot(slot));
+        }
+        SceneKit.Set(rank, "_simpleCharUILayouts", members);
+        var rankUp = SceneKit.Button("Rank Up", rank.transform, rank.RankUpCharacter);
+        rankUp.interactable = false;
+        Replace(rank, "_rankUpButton", rankUp);
+
+        BuildPartyMenu((PartyMenuUIHandler)SceneKit.Get(main, "_partyMenu"));
+        SceneKit.Button("Close", main.transform, main.CloseMenu);
+        foreach (var menu in new Component[] { shop, fools, rank, (Component)SceneKit.Get(main, "_partyMenu") })
+            menu.gameObject.SetActive(false);
+        var hud = main.transform.parent;
+        SceneKit.Button("Party", hud, () => main.OpenMenu(OverworldMainUIType.PartyCharacter));
+        SceneKit.Button("Items", hud, () => main.OpenMenu(OverworldMainUIType.PartyItem));
+        main.gameObject.SetActive(false);
+    }
+
+    // The party menu: the party's five slots, the members list and the items list, each slot a drag source and target.
+    static void BuildPartyMenu(PartyMenuUIHandler party)
+    {
+        Own<PriceUILayout>(party, "_playerPrice", "Coins");
+        Slots<InteractablePartyCharacterUILayout>(party, "_activePartyHandler", "_characterUILayouts", "Party", 5);
+        Slots<InteractablePartyCharacterUILayout>(party, "_partyMembersHandler", "_characterUILayouts", "Member", 10);
+        Slots<InteractableItemUILayout>(party, "_itemsHandler", "_itemUILayouts", "Item", 14);
+        SceneKit.Button("Unequip All", party.transform, party.UnequipAllItems);
+    }
+
+    // Slots named prefix1..prefixN under the handler the owner's field holds, each showing its image's sprite.
+    static void Slots<T>(object owner, string handlerField, string field, string prefix, int count) where T : DraggableOWLayout
+    {
+        var handler = (Component)SceneKit.Get(owner, handlerField);
+        var slots = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            slots[i] = SceneKit.Make<T>(prefix + (i + 1), handler.transform);
+            SceneKit.Make<SpriteName>("Label", slots[i].transform).Image = slots[i].SlotImage;
+            if (slots[i] is InteractablePartyCharacterUILayout)
+                SceneKit.Make<SpriteName>("HeldItem", slots[i].transform).Image = (Image)SceneKit.Get(slots[i], "_itemImage");
+        }
+        SceneKit.Set(handler, field, slots);
+    }
+
+    // The item exchange (loot that doesn't fit): the inventory's slots, the loot row (made from its template), "Done".
+    static void BuildItemExchange(ItemExchangeUIMenu exchange)
+    {
+        Slots<ExchangeItemUILayout>(exchange, "_itemsHandler", "_itemUILayouts", "Slot", 14);
+        var loot = (LootListUIHandler)SceneKit.Get(exchange, "_lootHandler");
+        var template = SceneKit.Make<ExchangeItemUILayout>("Loot", loot.transform);
+        var label = SceneKit.Make<SpriteName>("Label", template.transform);
+        label.Image = template.SlotImage;
+        label.NamesParent = true;
+        template.gameObject.SetActive(false);
+        Replace(loot, "_itemUILayoutTemplate", template);
+        SceneKit.Make<ExtraDropHandler>("LootZone", loot.transform).dropType = OWLayoutType.LootSlot;
+        SceneKit.Button("Done", exchange.transform, exchange.TryCompleteExchange);
+        ((Component)SceneKit.Get(exchange.transform.parent.GetComponent<OverworldExtraUIHandler>(), "_characterExMenu")).gameObject.SetActive(false);
+    }
+
+    static void BuildLoot(OverworldLootUIHandler loot)
+    {
+        foreach (var field in new[] { "_gainedCurrencyLayout", "_playerCurrencyLayout", "_withLootGainedCurrencyLayout", "_withLootPlayerCurrencyLayout" })
+            Own<PriceUILayout>(loot, field, field.TrimStart('_'));
+        SceneKit.Button("Continue", loot.transform, loot.OnContinuePressed);
+        loot.gameObject.SetActive(false);
+    }
+
+    static void BuildConfirmDialog(ConfirmDialogHandler dialog)
+    {
+        var confirm = SceneKit.Make<Button>("Confirm", dialog.transform);
+        confirm.onClick.AddListener(dialog.Confirm);
+        SceneKit.Set(dialog, "_confirmText", SceneKit.Make<TextMeshProUGUI>("Label", confirm.transform));
+        var cancelHolder = (GameObject)SceneKit.Get(dialog, "_cancelHolder");
+        var cancel = SceneKit.Make<Button>("Cancel", cancelHolder.transform);
+        cancel.onClick.AddListener(dialog.Cancel);
+        SceneKit.Set(dialog, "_cancelText", SceneKit.Make<TextMeshProUGUI>("Label", cancel.transform));
+        var description = (TMP_Text)SceneKit.Get(dialog, "_descriptionText");
+        description.transform.SetParent(((GameObject)SceneKit.Get(dialog, "_descriptionHolder")).transform, false);
+        dialog.gameObject.SetActive(false);
+    }
+
+    // Newly unlocked content, one panel a kind, shown until "OK" (as in the main menu).
+    static void BuildAchievementGetter(AchievementGetterUIHandler getter)
+    {
+        getter.gameObject.SetActive(false);
+        foreach (var (field, title) in new[] { ("_treasurePanel", "New treasure item unlocked"), ("_shopPanel", "New shop item unlocked"),
+                     ("_characterPanel", "New party member unlocked"), ("_hardModePanel", "Hard mode unlocked") })
+        {
+            var panel = SceneKit.Make<AchievementGetPanel>(title, getter.transform);
+            SceneKit.Make<Text>("Title", panel.transform).text = title;
+            panel.gameObject.SetActive(false);
+            Replace(getter, field, panel);
+        }
+        SceneKit.Button("OK", getter.transform, getter.OnClickPressed);
+    }
+
+    // The pause menu opens on Escape (the "Esc" button stands for the key) through the OverworldInputManager.
+    static void BuildPause(OverworldManagerBG manager, Transform canvas)
+    {
+        var pause = (PauseUIHandler)SceneKit.Get(manager, "_pauseHandler");
+        SceneKit.Button("Resume", pause.transform, pause.OnResumePressed);
+        SceneKit.Button("Settings", pause.transform, pause.OnSettingsPressed);
+        SceneKit.Button("Glossary", pause.transform, pause.OnGlossaryPressed);
+        SceneKit.Button("Main Menu", pause.transform, pause.OnMainMenuPressed);
+        SceneKit.Button("Exit Game", pause.transform, pause.OnExitGamePressed);
+        pause.gameObject.SetActive(false);
+        var options = (OptionsUIHandler)SceneKit.Get(pause, "_optionsMenu");
+        SceneKit.Button("Back", options.transform, options.OnBackPressed);
+        var glossary = (GlossaryUIHandler)SceneKit.Get(pause, "_glossaryMenu");
+        SceneKit.Button("Passives", glossary.transform, glossary.OnPassiveShow);
+        SceneKit.Button("Status and Fields", glossary.transform, glossary.OnStatusFieldShow);
+        SceneKit.Button("Keywords", glossary.transform, glossary.OnKeywordsShow);
+        SceneKit.Button("Back", glossary.transform, glossary.OnBackPressed);
+        SceneKit.Button("Close", glossary.transform, glossary.OnClosePressed);
+        options.gameObject.SetActive(false);
+        glossary.gameObject.SetActive(false);
+
+        var input = (OverworldInputManager)SceneKit.Get(manager, "_inputManager");
+        var escape = new InputAction("Escape", InputActionType.Button);
+        escape.started += input.OnEscapePressed;
+        escape.Enable();
+        SceneKit.Button("Esc", canvas, () => escape.Fire());
+    }
+
+    // Sets owner's field to part, the object the kit made for it leaving the scene.
+    static void Replace(object owner, string field, Component part)
+    {
+        ((Component)SceneKit.Get(owner, field))?.gameObject.SetActive(false);
+        SceneKit.Set(owner, field, part);
+    }
+
+    // A part of its own for owner's field (the kit would share one PriceUILayout by all the menus).
+    static T Own<T>(object owner, string field, string name) where T : Component
+    {
+        var part = SceneKit.Make<T>(name, ((Component)owner).transform);
+        Replace(owner, field, part);
+        return part;
+    }
+
+    // Nothing is drawn: a label shows the name of the sprite an image or renderer holds (a card's sign, a character).
+    class SpriteName : MonoBehaviour
+    {
+        public Image Image;
+        public SpriteRenderer Renderer;
+        public bool NamesParent; // the parent (a loot entry made from a template) goes by the sprite's name too
+        void Update()
+        {
+            var sprite = Image != null ? (Image.gameObject.activeInHierarchy ? Image.sprite : null) : Renderer != null && Renderer.enabled ? Renderer.sprite : null;
+            (GetComponent<Text>() ?? gameObject.AddComponent<Text>()).text = sprite != null ? sprite.name : "";
+            if (NamesParent && sprite != null) transform.parent.name = sprite.name;
+        }
+    }
+}

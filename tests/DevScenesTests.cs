@@ -1,0 +1,119 @@
+using System.Linq;
+using FMOD;
+using FMOD.Studio;
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class DevScenesTests
+{
+    // Developer scenes are loaded by name.
+    static string Load(string scene)
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        SceneManager.LoadScene(scene);
+        return Program.Command("wait 2");
+    }
+
+    [Fact]
+    public void CombatUIGymAddsAndRemovesManaInTheBar()
+    {
+        Load("CombatUIGym");
+        Program.Command("click addSingle");
+        Program.Command("press Main Mana 2");
+        Program.Command("click MainToggle3");
+        Program.Command("click MainToggle4");
+        Program.Command("click addVarious");
+        Program.Command("press Main Various");
+        var bar = SceneKit.Get(Object.FindObjectOfType<CombatVisualizationController>(), "_mainManaBar");
+        var slots = (ManaSlotLayout[])SceneKit.Get(bar, "_slots");
+        Assert.NotNull(slots[2].CurrentMana);
+        Assert.NotNull(slots[3].CurrentMana);
+        Assert.Same(slots[3].CurrentMana, slots[4].CurrentMana);
+
+        Program.Command("click addSingle");
+        Program.Command("press Main Mana 2");
+        Assert.False(slots[2].SlotImage.enabled);
+        Assert.True(slots[3].SlotImage.enabled);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void CombatArtGymCyclesEnvironmentsPropsAndEnemyLayers()
+    {
+        Load("CombatArtGym");
+        string shore = Program.Command("press Next Environment");
+        Assert.Contains("Shore_CombatEnv(Clone)", shore);
+        Assert.Contains("Shell(Clone)", Program.Command("press Next Prop"));
+        Assert.Contains("Boat(Clone)", Program.Command("press Next Prop"));
+        Assert.NotNull(Program.Find("Boat(Clone)"));
+        Assert.Contains("Orpheum_CombatEnv(Clone)", Program.Command("press Next Environment"));
+        Assert.Null(Program.Find("Boat(Clone)"));
+
+        Program.Command("press Enemy Grids");
+        Assert.Null(Program.Find("enemyGrids0"));
+        Assert.NotNull(Program.Find("enemySprites0"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AudioGymBossButtonStartsThatBossCombatWithTheMenusParty()
+    {
+        Load("AudioGymMenu");
+        Assert.Contains("[scene CombatScene]", Program.Command("press Roids"));
+        var shared = SceneKit.Asset<OverworldCombatSharedDataSO>();
+        Assert.Equal(new[] { "Boyle", "Hans" }, shared.templateData.Select(c => c.Character.characterName));
+        Assert.Equal(BossType.Roids, shared.enemyBundle.BossType);
+    }
+
+    [Fact]
+    public void CinematicRecordingButtonPlaysTheEasyEndingWithoutARun()
+    {
+        Load("CinematicRecordingMenu");
+        Assert.Contains("[scene EasyEnding]", Program.Command("press Button 9"));
+        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Skip"));
+        Assert.False(SaveManager.LoadBadEasyEndingExperience());
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    static float Parameter(EventInstance i, string name) => i.getParameterByName(name, out float v) == RESULT.OK ? v : -1;
+
+    static bool Playing(EventInstance i) { i.getPlaybackState(out var s); return s == PLAYBACK_STATE.PLAYING; }
+
+    [Fact]
+    public void AudioControllerStartsTheAmbienceOfAScenesZoneAndStopsIt()
+    {
+        CinematicsTests.RunAfterBoss();
+        SceneManager.LoadScene("GoodEndingDialog_Scene");
+        Program.Command("wait 60");
+        var ambience = RuntimeManager.CreatedInstances.Single(i => Parameter(i, "Zone") >= 0);
+        Assert.Equal((float)AmbienceType.Secret, Parameter(ambience, "Zone"));
+        Assert.True(Playing(ambience));
+
+        Program.Command("press Continue");
+        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
+        Assert.False(Playing(ambience));
+        var theme = RuntimeManager.CreatedInstances.Last(i => i.Path == "event:/Music/MainMenuTheme");
+        Assert.True(Playing(theme));
+        Assert.Equal(1f, Parameter(theme, "SkipIntro"));
+    }
+
+    [Fact]
+    public void HardEndingUnlocksAreSavedAndReportedAsAchievements()
+    {
+        CinematicsTests.RunAfterBoss();
+        SceneManager.LoadScene("HardEnding");
+        Program.Command("wait 2");
+
+        Program.Boot();
+        var achievements = SceneKit.Asset<SteamAchievementsManagerData>();
+        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_1));
+        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Misc_Speedrun));
+        Assert.False(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_2));
+        var game = SceneKit.Asset<GameInformationHolder>().Game;
+        Assert.Contains("Boyle_CH", game.UnlockedCharacters);
+        Assert.Contains("CursedRing_TW", game.UnlockedItems);
+    }
+}

@@ -1,0 +1,336 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// "OWBG_Scene" (OverworldManagerBG): zone start, moving, combat rooms, shop, fools, chests, rank up, party menus,
+// talking entities, pause and timer, on typed input.
+public class OverworldTests
+{
+    static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
+    static RunDataSO Run => Holder.Run;
+    static PlayerInGameData Player => Run.playerData;
+
+    // A new run from the main menu, as a player who has done the first tutorial starts it: Start, Boyle, Embark.
+    static string NewRun()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        SaveManager.SaveFirstTutorialState(true);
+        SaveManager.FullSaveGameData(null);
+        Program.Boot();
+        Do("press Start", "press Boyle", "press Embark", "wait 240");
+        return Program.Screen(true);
+    }
+
+    static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
+
+    static Card CardOf(CardType type) => Run.CurrentZoneData.ZoneCards.First(c => c.CardType == type);
+
+    static string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
+
+    // Enters a card's room as a player reaches it: through the (non-combat) room ahead of it in its pile, then Bosch.
+    static string Enter(Card card)
+    {
+        var pile = Run.CurrentZoneData.ZonePiles.OrderBy(p => System.Array.IndexOf(p.Cards, card) < 0 ? 99 : System.Array.IndexOf(p.Cards, card)).First();
+        var ahead = pile.GetFirstUnsolvedCard();
+        if (ahead != card) Do("press " + Label(ahead), "press Bosch");
+        return Program.Command("press " + Label(card));
+    }
+
+    // What CombatScene does when the fight is won: results in OverworldCombatSharedDataSO, back to the overworld
+    // (the overworld's errors counted from there).
+    static string WinCombat(PostCombatResults results)
+    {
+        EngineLoop.Errors.Clear();
+        Holder.CombatData.CombatResults = results;
+        SceneManager.LoadScene(Holder.CombatData.owSceneName);
+        return Program.Command("wait 240");
+    }
+
+    [Fact]
+    public void ZoneStartShowsTheRoomsAndThePartyAndSavesTheRun()
+    {
+        string screen = NewRun();
+
+        Assert.Contains("[scene OWBG_Scene]", screen);
+        foreach (var room in new[] { "Shop", "Prize", "Coins", "Stranger", "Bonfire" })
+            Assert.Contains($"[button {room}]", screen);
+        Assert.Contains("Burnout_OW", screen);
+        Assert.Contains("Boyle_OW", screen);
+        Assert.Equal(Run.CurrentZoneData.CardCount, SaveManager.LoadRunData(false).zoneDeckData[0].zoneCards.Length);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void ChoosingACardEntersItsRoomAndBoschShowsTheNextCards()
+    {
+        NewRun();
+        var prize = CardOf(CardType.EventPrize);
+        string room = Program.Command("press Prize");
+        string next = Program.Command("press Bosch");
+
+        Assert.Contains("Chest", room);
+        Assert.Equal(prize.CardID, Run.CurrentCardID);
+        Assert.True(Run.IsCurrentCardSolved());
+        var behind = Run.CurrentZoneData.ZonePiles.First(p => p.Cards[0] == prize).GetFirstUnsolvedCard();
+        Assert.Contains($"[button {Label(behind)}]", next);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AnEnemyRoomFillsTheCombatDataAndLoadsTheCombatScene()
+    {
+        NewRun();
+        Enter(CardOf(CardType.EnemyEasy));
+        string screen = Program.Command("click Enemy");
+
+        var combat = Holder.CombatData;
+        Assert.Contains("[scene CombatScene]", screen);
+        Assert.Equal("OWBG_Scene", combat.owSceneName);
+        Assert.Equal(new[] { "Mung", "Keko" }, combat.enemyBundle.Enemies.Select(e => e.enemy.enemyName));
+        Assert.Equal(Player.CharactersInParty, combat.CharactersData);
+        Assert.Equal(ZoneLoadingType.Combat, Run.zoneLoadingType);
+    }
+
+    [Fact]
+    public void ComingBackFromCombatAppliesLossesCurrencyAndLoot()
+    {
+        NewRun();
+        int members = Player.CharacterCount;
+        Enter(CardOf(CardType.EnemyEasy));
+        Program.Command("click Enemy");
+        var boyle = LoadedAssetsHandler.GetCharacter("Boyle_CH");
+        var results = new PostCombatResults();
+        int slot = System.Array.FindIndex(Holder.CombatData.CharactersData, c => c.Character == boyle);
+        results.deadCharactersData.Add(new DeadCharacterData(boyle, true, slot, "Boyle", default));
+        results.extraLootItems.Add("BrassKnuckles_SW");
+
+        string loot = WinCombat(results);
+        Do("press Continue");
+
+        Assert.Contains("Brass Knuckles", loot);
+        Assert.Equal(3, Player.PlayerCurrency);
+        Assert.Equal(members - 1, Player.CharacterCount);
+        Assert.DoesNotContain(Player.CharacterListData, c => c != null && c.Character == boyle);
+        Assert.Equal("Brass Knuckles", Player.ItemListData[0].Item.wearableName);
+        Assert.True(Run.IsCurrentCardSolved());
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void BeatingTheBossOpensTheZonePortalToTheNextZone()
+    {
+        NewRun();
+        Enter(CardOf(CardType.Boss));
+        Assert.Contains("[scene CombatScene]", Program.Command("click BossPortal"));
+        WinCombat(new PostCombatResults());
+        Do("press Continue");
+
+        string screen = Program.Command("click ZonePortal");
+
+        Assert.Equal(1, Run.CurrentZoneID);
+        Assert.Equal(ZoneType.Orpheum, Run.CurrentZoneDB.ZoneName);
+        Assert.Contains("[button Coins]", screen);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void TheShopSellsAnItemForItsPrice()
+    {
+        NewRun();
+        Player.AddCurrency(5);
+        string shop = Do("press Shop", "click Shopkeeper");
+        Do("press Pocket Watch", "press Yes");
+
+        Assert.Contains("[button Pocket Watch]", shop);
+        Assert.Equal(1, Player.PlayerCurrency);
+        Assert.Equal("Pocket Watch", Player.ItemListData[0].Item.wearableName);
+    }
+
+    [Fact]
+    public void TheShopRefusesAnItemShortOfCurrency()
+    {
+        NewRun();
+        Do("press Shop", "click Shopkeeper");
+
+        Assert.Equal("\"Pocket Watch\" can't be pressed now.", Program.Command("press Pocket Watch"));
+        Assert.Equal(0, Player.PlayerItemCount);
+    }
+
+    [Fact]
+    public void AFoolIsHiredForItsPrice()
+    {
+        NewRun();
+        Player.AddCurrency(10);
+        string fool = Run.CurrentZoneData.FoolsDataArray[0].fools[0].character.characterName;
+        Enter(CardOf(CardType.EventFools));
+        Do("click Fools", "press " + fool, "press Yes");
+
+        Assert.Equal(3, Player.PlayerCurrency);
+        Assert.Contains(Player.CharacterListData, c => c != null && c.Character.characterName == fool);
+    }
+
+    [Fact]
+    public void TheFoolsRefuseACharacterShortOfCurrency()
+    {
+        NewRun();
+        string fool = Run.CurrentZoneData.FoolsDataArray[0].fools[0].character.characterName;
+        Enter(CardOf(CardType.EventFools));
+        Program.Command("click Fools");
+
+        Assert.Equal($"\"{fool}\" can't be pressed now.", Program.Command("press " + fool));
+        Assert.DoesNotContain(Player.CharacterListData, c => c != null && c.Character.characterName == fool);
+    }
+
+    [Fact]
+    public void AFreeFoolJoinsThroughItsDialogue()
+    {
+        NewRun();
+        var card = CardOf(CardType.EventFreeFool);
+        string fool = card.SignIconType.ToString();
+        int members = Player.CharacterCount;
+        Enter(card);
+        string line = Program.Command("click Stranger");
+        Do("press Continue", $"press Take {fool} along", "press Continue");
+
+        Assert.Contains(fool + ":", line);
+        Assert.Equal(members + 1, Player.CharacterCount);
+    }
+
+    [Fact]
+    public void ChestsGiveTheirItemAndTheirCoins()
+    {
+        NewRun();
+        string prize = Do("press Prize", "click Chest", "press Continue");
+        int coins = Run.CurrentZoneData.MoneyChestDataArray[0].money;
+        string money = Do("press Bosch", "press Coins", "click Chest", "press Continue");
+
+        Assert.Contains("Golden Idol", prize);
+        Assert.Equal("Golden Idol", Player.ItemListData[0].Item.wearableName);
+        Assert.Contains($"{coins} coins!", money);
+        Assert.Equal(coins, Player.PlayerCurrency);
+    }
+
+    [Fact]
+    public void TheBonfireRanksACharacterUpForItsPriceAndRefusesItShort()
+    {
+        NewRun();
+        Do("press Bonfire", "click Bonfire", "press Member 1");
+        Assert.Equal("\"Rank Up\" can't be pressed now.", Program.Command("press Rank Up"));
+
+        Player.AddCurrency(12);
+        Do("press Member 1", "press Rank Up");
+
+        Assert.Equal(1, Player.CharacterListData[0].Rank);
+        Assert.Equal(2, Player.PlayerCurrency);
+    }
+
+    [Fact]
+    public void ItemsAndMembersMovedInThePartyMenuStayMoved()
+    {
+        NewRun();
+        Do("press Prize", "click Chest", "press Continue");
+        int boyleSlot = Player.CharacterListData[1].PartySlot;
+        Do("press Items", "drag Item1 Member1", "press Close", "press Party", "drag Member1 Party" + (boyleSlot + 1), "press Close");
+
+        Assert.Equal("Golden Idol", Player.CharacterListData[0].AttachedItem.wearableName);
+        Assert.Equal(boyleSlot, Player.CharacterListData[0].PartySlot);
+        Assert.Contains("GoldenIdol_TW_Image", Do("press Items"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void LootThatDoesNotFitIsSwappedInTheItemExchangeMenu()
+    {
+        NewRun();
+        var knife = LoadedAssetsHandler.GetWearable("RustyKnife_SW");
+        for (int i = 0; i < Player.MaxItems; i++) Player.AddNewItem(knife);
+        Assert.Contains("but you don't have space", Do("press Prize", "click Chest"));
+        Do("press Continue", "drag GoldenIdol_TW_Image Slot1", "press Done", "press Yes");
+
+        Assert.Equal("Golden Idol", Player.ItemListData[0].Item.wearableName);
+        Assert.Equal(Player.MaxItems, Player.PlayerItemCount);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void TalkingToAStrangerRunsTheRoomsDialogue()
+    {
+        NewRun();
+        string line = Do("press Stranger", "click Stranger");
+
+        Assert.Contains("Anton: Hello, traveller.", line);
+        Assert.Contains("[button Refuse]", Program.Command("press Continue"));
+        Program.Command("press Refuse");
+        Program.Command("press Continue");
+        Assert.Contains("[button Bosch]", Program.Screen(true));
+    }
+
+    [Fact]
+    public void TheDialogueFunctionsActOnTheRun()
+    {
+        NewRun();
+        Player.AddCurrency(10);
+        Program.Command("press Stranger");
+        Assert.Equal(10, SaveManager.LoadRunData(false).playerSaveData.currency);
+        Do("click Stranger", "press Continue", "press Pay him 10 coins", "press Continue");
+        Assert.Equal(0, SaveManager.LoadRunData(false).playerSaveData.currency);   // <<SaveProgress>> after paying
+
+        var manager = Object.FindObjectOfType<OverworldManagerBG>();
+        manager.SwapNextZoneBossByDialogue(new[] { "Hickory" });
+        manager.SaveProgressByDialogue(new string[0]);
+
+        Assert.Equal(BossType.Hickory, Run.zoneData[1].BossBundleArray[0].BossType);
+        Assert.Equal((int)BossType.Hickory, SaveManager.LoadRunData(false).zoneDeckData[1].zoneBossBundles[0].vsPresentationType);
+
+        manager.GenerateBronzoPresent(new string[0]);
+        Assert.Contains("Bronzo gave you", Program.Command("wait 10"));
+        Program.Command("press Continue");
+        Assert.True(Player.PlayerItemCount + Player.PlayerCurrency > 0);
+    }
+
+    [Fact]
+    public void ThePauseMenuResumesOpensSettingsAndGlossaryAndGoesBackToTheMainMenu()
+    {
+        NewRun();
+        Assert.Contains("[button Resume]", Program.Command("press Esc"));
+        Assert.Contains("[toggle timerToggle: off]", Program.Command("press Settings"));
+        Assert.Contains("[button Passives]", Do("press Back", "press Glossary"));
+        Do("press Close", "press Resume");
+        Assert.DoesNotContain("[button Resume]", Program.Screen(true));
+
+        Assert.Contains("[scene MainMenu_Scene]", Do("press Esc", "press Main Menu"));
+        Assert.NotNull(SaveManager.LoadRunData(false));
+    }
+
+    [Fact]
+    public void TheRunTimerCounts()
+    {
+        NewRun();
+        float before = Run.Timer;
+        Program.Command("wait 120");
+
+        Assert.Equal(before + 2f, Run.Timer, 1);
+    }
+
+    [Fact]
+    public void ASavedRunContinuesInItsRoom()
+    {
+        NewRun();
+        Do("press Prize", "click Chest", "press Continue", "press Bosch", "press Coins");
+        int card = Run.CurrentCardID;
+
+        Program.Boot();
+        var run = Object.FindObjectOfType<SaveDataHandler>().SavedRunData;
+        run.zoneLoadingType = ZoneLoadingType.MainMenu;
+        Holder.PrepareGameRun(run);
+        SceneManager.LoadScene("OWBG_Scene");
+        string screen = Program.Command("wait 240");
+
+        Assert.Equal(card, Run.CurrentCardID);
+        Assert.Contains("Chest", screen);
+        Assert.Equal("Golden Idol", Player.ItemListData[0].Item.wearableName);
+        Assert.Empty(EngineLoop.Errors);
+    }
+}
