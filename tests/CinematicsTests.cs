@@ -36,7 +36,7 @@ public class CinematicsTests
         Assert.DoesNotContain("[button Skip]", intro);
         Assert.Contains(RuntimeManager.CreatedInstances, i => i.Path == "event:/Music/Cinematics/Intro");
 
-        Program.Command("wait 600");
+        Assert.Contains("[scene TutorialOWBG_Scene]", Program.Command("wait 600"));
         Assert.True(SaveManager.LoadHasSeenIntroData());
         Assert.True(Stopped("event:/Music/Cinematics/Intro"));
 
@@ -95,6 +95,24 @@ public class CinematicsTests
         Program.Boot();
         Assert.Contains("You came back.", Program.Command("press Continue Story"));
         Assert.Equal(GoodEasyEndingState.ThirdTalk, SaveManager.LoadGoodEasyEndingState());
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void TheStoryContinuesOnTheGoodEndingOverworldUntilItsFarewell()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.OnOverworld);
+        Program.Boot();
+        string start = Program.Command("press Continue Story");
+        Assert.Contains("[scene GoodEndingOWBG_Scene]", start);
+        Assert.Contains("Bosch: The way is open.", start);
+
+        string farewell = string.Join("\n", new[] { "press Continue", "press Stranger", "click Stranger" }.Select(Program.Command));
+        Assert.Contains("Bosch: This is where the story ends.", farewell);
+        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
+        Assert.Equal(GoodEasyEndingState.NoState, SaveManager.LoadGoodEasyEndingState());
         Assert.Empty(EngineLoop.Errors);
     }
 }

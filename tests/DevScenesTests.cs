@@ -111,6 +111,7 @@ public class DevScenesTests
         var achievements = SceneKit.Asset<SteamAchievementsManagerData>();
         Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_1));
         Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Misc_Speedrun));
+        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Ending_Hard));
         Assert.False(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_2));
         var game = SceneKit.Asset<GameInformationHolder>().Game;
         Assert.Contains("Boyle_CH", game.UnlockedCharacters);

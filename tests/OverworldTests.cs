@@ -136,6 +136,19 @@ public class OverworldTests
     }
 
     [Fact]
+    public void ABossBeatenInCombatUnlocksItsAchievement()
+    {
+        NewRun();
+        Enter(CardOf(CardType.Boss));
+        Program.Command("click BossPortal");
+        var boss = Holder.CombatData.enemyBundle.BossType;
+        WinCombat(new PostCombatResults());
+
+        Program.Boot();
+        Assert.True(SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(boss == BossType.Roids ? Achievement.ACH_Boss_Roids : Achievement.ACH_Boss_Hickory));
+    }
+
+    [Fact]
     public void TheShopSellsAnItemForItsPrice()
     {
         NewRun();
@@ -144,6 +157,7 @@ public class OverworldTests
         Do("press Pocket Watch", "press Yes");
 
         Assert.Contains("[button Pocket Watch]", shop);
+        Assert.Contains("[button Brass Knuckles]", shop);
         Assert.Equal(1, Player.PlayerCurrency);
         Assert.Equal("Pocket Watch", Player.ItemListData[0].Item.wearableName);
     }
@@ -241,6 +255,22 @@ public class OverworldTests
     }
 
     [Fact]
+    public void AMemberSwappedInTheCharacterExchangeMenuStaysSwapped()
+    {
+        NewRun();
+        int boyleSlot = Player.CharacterListData[1].PartySlot;
+        Assert.Contains("Hans_Front", Program.Command("press Exchange"));
+        Do("drag Hans_Front Exchange2", "press Done", "press Yes");
+
+        var hans = Player.CharacterListData[1];
+        Assert.Equal("Hans", hans.Character.characterName);
+        Assert.Equal(boyleSlot, hans.PartySlot);
+        Assert.DoesNotContain(Player.CharacterListData, c => c != null && c.Character.characterName == "Boyle");
+        Assert.Contains("Hans_OW", Program.Screen(true));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void LootThatDoesNotFitIsSwappedInTheItemExchangeMenu()
     {
         NewRun();
@@ -268,26 +298,23 @@ public class OverworldTests
     }
 
     [Fact]
-    public void TheDialogueFunctionsActOnTheRun()
+    public void BronzosDialogueUnlocksSwapsTheNextBossSavesAndGivesAPresent()
     {
         NewRun();
-        Player.AddCurrency(10);
-        Program.Command("press Stranger");
-        Assert.Equal(10, SaveManager.LoadRunData(false).playerSaveData.currency);
-        Do("click Stranger", "press Continue", "press Pay him 10 coins", "press Continue");
-        Assert.Equal(0, SaveManager.LoadRunData(false).playerSaveData.currency);   // <<SaveProgress>> after paying
+        Enter(CardOf(CardType.Quest));
+        Assert.Contains("Bronzo: 0 deeds to your name", Program.Command("click Bronzo"));
+        string line = Do("press Continue", "press Take a present from another time");
 
-        var manager = Object.FindObjectOfType<OverworldManagerBG>();
-        manager.SwapNextZoneBossByDialogue(new[] { "Hickory" });
-        manager.SaveProgressByDialogue(new string[0]);
+        Assert.Contains("Bronzo: That makes 1.", line);   // <<Unlock Bronzo>>: its quest and achievement
+        Assert.True(Holder.Game.DidCompleteQuest(QuestIDs.BronzoQuest1));
+        Assert.True(SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(Achievement.ACH_NPC_Bronzo));
+        Assert.Equal(BossType.Hickory, Run.zoneData[1].BossBundleArray[0].BossType);   // <<SwapNextZoneBoss Hickory>>
+        Assert.Equal((int)BossType.Hickory, SaveManager.LoadRunData(false).zoneDeckData[1].zoneBossBundles[0].vsPresentationType);   // <<SaveProgress>>
 
-        Assert.Equal(BossType.Hickory, Run.zoneData[1].BossBundleArray[0].BossType);
-        Assert.Equal((int)BossType.Hickory, SaveManager.LoadRunData(false).zoneDeckData[1].zoneBossBundles[0].vsPresentationType);
-
-        manager.GenerateBronzoPresent(new string[0]);
-        Assert.Contains("Bronzo gave you", Program.Command("wait 10"));
+        Assert.Contains("Bronzo gave you", Program.Command("press Continue"));   // <<GenerateBronzoPresent>>
         Program.Command("press Continue");
         Assert.True(Player.PlayerItemCount + Player.PlayerCurrency > 0);
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]

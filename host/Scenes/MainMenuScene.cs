@@ -12,6 +12,7 @@ public static class MainMenuScene
     {
         var menu = SceneKit.Make<MainMenuController>("MainMenu");
         SceneKit.Set(menu, "_firstTutorialData", SceneKit.Asset<FirstTutorialDataSO>());
+        SceneKit.Set(SceneKit.Get(menu, "_saveDataHandler"), "_owTutorialActions", new System.Collections.Generic.List<OverworldTutorialTriggerAction>(Resources.LoadAll<OverworldTutorialTriggerAction>("Tutorials/Overworld")));
         SceneKit.Make<Text>("Title", ((GameObject)SceneKit.Get(menu, "_titleLogo")).transform).text = "Brutal Orchestra";
         Splash(menu);
 

@@ -8,11 +8,14 @@ using UnityEngine.UI;
 public static class OverworldScene
 {
     [Scene("OWBG_Scene")]
-    static void Build()
+    static void Build() => Build<OverworldManagerBG>();
+
+    // The overworld with manager T: the tutorial's and the good ending's managers have the same fields.
+    internal static T Build<T>() where T : Component
     {
         var canvas = SceneKit.Make<Canvas>("Canvas").transform;
         DialogueParts.Build(canvas);
-        var manager = SceneKit.Make<OverworldManagerBG>("Overworld", canvas);
+        var manager = SceneKit.Make<T>("Overworld", canvas);
         SceneKit.Set(manager, "_mainMenuSceneName", "MainMenu_Scene");
         SceneKit.Set(manager, "_combatSceneName", "CombatScene");
 
@@ -22,10 +25,13 @@ public static class OverworldScene
         BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler"));
         BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
         BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(SceneKit.Get(manager, "_extraUIHandler"), "_itemExMenu"));
-        BuildAchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler"));
+        BuildCharacterExchange((OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler"));
+        if (!(manager is GoodEndingOverworldManagerBG)) // the good ending's has no unlock getter
+            BuildAchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler"));
         BuildPause(manager, canvas);
         foreach (var menu in new[] { "_extraUIHandler", "_bossVSHandler" })
             ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
+        return manager;
     }
 
     // Currency, timer, the Bosch button, the card bubbles (one a pile) and the portal to the next zone.
@@ -166,7 +172,28 @@ public static class OverworldScene
         Replace(loot, "_itemUILayoutTemplate", template);
         SceneKit.Make<ExtraDropHandler>("LootZone", loot.transform).dropType = OWLayoutType.LootSlot;
         SceneKit.Button("Done", exchange.transform, exchange.TryCompleteExchange);
-        ((Component)SceneKit.Get(exchange.transform.parent.GetComponent<OverworldExtraUIHandler>(), "_characterExMenu")).gameObject.SetActive(false);
+        exchange.gameObject.SetActive(false);
+    }
+
+    // The character exchange: the party's ten member slots, the outsiders row (made from its template), "Done". The game
+    // opens it only from OverworldExtraUIHandler.TestCharMenu, with the outsiders its scene lists: the "Exchange" button.
+    static void BuildCharacterExchange(OverworldExtraUIHandler extra)
+    {
+        var exchange = (CharacterExchangeUIMenu)SceneKit.Get(extra, "_characterExMenu");
+        Slots<ExchangeCharacterUILayout>(exchange, "_membersHandler", "_characterUILayouts", "Exchange", 10);
+        var outsiders = (OutsidersListUIHandler)SceneKit.Get(exchange, "_outsidersHandler");
+        var template = SceneKit.Make<ExchangeCharacterUILayout>("Outsider", outsiders.transform);
+        var label = SceneKit.Make<SpriteName>("Label", template.transform);
+        label.Image = template.SlotImage;
+        label.NamesParent = true;
+        template.gameObject.SetActive(false);
+        Replace(outsiders, "_characterUILayoutTemplate", template);
+        SceneKit.Make<ExtraDropHandler>("OutsiderZone", outsiders.transform).dropType = OWLayoutType.OutsiderSlot;
+        Replace(exchange, "_completeButton", SceneKit.Button("Done", exchange.transform, exchange.TryCompleteExchange));
+        exchange.gameObject.SetActive(false);
+        SceneKit.Set(extra, "_testCharList", new[] { LoadedAssetsHandler.GetCharacter("Hans_CH") });
+        SceneKit.Set(extra, "_testCharRankList", new[] { 0 });
+        SceneKit.Button("Exchange", extra.transform.parent, extra.TestCharMenu);
     }
 
     static void BuildLoot(OverworldLootUIHandler loot)
@@ -207,7 +234,7 @@ public static class OverworldScene
     }
 
     // The pause menu opens on Escape (the "Esc" button stands for the key) through the OverworldInputManager.
-    static void BuildPause(OverworldManagerBG manager, Transform canvas)
+    static void BuildPause(Component manager, Transform canvas)
     {
         var pause = (PauseUIHandler)SceneKit.Get(manager, "_pauseHandler");
         SceneKit.Button("Resume", pause.transform, pause.OnResumePressed);

@@ -606,6 +606,7 @@ public class OverworldNewManager : MonoBehaviour
         _preCombatData.enemyBundle = _informationHolder.Run.CurrentZoneData.GetEnemyCombatBundle(combatIndex);
 
         _preCombatData.CharactersData = runData.playerData.CharactersInParty;
+        _preCombatData.SetUpRunDataForCombat(false);
         StartCoroutine(LoadCombatScene());
     }
 
@@ -624,6 +625,7 @@ public class OverworldNewManager : MonoBehaviour
         _preCombatData.enemyBundle = _informationHolder.Run.CurrentZoneData.GetBossCombatBundle(combatIndex);
 
         _preCombatData.CharactersData = runData.playerData.CharactersInParty;
+        _preCombatData.SetUpRunDataForCombat(false);
 
         StartCoroutine(LoadCombatScene());
     }
@@ -752,7 +754,11 @@ public class OverworldNewManager : MonoBehaviour
         _dialogueHandler.DataInitialization(null, _informationHolder.Game,
             run, run.playerData, run.inGameData);
 
+        run.UpdateAndSolveCurrentCardID(0, true);
+        _miniMap.SetMiniMap(run.CurrentZoneData.RoomsData, run.CurrentZoneData.RoomConnections);
+
         run.TryShowCurrentRoom();
+        _miniMap.MiniMapRoomChangeSelected(run.CurrentCardID, -1, true);
 
         BaseRoomHandler room = run.GetRoomInstance(run.CurrentCardID);
         AmbienceType roomAmbience = room.HasRoomAmbience ? room.AmbienceType : zoneDB.RestAmbience;

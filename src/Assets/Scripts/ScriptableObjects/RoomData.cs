@@ -18,6 +18,8 @@ public class RoomData : IMinimalRoomData
     private readonly string _roomPrefabName;
     private readonly int[] _connectedRoomIDs;
     private readonly int[] _cloudsIndex;
+    private readonly Card _card;
+    private bool _hasBeenSolved;
 
     public int RoomID => _roomID;
     public RoomType RoomType => _roomType;
@@ -31,7 +33,7 @@ public class RoomData : IMinimalRoomData
     public bool IsHidden { get; set; }
     public bool IsKnown { get; set; }
     public bool IsAccessible { get; set; }
-    public bool HasBeenSolved { get; set; }
+    public bool HasBeenSolved { get => _hasBeenSolved || _card.HasBeenSolved; set => _hasBeenSolved = value; } // solved with its card too
     public bool IsSelected { get; set; }
     public bool InTransition { get; set; }
     public bool IsOccupied { get; set; }
@@ -41,6 +43,7 @@ public class RoomData : IMinimalRoomData
     /// </summary>
     public RoomData(Card card, int cardCount)
     {
+        _card = card;
         _roomID = card.CardID;
         _roomType = GetRoomType(card.CardType);
         _roomTypeID = card.IDInfo;

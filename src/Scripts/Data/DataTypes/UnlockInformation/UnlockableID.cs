@@ -1,4 +1,4 @@
-// The IDs of the game's unlockables (zones, bosses, endings, misc); UnlockablesDatabase maps each to its UnlockableData.
+// The IDs of the game's unlockables (zones, bosses, endings, misc, NPCs); UnlockablesDatabase maps each to its UnlockableData.
 public enum UnlockableID
 {
     None,
@@ -36,4 +36,7 @@ public enum UnlockableID
 
     // Misc
     BasicSpeedrun,
+
+    // NPCs (unlocked by their dialogues' <<Unlock>>)
+    Bronzo,
 }

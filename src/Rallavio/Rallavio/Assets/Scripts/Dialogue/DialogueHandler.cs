@@ -83,7 +83,7 @@ public class DialogueHandler : VariableStorageBehaviour
 
         _dialogueData.InitializeDialogueFunctions(_dialogueRunner, run);
         game.InitializeDialogueFunctions(_dialogueRunner);
-        manager.InitializeDialogueFunctions(_dialogueRunner);
+        manager?.InitializeDialogueFunctions(_dialogueRunner);
         
         if (debugDialogue)
         {

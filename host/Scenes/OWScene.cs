@@ -1,0 +1,28 @@
+// "OW_Scene": the first overworld, OverworldNewManager with its mini map (one room a room of the zone's map, clicked
+// to travel there; a label shows the room's icon), the world transition and the menus it initializes, closed.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class OWScene
+{
+    [Scene("OW_Scene")]
+    static void Build()
+    {
+        var canvas = SceneKit.Make<Canvas>("Canvas").transform;
+        var manager = SceneKit.Make<OverworldNewManager>("Overworld", canvas);
+        var miniMap = (MiniMapManager)SceneKit.Get(manager, "_miniMap");
+        var room = (MiniMapRoomUI)SceneKit.Get(miniMap, "_roomTemplate");
+        SceneKit.Make<RoomIcon>("Label", room.transform).Image = (Image)SceneKit.Get(room, "_roomContentImage");
+        room.gameObject.SetActive(false);
+        ((Component)SceneKit.Get(miniMap, "_roomConnectionTemplate")).gameObject.SetActive(false);
+        foreach (var menu in new[] { "_mainUIHandler", "_extraUIHandler", "_lootUIHandler", "_confirmDialogHandler" })
+            ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
+    }
+
+    // Nothing is drawn: a mini map room's label shows the name of its icon (its type once known).
+    class RoomIcon : MonoBehaviour
+    {
+        public Image Image;
+        void Update() => (GetComponent<Text>() ?? gameObject.AddComponent<Text>()).text = Image.sprite != null ? Image.sprite.name : "";
+    }
+}
