@@ -136,7 +136,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void HealSwapFieldAndSpawnEffectsAct()
+    public void HealSwapAndFieldEffectsAct()
     {
         StartCombat(new[] { "Nowak", "Boyle" }, new[] { "Mung", "Keko" }, c => c.SetCurrentHealth(5));
         Use("Character0", "Mend"); // two yellow pigments for a blue cost hurt Nowak 2, then Mend heals it and its side 3
@@ -147,10 +147,21 @@ public class CombatTests
         Assert.Equal(4, Foe("Keko").CurrentHealth);
         Assert.True(Stats.combatSlots.SlotContainsSlotStatusEffect(1, false, SlotStatusEffectType.Constricted));
         Assert.Equal(2, Member("Boyle").SlotID);
+    }
 
-        Resources.Load<EffectSO>("Effects/SpawnMung_Effect").PerformEffect(Stats, Foe("Keko"), new TargetSlotInfo[0], false, 1, out _);
-        Program.Command("wait 120");
-        Assert.Equal(2, Stats.EnemiesOnField.Values.Count(e => e.Name == "Mung" && e.IsAlive));
+    [Fact]
+    public void SapProducesPigmentAndKekosCallSpawnsAMung()
+    {
+        UnityEngine.Random.InitState(1); // Keko's first turn is then its rare Call
+        StartCombat(new[] { "Nowak" }, new[] { "Keko" });
+        Use("Character0", "Sap");
+        Assert.Equal(4, Foe("Keko").CurrentHealth);
+        Assert.True(Stats.MainManaBar.ManaBarSlots.Count(s => !s.IsEmpty) >= 4); // Keko's 2 health pigments, Sap's 2 red or blue
+
+        Assert.Contains(Stats.timeline.Round, t => !t.isPlayer && ((EnemyCombat)t.turnUnit).Abilities[t.abilitySlot].ability.abilityName == "Call");
+        Program.Command("press End Turn");
+        PlayerTurn();
+        Assert.Contains(Stats.EnemiesOnField.Values, e => e.Name == "Mung");
     }
 
     [Fact]
@@ -215,6 +226,40 @@ public class CombatTests
         Program.Command("wait 240");
         Assert.False(Foe("Mung").IsAlive);
         Assert.True(Foe("Idol").IsAlive);
+    }
+
+    [Fact]
+    public void FocusMakesTheUnitFocusedOnceItsDamageTakenReachesItsMaximumHealth()
+    {
+        StartCombat(new[] { "Burnout" }, new[] { "Mung" });
+        Member("Burnout").Damage(10, Foe("Mung"), DeathType.Basic);
+        Member("Burnout").Heal(8, HealType.Heal, true);
+        Program.Command("wait 120");
+        Assert.False(Member("Burnout").ContainsStatusEffect(StatusEffectType.Focused));
+
+        Member("Burnout").Damage(4, Foe("Mung"), DeathType.Basic); // 14 in all, its maximum health
+        Program.Command("wait 120");
+        Assert.True(Member("Burnout").ContainsStatusEffect(StatusEffectType.Focused));
+    }
+
+    [Fact]
+    public void ASpawnIntoAFullEnemyFieldIsRefused()
+    {
+        StartCombat(new[] { "Burnout" }, new[] { "Mung", "Keko", "Idol", "Mung", "Keko" });
+        Resources.Load<EffectSO>("Effects/SpawnMung_Effect").PerformEffect(Stats, Foe("Keko"), new TargetSlotInfo[0], false, 1, out _);
+        Program.Command("wait 120");
+        Assert.Equal(5, Stats.EnemiesOnField.Count);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AWonCombatWithASpecialEndingGoesToItsScene()
+    {
+        StartCombat(new[] { "Burnout" }, new[] { "Mung" });
+        Resources.Load<EffectSO>("Effects/HardEndingSetUp_Effect").PerformEffect(Stats, Foe("Mung"), new TargetSlotInfo[0], false, 1, out _);
+        Foe("Mung").Damage(20, Member("Burnout"), DeathType.Basic);
+        Program.Command("wait 300");
+        Assert.Equal("HardEnding", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -41,6 +41,19 @@ public class DevScenesTests
     }
 
     [Fact]
+    public void CombatUIGymOverflowButtonsFillRemoveAndDepleteTheOverflow()
+    {
+        Load("CombatUIGym");
+        Assert.Contains("2% Self Damage!", Program.Command("press Add Overflow Red_Pigment"));
+        Program.Command("click overflowJump");
+        Assert.Contains("4% Self Damage!", Program.Command("press Add Overflow Blue_Pigment"));
+        Assert.Contains("2% Self Damage!", Program.Command("press Remove Overflow"));
+        Program.Command("press Deplete Overflow");
+        Assert.DoesNotContain("Self Damage", Program.Screen(true));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void CombatArtGymCyclesEnvironmentsPropsAndEnemyLayers()
     {
         Load("CombatArtGym");
@@ -59,6 +72,23 @@ public class DevScenesTests
     }
 
     [Fact]
+    public void CombatArtGymPreviousButtonsWrapToTheLastEnvironmentAndProp()
+    {
+        Load("CombatArtGym");
+        Assert.Contains("Orpheum_CombatEnv(Clone)", Program.Command("press Previous Environment"));
+        Assert.Contains("Statue(Clone)", Program.Command("press Previous Prop"));
+        Assert.NotNull(Program.Find("Statue(Clone)"));
+        Program.Command("press Previous Prop");
+        Assert.Null(Program.Find("Statue(Clone)"));
+        Program.Command("press Enemy Sprites");
+        Program.Command("press Enemy Slot Effects");
+        Assert.Null(Program.Find("enemySprites1"));
+        Assert.Null(Program.Find("enemySlotSEs1"));
+        Assert.NotNull(Program.Find("enemyTargetPanels1"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void AudioGymBossButtonStartsThatBossCombatWithTheMenusParty()
     {
         Load("AudioGymMenu");
@@ -69,12 +99,58 @@ public class DevScenesTests
     }
 
     [Fact]
+    public void AudioGymSceneButtonsLoadTheirScenes()
+    {
+        foreach (var (button, scene) in new[] { ("Overworld", "MainMenu_Scene"), ("Intro", "Intro"), ("Hard Ending", "HardEnding"), ("Easy Ending", "EasyEnding") })
+        {
+            Load("AudioGymMenu");
+            Assert.Contains($"[scene {scene}]", Program.Command("press " + button));
+        }
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void CinematicRecordingButtonPlaysTheEasyEndingWithoutARun()
     {
         Load("CinematicRecordingMenu");
         Assert.Contains("[scene EasyEnding]", Program.Command("press Button 9"));
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Skip"));
         Assert.False(SaveManager.LoadBadEasyEndingExperience());
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void CinematicRecordingCombatAndSceneButtonsUseTheirPartyAndEnemies()
+    {
+        Load("CinematicRecordingMenu");
+        Assert.Contains("[scene CombatScene]", Program.Command("press Button 7"));
+        var shared = SceneKit.Asset<OverworldCombatSharedDataSO>();
+        Assert.Equal(2, shared.templateData.Length);
+        Assert.Equal(BossType.Roids, shared.enemyBundle.BossType);
+        Load("CinematicRecordingMenu");
+        Program.Command("press Button 2");
+        Assert.Single(SceneKit.Asset<OverworldCombatSharedDataSO>().templateData);
+        Load("CinematicRecordingMenu");
+        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Button 6"));
+        Load("CinematicRecordingMenu");
+        Assert.Contains("[scene Intro]", Program.Command("press Button 8"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void DialogueTestingVariableButtonsToggleTheirVariablesAndCheckLogsThem()
+    {
+        Load("DialogueTesting");
+        Program.Command("press Change $tired");
+        Program.Command("press Change $tired");
+        Program.Command("press Change $brave");
+        var logged = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, trace, type) => logged.Add(message);
+        Application.logMessageReceived += log;
+        Program.Command("press Check Variables");
+        Application.logMessageReceived -= log;
+        Assert.Contains(logged, l => l.StartsWith("$tired ") && l.Contains("AsBool=False"));
+        Assert.Contains(logged, l => l.StartsWith("$brave ") && l.Contains("AsBool=True"));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -98,6 +174,23 @@ public class DevScenesTests
         var theme = RuntimeManager.CreatedInstances.Last(i => i.Path == "event:/Music/MainMenuTheme");
         Assert.True(Playing(theme));
         Assert.Equal(1f, Parameter(theme, "SkipIntro"));
+    }
+
+    [Fact]
+    public void AudioGymBossCombatsSwitchTheBossMusicAndLeavingStopsIt()
+    {
+        Load("AudioGymMenu");
+        Program.Command("press Roids");
+        var roids = RuntimeManager.CreatedInstances.Single(i => i.Path == "event:/Music/Bosses/Roids");
+        Assert.True(Playing(roids));
+        var ambience = RuntimeManager.CreatedInstances.Last(i => i.Path == "event:/Ambience/Zones");
+        Assert.Equal((float)AmbienceType.Z1R, Parameter(ambience, "Zone"));
+
+        Program.Command("load AudioGymMenu");
+        Assert.False(Playing(roids));
+        Program.Command("press Hickory");
+        Assert.True(Playing(RuntimeManager.CreatedInstances.Single(i => i.Path == "event:/Music/Bosses/Hickory")));
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]

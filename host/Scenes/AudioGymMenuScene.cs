@@ -12,7 +12,8 @@ public static class AudioGymMenuScene
         var boss = Resources.Load<SpecificEnemyBundleSO>("EnemyBundles/Bundle_IdolBoss");
         var bundle = Resources.Load<SpecificEnemyBundleSO>("EnemyBundles/Bundle_MungKeko");
         menu.roids = boss;
-        menu.hickory = menu.triggerFingers = menu.mobius = menu.ouroboros = menu.smoothskin = bundle;
+        menu.hickory = Resources.Load<SpecificEnemyBundleSO>("EnemyBundles/Bundle_KekoBoss");
+        menu.triggerFingers = menu.mobius = menu.ouroboros = menu.smoothskin = bundle;
         menu.charcarrion = menu.corpse = menu.osman = menu.heaven = menu.bronzo = bundle;
 
         var t = menu.transform;
