@@ -43,7 +43,11 @@ public class TutorialTests
         Assert.Contains("Bosch: You are ready", last);
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
         Assert.True(SaveManager.LoadFirstTutorialState());
-        Assert.Contains("[button Start]", Program.Boot());
+        string menu = Program.Boot();
+        Assert.Contains("[button Start]", menu);
+        Assert.Contains("New party member unlocked", menu); // the tutorial unlocked the second party member a run needs
+        Program.Command("press Start");
+        Assert.Contains("[scene OWBG_Scene]", Program.Command("press Embark"));
         Assert.Empty(EngineLoop.Errors);
     }
 

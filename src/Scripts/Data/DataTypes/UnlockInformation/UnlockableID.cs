@@ -36,6 +36,7 @@ public enum UnlockableID
 
     // Misc
     BasicSpeedrun,
+    FirstTutorial, // the first tutorial's end (its dialogue's <<Unlock>>): a new game's second party member
 
     // NPCs (unlocked by their dialogues' <<Unlock>>)
     Bronzo,
