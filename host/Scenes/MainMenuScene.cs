@@ -178,7 +178,8 @@ public static class MainMenuScene
         return panel;
     }
 
-    static void AchievementGetter(AchievementGetterUIHandler getter)
+    // Newly unlocked content, one panel a kind, shown until "OK" (the overworld's too).
+    internal static void AchievementGetter(AchievementGetterUIHandler getter)
     {
         getter.gameObject.SetActive(false);
         foreach (var (field, title) in new[] { ("_treasurePanel", "New treasure item unlocked"), ("_shopPanel", "New shop item unlocked"),

@@ -27,7 +27,7 @@ public static class OverworldScene
         BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(SceneKit.Get(manager, "_extraUIHandler"), "_itemExMenu"));
         BuildCharacterExchange((OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler"));
         if (!(manager is GoodEndingOverworldManagerBG)) // the good ending's has no unlock getter
-            BuildAchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler"));
+            MainMenuScene.AchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler")); // as in the main menu
         BuildPause(manager, canvas);
         foreach (var menu in new[] { "_extraUIHandler", "_bossVSHandler" })
             ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
@@ -216,21 +216,6 @@ public static class OverworldScene
         var description = (TMP_Text)SceneKit.Get(dialog, "_descriptionText");
         description.transform.SetParent(((GameObject)SceneKit.Get(dialog, "_descriptionHolder")).transform, false);
         dialog.gameObject.SetActive(false);
-    }
-
-    // Newly unlocked content, one panel a kind, shown until "OK" (as in the main menu).
-    static void BuildAchievementGetter(AchievementGetterUIHandler getter)
-    {
-        getter.gameObject.SetActive(false);
-        foreach (var (field, title) in new[] { ("_treasurePanel", "New treasure item unlocked"), ("_shopPanel", "New shop item unlocked"),
-                     ("_characterPanel", "New party member unlocked"), ("_hardModePanel", "Hard mode unlocked") })
-        {
-            var panel = SceneKit.Make<AchievementGetPanel>(title, getter.transform);
-            SceneKit.Make<Text>("Title", panel.transform).text = title;
-            panel.gameObject.SetActive(false);
-            Replace(getter, field, panel);
-        }
-        SceneKit.Button("OK", getter.transform, getter.OnClickPressed);
     }
 
     // The pause menu opens on Escape (the "Esc" button stands for the key) through the OverworldInputManager.
