@@ -12,7 +12,11 @@ public static class GameTest
     public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
     [ModuleInitializer]
-    internal static void Init() => Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+    internal static void Init()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+        AppDomain.CurrentDomain.ProcessExit += (sender, args) => ClearSaves();
+    }
 
     /// <summary>A first run: no save files.</summary>
     public static void ClearSaves()
