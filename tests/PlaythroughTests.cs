@@ -18,6 +18,7 @@ public class PlaythroughTests
     static void NewRunToTheEnemyRoom(System.Action<CharacterInGameData> party = null)
     {
         MainMenuTests.BootAfterTutorial();
+        Random.InitState(1); // the same party, deck and enemy turns every time
         Do("press Start", "press Boyle", "press Embark", "wait 240");
         foreach (var member in Player.CharacterListData.OfType<CharacterInGameData>()) party?.Invoke(member);
         var zone = Holder.Run.CurrentZoneData;
