@@ -15,6 +15,7 @@ public static class GameTest
     internal static void Init()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+        UnityEngine.Random.InitState(0); // the same rolls every run of the suite
         AppDomain.CurrentDomain.ProcessExit += (sender, args) => ClearSaves();
     }
 
