@@ -15,7 +15,7 @@ public static class Program
     /// <summary>Frames run after each command, so that fades and coroutines it starts can end.</summary>
     public const int FramesPerCommand = 240;
 
-    const string Help = "commands: press <button> | click <object> | point <object> | set <slider> <value> | drag <object> <object> | wait <frames> | load <scene> | show | scene | quit";
+    const string Help = "commands: press <button> | click <object> | point <object> | set <slider> <value> | drag <object> <object> | wait <frames> | load <scene> | show | scene | sounds | quit";
 
     static GameObject s_pointed;
 
@@ -55,6 +55,7 @@ public static class Program
         if (words.Length == 0) return "";
         string rest = words.Length > 1 ? words[1].Trim() : "";
         int frames = FramesPerCommand;
+        int urls = Application.openedURLs.Count;
         switch (words[0])
         {
             case "press":
@@ -103,11 +104,29 @@ public static class Program
                 return Screen(true);
             case "scene":
                 return SceneManager.GetActiveScene().name;
+            case "sounds":
+                return Sounds();
             default:
                 return $"Unknown command \"{words[0]}\". {Help}";
         }
         for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) EngineLoop.Step();
-        return Screen(false);
+        // Unity would open the browser at an address the game opens: the host says which.
+        return string.Concat(Application.openedURLs.Skip(urls).Select(url => $"[opened {url}]" + Environment.NewLine)) + Screen(false);
+    }
+
+    /// <summary>The FMOD stand-in's events that are playing, with their parameters, and the volumes of its buses.</summary>
+    static string Sounds()
+    {
+        var lines = new List<string>();
+        foreach (var sound in FMODUnity.RuntimeManager.CreatedInstances)
+        {
+            sound.getPlaybackState(out var state);
+            sound.getPaused(out bool paused);
+            if (state != FMOD.Studio.PLAYBACK_STATE.STOPPED)
+                lines.Add(sound.Path + (paused ? " (paused)" : "") + string.Concat(sound.Parameters.Select(p => $" {p.Key}={p.Value}")));
+        }
+        lines.AddRange(FMOD.Studio.Bus.Volumes.Select(bus => $"{bus.Key} volume {bus.Value}"));
+        return lines.Count == 0 ? "No sound is playing." : string.Join(Environment.NewLine, lines);
     }
 
     static PointerEventData Pointer(GameObject target) =>

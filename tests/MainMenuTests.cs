@@ -104,6 +104,10 @@ public class MainMenuTests
         foreach (var command in new[] { "set Music 40", "set Sound 55", "set Ambience 10", "click Fullscreen", "click Timer", "click Attack Animations" })
             Program.Command(command);
 
+        string sounds = Program.Command("sounds");
+        Assert.Contains("event:/Music/MainMenuTheme", sounds);
+        Assert.Contains("bus:/Music volume 0.4", sounds);
+
         Program.Boot();
         string options = Program.Command("press Options");
         foreach (var shown in new[] { "[slider Music: 40]", "[slider Sound: 55]", "[slider Ambience: 10]", "[toggle Fullscreen: off]", "[toggle Timer: on]", "[toggle Attack Animations: off]" })
@@ -164,8 +168,7 @@ public class MainMenuTests
 
         SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.NoState);
         Program.Boot();
-        Program.Command("press Discord");
-        Assert.Equal("https://community.example/invite", Assert.Single(Application.openedURLs));
+        Assert.Contains("[opened https://community.example/invite]", Program.Command("press Discord"));
         Program.Command("press Quit");
         Assert.True(EngineLoop.QuitRequested);
     }

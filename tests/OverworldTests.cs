@@ -259,6 +259,7 @@ public class OverworldTests
     {
         NewRun();
         int boyleSlot = Player.CharacterListData[1].PartySlot;
+        Do("press Prize", "click Chest", "press Continue", "press Continue", "press Items", "drag Item1 Member2", "press Close"); // Boyle holds the idol
         Assert.Contains("Hans_Front", Program.Command("press Exchange"));
         Do("drag Hans_Front Exchange2", "press Done", "press Yes");
 
@@ -267,6 +268,10 @@ public class OverworldTests
         Assert.Equal(boyleSlot, hans.PartySlot);
         Assert.DoesNotContain(Player.CharacterListData, c => c != null && c.Character.characterName == "Boyle");
         Assert.Contains("Hans_OW", Program.Screen(true));
+        Program.Command("press Items");
+        Assert.Single(Program.Screen(true).Split('\n'), "GoldenIdol_TW_Image"); // back in the inventory; Hans holds nothing
+        Do("press Close", "press Party", $"drag Party{boyleSlot + 1} Member1"); // Hans leaves the party: his slot shows no name
+        Assert.Equal(Player.CharactersInPartyCount, Program.Screen(true).Split('\n').Count(l => Player.CharacterListData.Any(c => c?.Character.characterName == l)));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -322,13 +327,22 @@ public class OverworldTests
     {
         NewRun();
         Assert.Contains("[button Resume]", Program.Command("press Esc"));
-        Assert.Contains("[toggle timerToggle: off]", Program.Command("press Settings"));
-        Assert.Contains("[button Passives]", Do("press Back", "press Glossary"));
-        Do("press Close", "press Resume");
+        Assert.Contains("[toggle Timer: off]", Program.Command("press Settings"));
+        Assert.Matches(@"\n\d+:\d\d", Do("set Music 50", "click Timer"));   // the HUD's run timer
+        string sounds = Program.Command("sounds");
+        foreach (var sound in new[] { "event:/Music/Zone01", "event:/Ambience/Zones", "bus:/Music volume 0.5" })
+            Assert.Contains(sound, sounds);
+        Do("press Back", "press Glossary", "press Passives");
+        Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
+        Do("press Back", "press Close", "press Resume");
         Assert.DoesNotContain("[button Resume]", Program.Screen(true));
 
         Assert.Contains("[scene MainMenu_Scene]", Do("press Esc", "press Main Menu"));
         Assert.NotNull(SaveManager.LoadRunData(false));
+        Program.Boot();
+        string options = Program.Command("press Options");
+        Assert.Contains("[slider Music: 50]", options);
+        Assert.Contains("[toggle Timer: on]", options);
     }
 
     [Fact]

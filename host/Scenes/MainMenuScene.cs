@@ -17,7 +17,7 @@ public static class MainMenuScene
         Splash(menu);
 
         var options = Options(menu);
-        var glossary = Glossary(menu.transform);
+        var glossary = Glossary(SceneKit.Make<GlossaryUIHandler>("Glossary", menu.transform));
         var basic = ((GameObject)SceneKit.Get(menu, "_basicMenuUI")).transform;
         SceneKit.Button("Start", basic, menu.OnStartPressed);
         Replace(menu, "_continueButton", SceneKit.Button("Continue", basic, menu.OnContinuePressed));
@@ -58,33 +58,40 @@ public static class MainMenuScene
     static MainMenuOptionsUIHandler Options(MainMenuController menu)
     {
         var options = (MainMenuOptionsUIHandler)SceneKit.Get(menu, "_settingsMenu");
-        options.gameObject.SetActive(false);
-        Slider("Music", options, "_musicSlider", options.MusicValueChanged);
-        Slider("Sound", options, "_soundSlider", options.SoundValueChanged);
-        Slider("Ambience", options, "_ambienceSlider", options.AmbienceValueChanged);
-        Toggle("Fullscreen", options, "_fullscreenToggle", options.ToggleFullscreen);
-        Toggle("Timer", options, "_timerToggle", options.ToggleTimer);
-        Toggle("Hard Mode", options, "_hardModeToggle", options.ToggleHardMode).transform.SetParent(((GameObject)SceneKit.Get(options, "_hardModeHolder")).transform, false);
-        Toggle("Attack Animations", options, "_attackAnimationsToggle", options.ToggleAttackAnimations);
+        Options(options);
+        Toggle("Hard Mode", options, "_hardModeToggle", nameof(options.ToggleHardMode)).transform.SetParent(((GameObject)SceneKit.Get(options, "_hardModeHolder")).transform, false);
         SceneKit.Button("Play Tutorial", ((GameObject)SceneKit.Get(options, "_playTutorialHolder")).transform, menu.OnStartGameTutorialPressed);
-        SceneKit.Button("Back", options.transform, options.OnBackPressed);
         return options;
     }
 
-    static void Slider(string name, Component owner, string field, Action<float> onChanged)
+    // An options menu's volume sliders, toggles and "Back" (the main menu's or the pause menu's: their handlers name
+    // the same methods), each wired to its handler's method as the scene wires it.
+    internal static void Options(Component options)
+    {
+        options.gameObject.SetActive(false);
+        Slider("Music", options, "_musicSlider", "MusicValueChanged");
+        Slider("Sound", options, "_soundSlider", "SoundValueChanged");
+        Slider("Ambience", options, "_ambienceSlider", "AmbienceValueChanged");
+        Toggle("Fullscreen", options, "_fullscreenToggle", "ToggleFullscreen");
+        Toggle("Timer", options, "_timerToggle", "ToggleTimer");
+        Toggle("Attack Animations", options, "_attackAnimationsToggle", "ToggleAttackAnimations");
+        SceneKit.Button("Back", options.transform).onClick.AddPersistentListener(options, "OnBackPressed");
+    }
+
+    static void Slider(string name, Component owner, string field, string onChanged)
     {
         var slider = (Slider)SceneKit.Get(owner, field);
         slider.name = name;
         slider.maxValue = 100;
         slider.wholeNumbers = true;
-        slider.onValueChanged.AddListener(v => onChanged(v));
+        slider.onValueChanged.AddPersistentListener(owner, onChanged);
     }
 
-    static Toggle Toggle(string name, Component owner, string field, Action<bool> onChanged)
+    static Toggle Toggle(string name, Component owner, string field, string onChanged)
     {
         var toggle = (Toggle)SceneKit.Get(owner, field);
         toggle.name = name;
-        toggle.onValueChanged.AddListener(v => onChanged(v));
+        toggle.onValueChanged.AddPersistentListener(owner, onChanged);
         return toggle;
     }
 
@@ -193,9 +200,9 @@ public static class MainMenuScene
         SceneKit.Button("OK", getter.transform, getter.OnClickPressed);
     }
 
-    static GlossaryUIHandler Glossary(Transform parent)
+    // The glossary's main panel (a button a list), its sub panel with the lists, and its information panel (the pause menu's too).
+    internal static GlossaryUIHandler Glossary(GlossaryUIHandler glossary)
     {
-        var glossary = SceneKit.Make<GlossaryUIHandler>("Glossary", parent);
         glossary.gameObject.SetActive(false);
         var main = (GameObject)SceneKit.Get(glossary, "_mainPanel");
         main.SetActive(true);

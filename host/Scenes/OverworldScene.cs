@@ -154,7 +154,11 @@ public static class OverworldScene
             slots[i] = SceneKit.Make<T>(prefix + (i + 1), handler.transform);
             SceneKit.Make<SpriteName>("Label", slots[i].transform).Image = slots[i].SlotImage;
             if (slots[i] is InteractablePartyCharacterUILayout)
+            {
                 SceneKit.Make<SpriteName>("HeldItem", slots[i].transform).Image = (Image)SceneKit.Get(slots[i], "_itemImage");
+                foreach (var (part, holder) in new[] { ("_name", "_nameHolder"), ("_partyNumber", "_inPartyHolder"), ("_itemImage", "_itemHolder") })
+                    ((Component)SceneKit.Get(slots[i], part)).transform.SetParent(((GameObject)SceneKit.Get(slots[i], holder)).transform, false); // shown and hidden with its holder
+            }
         }
         SceneKit.Set(handler, field, slots);
     }
@@ -228,16 +232,8 @@ public static class OverworldScene
         SceneKit.Button("Main Menu", pause.transform, pause.OnMainMenuPressed);
         SceneKit.Button("Exit Game", pause.transform, pause.OnExitGamePressed);
         pause.gameObject.SetActive(false);
-        var options = (OptionsUIHandler)SceneKit.Get(pause, "_optionsMenu");
-        SceneKit.Button("Back", options.transform, options.OnBackPressed);
-        var glossary = (GlossaryUIHandler)SceneKit.Get(pause, "_glossaryMenu");
-        SceneKit.Button("Passives", glossary.transform, glossary.OnPassiveShow);
-        SceneKit.Button("Status and Fields", glossary.transform, glossary.OnStatusFieldShow);
-        SceneKit.Button("Keywords", glossary.transform, glossary.OnKeywordsShow);
-        SceneKit.Button("Back", glossary.transform, glossary.OnBackPressed);
-        SceneKit.Button("Close", glossary.transform, glossary.OnClosePressed);
-        options.gameObject.SetActive(false);
-        glossary.gameObject.SetActive(false);
+        MainMenuScene.Options((OptionsUIHandler)SceneKit.Get(pause, "_optionsMenu")); // as in the main menu
+        MainMenuScene.Glossary((GlossaryUIHandler)SceneKit.Get(pause, "_glossaryMenu"));
 
         var input = (OverworldInputManager)SceneKit.Get(manager, "_inputManager");
         var escape = new InputAction("Escape", InputActionType.Button);

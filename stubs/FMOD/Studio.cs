@@ -56,6 +56,9 @@ namespace FMOD.Studio
         /// <summary>The event path this instance plays (kept after release, for tests).</summary>
         public string Path => states.TryGetValue(handle, out var s) ? s.path : null;
 
+        /// <summary>The parameters set on this instance, by name (what the host's `sounds` lists).</summary>
+        public IReadOnlyDictionary<string, float> Parameters => Live?.parameters ?? new Dictionary<string, float>();
+
         public bool isValid() => Live != null;
         public RESULT start() => Do(s =>
         {
@@ -133,6 +136,8 @@ namespace FMOD.Studio
     {
         static readonly Dictionary<string, float> volumes = new Dictionary<string, float>();
         public readonly string path;
+        /// <summary>The volume of each bus given one, by path (what the host's `sounds` lists).</summary>
+        public static IReadOnlyDictionary<string, float> Volumes => volumes;
         public Bus(string path) { this.path = path; }
         public bool isValid() => !string.IsNullOrEmpty(path);
         public RESULT setVolume(float volume) { if (!isValid()) return RESULT.ERR_INVALID_HANDLE; volumes[path] = volume; return RESULT.OK; }
