@@ -1,12 +1,52 @@
+using System;
 using System.Linq;
+using Tools;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 // "TestMenu" (TestMenuManager) into "OW_Scene" (OverworldNewManager): a run prepared, its rooms on the mini map,
-// travel between them and a combat entered.
+// travel between them and a combat entered; "OW_Scene" loaded without a run; a fallen ranked member's refund.
 public class DevOverworldTests
 {
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
+    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
+    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
+
+    static void Do(params string[] commands) { foreach (var command in commands) Program.Command(command); }
+
+    // Until the player can act (past Bosch's combat tips) or the fight is over.
+    static void Ready()
+    {
+        while (true)
+        {
+            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
+            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return;
+            Program.Command("press Continue");
+        }
+    }
+
+    // Each turn every member steps before the weakest enemy and slaps it, until the fight is over; returns the screen after.
+    static string Fight()
+    {
+        for (int turn = 0; turn < 8 && InCombat; turn++)
+        {
+            foreach (var member in Stats.CharactersOnField.Values.ToList())
+            {
+                Ready();
+                if (!InCombat || !Stats.InCombat) break;
+                if (!member.IsAlive) continue;
+                var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).First();
+                Do($"drag Character{member.FieldID} Position{foe.SlotID}", $"click Character{member.FieldID}", "click Slap", "press Fill All", "press Perform Ability");
+            }
+            Ready();
+            if (InCombat && Stats.InCombat) Program.Command("press End Turn");
+        }
+        EngineLoop.RunUntil(() => !InCombat, 3000);
+        return Program.Command("wait 240");
+    }
 
     static string Start(string button)
     {
@@ -47,6 +87,59 @@ public class DevOverworldTests
         var names = Holder.Run.playerData.CharactersInParty.Select(c => c.Character.characterName).ToArray();
         Assert.Equal(2, names.Distinct().Count());
         Assert.All(names, n => Assert.Contains(n, new[] { "Boyle", "Hans", "Nowak" }));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void OWSceneWithoutARunStartsOneAndSoDoesWinningAnAudioGymFight()
+    {
+        GameTest.ClearSaves();
+        Program.Boot();
+        Assert.Contains("Shop room", Program.Command("load OW_Scene"));
+        var starting = Object.FindObjectOfType<OverworldNewManager>().startingCharacters.Select(c => c.characterName);
+        var names = Holder.Run.playerData.CharactersInParty.Select(c => c.Character.characterName).ToArray();
+        Assert.Equal(2, names.Distinct().Count());
+        Assert.All(names, n => Assert.Contains(n, starting));
+
+        Program.Boot();
+        Program.Command("load AudioGymMenu");
+        Program.Command("press Roids");
+        string screen = Fight();
+        Assert.Contains("[scene OW_Scene]", screen);
+        Assert.Contains("Shop room", screen);
+        Assert.Equal(2, Holder.Run.playerData.CharactersInParty.Count());
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void ARankedMemberWhoFallsInAWonFightRefundsPartOfItsRankPrice()
+    {
+        MainMenuTests.BootAfterTutorial();
+        Random.InitState(1);
+        Do("press Start", "press Boyle", "press Embark", "wait 240");
+        // a member ranked up as the rank menu does comes to the fight with 1 health
+        var player = Holder.Run.playerData;
+        int slot = Array.FindIndex(player.CharacterListData, c => c != null && !c.IsMainCharacter);
+        var ranked = (CharacterInGameData)player.CharacterListData[slot];
+        player.RankUpCharacter(slot, CharacterRankUtils.GetRankPrice(1));
+        ranked.SetCurrentHealth(1);
+        int coins = player.PlayerCurrency;
+
+        var zone = Holder.Run.CurrentZoneData;
+        var enemy = zone.ZoneCards.First(c => c.CardType == CardType.EnemyEasy);
+        var ahead = zone.ZonePiles.First(p => p.Cards.Contains(enemy)).GetFirstUnsolvedCard();
+        string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
+        if (ahead != enemy) Do("press " + Label(ahead), "press Bosch");
+        Do("press " + Label(enemy), "click Enemy");
+        string loot = Fight();
+
+        int refund = Mathf.CeilToInt(CharacterRankUtils.GetRankPrice(1) * CharacterRankUtils.expDeathRecoveryPercentage);
+        int gained = Holder.Run.CurrentZoneDB.CalculateBundleLoot(BundleDifficulty.Easy) + refund;
+        Assert.Contains("[scene OWBG_Scene]", loot);
+        Assert.Contains(ranked.Character.characterName, loot);
+        Assert.DoesNotContain(ranked, player.CharacterListData);
+        Assert.Contains("\n" + gained + "\n", Program.Screen(true));
+        Assert.Equal(coins + gained, player.PlayerCurrency);
         Assert.Empty(EngineLoop.Errors);
     }
 }

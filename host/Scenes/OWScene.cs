@@ -1,5 +1,7 @@
 // "OW_Scene": the first overworld, OverworldNewManager with its mini map (one room a room of the zone's map, clicked
-// to travel there; a label shows the room's icon), the world transition and the menus it initializes, closed.
+// to travel there; a label shows the room's icon), the world transition and the menus it initializes, closed; its starting
+// characters, two of which start a run when the scene is loaded with none (on its own, or after a developer combat).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +12,7 @@ public static class OWScene
     {
         var canvas = SceneKit.Make<Canvas>("Canvas").transform;
         var manager = SceneKit.Make<OverworldNewManager>("Overworld", canvas);
+        manager.startingCharacters = new[] { "Burnout_CH", "Boyle_CH", "Hans_CH", "Nowak_CH" }.Select(n => Resources.Load<CharacterSO>("Characters/" + n)).ToArray();
         var miniMap = (MiniMapManager)SceneKit.Get(manager, "_miniMap");
         var room = (MiniMapRoomUI)SceneKit.Get(miniMap, "_roomTemplate");
         SceneKit.Make<RoomIcon>("Label", room.transform).Image = (Image)SceneKit.Get(room, "_roomContentImage");

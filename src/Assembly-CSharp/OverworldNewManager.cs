@@ -713,6 +713,10 @@ public class OverworldNewManager : MonoBehaviour
         index = Random.Range(0, characterPool.Count);
         chosenCharacters.Add(characterPool[index]);
 
+        runData.InitializeRun(_informationHolder.Game, chosenCharacters.ConvertAll(c => new InitialCharacter(c, 0, Random.Range(0, 3), c == chosenCharacters[0])).ToArray(), _informationHolder.GetZoneDBs());
+        _informationHolder.PrepareGameRun(runData);
+        yield return runData.InitializeDataBase(_informationHolder.Game, _informationHolder.ItemPoolDB);
+
         yield return InitializeZone();
     }
 
@@ -865,7 +869,7 @@ public class OverworldNewManager : MonoBehaviour
             
             if (dd.givesExp)
             {
-                CharacterRankUtils.AddExpRecoveryPercentage(acumExpRecovery, removedCharacter.Rank);
+                acumExpRecovery = CharacterRankUtils.AddExpRecoveryPercentage(acumExpRecovery, removedCharacter.Rank);
             }
         }
 

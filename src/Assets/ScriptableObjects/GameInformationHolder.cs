@@ -145,7 +145,7 @@ public class GameInformationHolder : ScriptableObject
                 {
                     continue;
                 }
-                Tools.CharacterRankUtils.AddExpRecoveryPercentage(rankMultiplierExp, removedCharacter.Rank);
+                rankMultiplierExp = Tools.CharacterRankUtils.AddExpRecoveryPercentage(rankMultiplierExp, removedCharacter.Rank);
             }
 
             casualtiesInfo.Add(new CombatLootData(deadCharacterInfo));
@@ -289,7 +289,7 @@ public class GameInformationHolder : ScriptableObject
                 {
                     continue;
                 }
-                Tools.CharacterRankUtils.AddExpRecoveryPercentage(rankMultiplierExp, removedCharacter.Rank);
+                rankMultiplierExp = Tools.CharacterRankUtils.AddExpRecoveryPercentage(rankMultiplierExp, removedCharacter.Rank);
             }
 
             casualtiesInfo.Add(new CombatLootData(deadCharacterInfo));
