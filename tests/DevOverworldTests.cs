@@ -77,6 +77,10 @@ public class DevOverworldTests
         Assert.Equal("Default_CombatEnv", combat.combatEnvironmentPrefabName);
         Assert.Equal(new[] { "Mung", "Keko" }, combat.enemyBundle.Enemies.Select(e => e.enemy.enemyName));
         Assert.Equal(run.playerData.CharactersInParty, combat.CharactersData);
+
+        Assert.Contains("[button Continue]", Fight()); // won: the loot screen, then the map
+        Program.Command("press Continue");
+        Assert.DoesNotContain("[button Continue]", Program.Screen(true));
         Assert.Empty(EngineLoop.Errors);
     }
 

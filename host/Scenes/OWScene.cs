@@ -18,7 +18,8 @@ public static class OWScene
         SceneKit.Make<RoomIcon>("Label", room.transform).Image = (Image)SceneKit.Get(room, "_roomContentImage");
         room.gameObject.SetActive(false);
         ((Component)SceneKit.Get(miniMap, "_roomConnectionTemplate")).gameObject.SetActive(false);
-        foreach (var menu in new[] { "_mainUIHandler", "_extraUIHandler", "_lootUIHandler", "_confirmDialogHandler" })
+        OverworldScene.BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler")); // as the main overworld's
+        foreach (var menu in new[] { "_mainUIHandler", "_extraUIHandler", "_confirmDialogHandler" })
             ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
     }
 

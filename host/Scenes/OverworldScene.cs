@@ -200,7 +200,7 @@ public static class OverworldScene
         SceneKit.Button("Exchange", extra.transform.parent, extra.TestCharMenu);
     }
 
-    static void BuildLoot(OverworldLootUIHandler loot)
+    internal static void BuildLoot(OverworldLootUIHandler loot)
     {
         foreach (var field in new[] { "_gainedCurrencyLayout", "_playerCurrencyLayout", "_withLootGainedCurrencyLayout", "_withLootPlayerCurrencyLayout" })
             Own<PriceUILayout>(loot, field, field.TrimStart('_'));
