@@ -61,25 +61,25 @@ public static class Program
                 var button = FindButton(rest);
                 if (button == null) return $"No button \"{rest}\" on screen.";
                 if (!button.IsInteractable()) return $"\"{rest}\" can't be pressed now.";
-                button.onClick.Invoke();
+                Handle(() => { button.onClick.Invoke(); return true; });
                 break;
             case "click":
                 var clicked = Find(rest);
-                if (clicked == null || !ExecuteEvents.Execute(clicked, Pointer(clicked), ExecuteEvents.pointerClickHandler))
+                if (clicked == null || !Handle(() => ExecuteEvents.Execute(clicked, Pointer(clicked), ExecuteEvents.pointerClickHandler)))
                     return $"Nothing \"{rest}\" to click on screen.";
                 break;
             case "point":
                 var pointed = Find(rest);
                 if (pointed == null) return $"Nothing \"{rest}\" to point at on screen.";
-                if (s_pointed != null) ExecuteEvents.Execute(s_pointed, Pointer(s_pointed), ExecuteEvents.pointerExitHandler);
-                ExecuteEvents.Execute(s_pointed = pointed, Pointer(pointed), ExecuteEvents.pointerEnterHandler);
+                if (s_pointed != null) Handle(() => ExecuteEvents.Execute(s_pointed, Pointer(s_pointed), ExecuteEvents.pointerExitHandler));
+                Handle(() => ExecuteEvents.Execute(s_pointed = pointed, Pointer(pointed), ExecuteEvents.pointerEnterHandler));
                 break;
             case "set":
                 int cut = rest.LastIndexOf(' ');
                 var slider = cut > 0 ? Find(rest[..cut])?.GetComponent<Slider>() : null;
                 if (slider == null || !float.TryParse(rest[(cut + 1)..], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
                     return "set needs a slider on screen and a number.";
-                slider.value = value;
+                Handle(() => { slider.value = value; return true; });
                 break;
             case "drag":
                 var names = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -87,17 +87,17 @@ public static class Program
                 var to = names.Length == 2 ? Find(names[1]) : null;
                 if (from == null || to == null) return "drag needs two objects on screen.";
                 var data = Pointer(from);
-                ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
+                Handle(() => ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler));
                 data.pointerEnter = to;
-                ExecuteEvents.Execute(to, data, ExecuteEvents.dropHandler);
-                ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
+                Handle(() => ExecuteEvents.Execute(to, data, ExecuteEvents.dropHandler));
+                Handle(() => ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler));
                 break;
             case "wait":
                 if (!int.TryParse(rest, out frames) || frames < 0) return "wait needs a number of frames.";
                 break;
             case "load":
                 if (!Application.CanStreamedLevelBeLoaded(rest)) return $"No scene \"{rest}\".";
-                SceneManager.LoadScene(rest);
+                Handle(() => { SceneManager.LoadScene(rest); return true; });
                 break;
             case "show":
                 return Screen(true);
@@ -106,8 +106,21 @@ public static class Program
             default:
                 return $"Unknown command \"{words[0]}\". {Help}";
         }
-        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) EngineLoop.Step();
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) Handle(() => { EngineLoop.Step(); return true; });
         return Screen(false);
+    }
+
+    /// <summary>Runs an input handler or a frame as Unity does: an exception it throws is logged, and the program goes on.</summary>
+    static bool Handle(Func<bool> call)
+    {
+        try { return call(); }
+        catch (Exception e)
+        {
+            if (e is System.Reflection.TargetInvocationException t && t.InnerException != null) e = t.InnerException;
+            EngineLoop.Errors.Add(e);
+            Debug.LogException(e);
+            return true;
+        }
     }
 
     static PointerEventData Pointer(GameObject target) =>

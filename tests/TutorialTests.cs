@@ -9,16 +9,25 @@ using Xunit;
 public class TutorialTests
 {
     static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
+    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
+    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
 
-    // Enters the room's combat ("CombatScene" until its first tutorial line), then wins it as the combat does:
-    // results in the shared data, back to the overworld it came from, the loot screen's "Continue".
+    // Enters the room's combat and plays it as a new player would, past Bosch's tips: each turn Burnout steps before
+    // the weakest enemy and scorches it (or slaps it when the pigment can't pay for Scorch); back in the overworld, "Continue".
     static string Fight()
     {
-        string combat = Do("click Enemy", "wait 300");
-        var data = SceneKit.Asset<GameInformationHolder>().CombatData;
-        data.CombatResults = new PostCombatResults();
-        SceneManager.LoadScene(data.owSceneName);
-        return combat + Do("wait 240", "press Continue");
+        string log = Do("click Enemy", "wait 300");
+        for (int step = 0; step < 30 && InCombat; step++)
+        {
+            EngineLoop.RunUntil(() => !InCombat || Program.FindButton("Continue") != null || Stats.InCombat && !Stats.PlayerInputLocked, 3000);
+            if (Program.FindButton("Continue") != null) { log += Do("press Continue"); continue; }
+            var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
+            if (!InCombat || foe == null) continue;
+            log += Do($"drag Character0 Position{foe.SlotID}", "click Character0", "click Scorch", "press Fill All");
+            if (Program.FindButton("Perform Ability") == null) log += Do("click Slap", "press Fill All");
+            log += Do("press PerformAbility", "press End Turn");
+        }
+        return log + Do("wait 240", "press Continue");
     }
 
     [Fact]
@@ -41,13 +50,16 @@ public class TutorialTests
 
         string last = Do("press Bosch", "press Enemies") + Fight();
         Assert.Contains("Bosch: You are ready", last);
-        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
+        Assert.Contains("[scene MainMenu_Scene]", last);
         Assert.True(SaveManager.LoadFirstTutorialState());
         string menu = Program.Boot();
         Assert.Contains("[button Start]", menu);
         Assert.Contains("New party member unlocked", menu); // the tutorial unlocked the second party member a run needs
-        Program.Command("press Start");
+        Do("press Start", "press Boyle", "press Leave out ability 2");
         Assert.Contains("[scene OWBG_Scene]", Program.Command("press Embark"));
+        var boyle = SaveManager.LoadRunData(false).playerSaveData.characterList.Single(c => c?.characterPathName == "Boyle_CH");
+        var abilities = LoadedAssetsHandler.GetCharacter("Boyle_CH").rankedData[0].rankAbilities;
+        Assert.Equal("Shove Ward", abilities[boyle.firstAbility].ability.abilityName + " " + abilities[boyle.secondAbility].ability.abilityName);
         Assert.Empty(EngineLoop.Errors);
     }
 

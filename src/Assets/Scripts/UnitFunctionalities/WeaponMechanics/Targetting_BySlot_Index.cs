@@ -1,5 +1,6 @@
 // The targetting an ability's data names: the slots at the given offsets from the caster's slot, on the allies' or
-// the opponents' side (offset 0 is the slot in front of the caster, or the caster's own slot for allies).
+// the opponents' side (offset 0 is the slot in front of the caster, or the caster's own slot for allies). The targets
+// are slots, empty or not.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +12,7 @@ public class Targetting_BySlot_Index : BaseCombatTargettingSO
     public int[] slotPointerDirections = new int[] { 0 };
 
     public override bool AreTargetAllies => getAllies;
-    public override bool AreTargetSlots => false;
+    public override bool AreTargetSlots => true;
 
     public override TargetSlotInfo[] GetTargets(SlotsCombat slots, int casterSlotID, bool isCasterCharacter)
     {
