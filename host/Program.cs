@@ -15,6 +15,9 @@ public static class Program
     /// <summary>Frames run after each command, so that fades and coroutines it starts can end.</summary>
     public const int FramesPerCommand = 240;
 
+    /// <summary>Frames between two looks at the screen while a command's frames run (a tenth of a second or so).</summary>
+    const int LookEvery = 8;
+
     const string Help = "commands: press <button> | click <object> | point <object> | set <slider> <value> | drag <object> <object> | wait <frames> | load <scene> | show | scene | quit";
 
     static GameObject s_pointed;
@@ -43,6 +46,7 @@ public static class Program
         Tools.MiscUtils.gamestarted = false;
         Scenes.Install();
         s_lastScreen.Clear();
+        s_appeared.Clear();
         SceneManager.LoadScene(Scenes.First);
         EngineLoop.Run(FramesPerCommand);
         return Screen(false);
@@ -64,12 +68,12 @@ public static class Program
                 button.onClick.Invoke();
                 break;
             case "click":
-                var clicked = Find(rest);
+                var clicked = Find(rest, typeof(IPointerClickHandler));
                 if (clicked == null || !ExecuteEvents.Execute(clicked, Pointer(clicked), ExecuteEvents.pointerClickHandler))
                     return $"Nothing \"{rest}\" to click on screen.";
                 break;
             case "point":
-                var pointed = Find(rest);
+                var pointed = Find(rest, typeof(IPointerEnterHandler));
                 if (pointed == null) return $"Nothing \"{rest}\" to point at on screen.";
                 if (s_pointed != null) ExecuteEvents.Execute(s_pointed, Pointer(s_pointed), ExecuteEvents.pointerExitHandler);
                 ExecuteEvents.Execute(s_pointed = pointed, Pointer(pointed), ExecuteEvents.pointerEnterHandler);
@@ -83,8 +87,8 @@ public static class Program
                 break;
             case "drag":
                 var names = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-                var from = names.Length == 2 ? Find(names[0]) : null;
-                var to = names.Length == 2 ? Find(names[1]) : null;
+                var from = names.Length == 2 ? Find(names[0], typeof(IBeginDragHandler)) : null;
+                var to = names.Length == 2 ? Find(names[1], typeof(IDropHandler)) : null;
                 if (from == null || to == null) return "drag needs two objects on screen.";
                 var data = Pointer(from);
                 ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
@@ -106,7 +110,12 @@ public static class Program
             default:
                 return $"Unknown command \"{words[0]}\". {Help}";
         }
-        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) EngineLoop.Step();
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)
+        {
+            string scene = SceneManager.GetActiveScene().name;
+            EngineLoop.Step();
+            if (i % LookEvery == 0 && scene == SceneManager.GetActiveScene().name) Look(); // a scene just loaded shows from its first frame on
+        }
         return Screen(false);
     }
 
@@ -117,34 +126,71 @@ public static class Program
     public static Button FindButton(string name) =>
         SceneKit.ActiveObjects().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && (Same(b.name, name) || Same(Label(b.gameObject), name)));
 
-    /// <summary>The active object with this name (or label).</summary>
-    public static GameObject Find(string name) =>
-        SceneKit.ActiveObjects().FirstOrDefault(g => Same(g.name, name)) ?? SceneKit.ActiveObjects().FirstOrDefault(g => Same(Label(g), name));
+    /// <summary>The active object with this name (or label); of those, the first that takes the pointer's event.</summary>
+    public static GameObject Find(string name, Type handler = null)
+    {
+        var found = SceneKit.ActiveObjects().Where(g => Same(g.name, name)).Concat(SceneKit.ActiveObjects().Where(g => Same(Label(g), name))).ToList();
+        return found.FirstOrDefault(g => handler != null && g.GetComponent(handler) != null) ?? found.FirstOrDefault();
+    }
 
     static bool Same(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
 
     static string Label(GameObject g) =>
         g.GetComponentInChildren<Text>()?.text ?? g.GetComponentInChildren<TMP_Text>()?.text;
 
-    /// <summary>The texts and buttons the active UI shows: all of them, or those new since the last look.</summary>
+    // Lines that came on screen during a command's frames, in the order they came (pop-ups that come and go too).
+    static readonly List<string> s_appeared = new List<string>();
+
+    static void Look()
+    {
+        var lines = Lines();
+        foreach (var line in lines.Where(l => !s_lastScreen.Contains(l) && !s_appeared.Contains(l)))
+        {
+            s_appeared.RemoveAll(l => line.StartsWith(l)); // a text being typed out shows once, whole
+            s_appeared.Add(line);
+        }
+        s_lastScreen = new HashSet<string>(lines);
+    }
+
+    /// <summary>The texts and buttons the active UI shows: all of them, or those that came on screen since the last look.</summary>
     public static string Screen(bool all)
+    {
+        var lines = Lines();
+        var shown = all ? lines : s_appeared.Concat(lines.Where(l => !s_lastScreen.Contains(l) && !s_appeared.Contains(l))).ToList();
+        s_appeared.Clear();
+        s_lastScreen = new HashSet<string>(lines);
+        return string.Join(Environment.NewLine, shown);
+    }
+
+    // A row (an object laid out by a HorizontalLayoutGroup) is one line: its name, then what each child shows.
+    static List<string> Lines()
     {
         var lines = new List<string> { "[scene " + SceneManager.GetActiveScene().name + "]" };
         foreach (var g in SceneKit.ActiveObjects())
         {
+            if (g.transform.parent?.GetComponentInParent<HorizontalLayoutGroup>() != null) continue;
+            if (g.GetComponent<HorizontalLayoutGroup>() != null)
+            {
+                var parts = Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i))
+                    .Select(c => string.Join(" ", c.GetComponentsInChildren<Transform>().Select(t => Shown(t.gameObject)).Where(x => x != null)))
+                    .Where(p => p != "").ToList();
+                if (parts.Count > 0) lines.Add(g.name + ": " + string.Join(", ", parts));
+                continue;
+            }
             if (g.GetComponent<Button>() is Button b)
                 lines.Add($"[button {Label(g) ?? g.name}{(b.IsInteractable() ? "" : " (disabled)")}]");
             else if (g.GetComponent<Toggle>() is Toggle t)
                 lines.Add($"[toggle {g.name}: {(t.isOn ? "on" : "off")}]");
             else if (g.GetComponent<Slider>() is Slider s)
                 lines.Add($"[slider {g.name}: {s.value}]");
-            else if (g.GetComponent<Text>() is Text text && text.enabled && !string.IsNullOrWhiteSpace(text.text) && g.transform.parent?.GetComponent<Button>() == null)
-                lines.Add(text.text);
-            else if (g.GetComponent<TMP_Text>() is TMP_Text tmp && tmp.enabled && !string.IsNullOrWhiteSpace(tmp.text) && g.transform.parent?.GetComponent<Button>() == null)
-                lines.Add(tmp.text);
+            else if (g.transform.parent?.GetComponent<Button>() == null && Shown(g) is string text)
+                lines.Add(text);
         }
-        var shown = all ? lines : lines.Where(l => !s_lastScreen.Contains(l)).ToList();
-        s_lastScreen = new HashSet<string>(lines);
-        return string.Join(Environment.NewLine, shown);
+        return lines;
     }
+
+    // The text an object shows, if any.
+    static string Shown(GameObject g) =>
+        g.activeInHierarchy && g.GetComponent<Text>() is Text text && text.enabled && !string.IsNullOrWhiteSpace(text.text) ? text.text
+        : g.activeInHierarchy && g.GetComponent<TMP_Text>() is TMP_Text tmp && tmp.enabled && !string.IsNullOrWhiteSpace(tmp.text) ? tmp.text : null;
 }

@@ -139,3 +139,18 @@ public static class SceneKit
     public static IEnumerable<GameObject> ActiveObjects() =>
         Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy);
 }
+
+// Nothing is drawn: a label shows the name of the sprite an image or renderer holds (a card's sign, a character).
+public class SpriteName : MonoBehaviour
+{
+    public Image Image;
+    public SpriteRenderer Renderer;
+    public bool NamesParent; // the parent (a loot entry made from a template) goes by the sprite's name too
+    public bool WithPlace; // the label starts with its parent's name (a slot in a bar), as the place the sprite is drawn at
+    void Update()
+    {
+        var sprite = Image != null ? (Image.gameObject.activeInHierarchy && Image.enabled ? Image.sprite : null) : Renderer != null && Renderer.enabled ? Renderer.sprite : null;
+        (GetComponent<Text>() ?? gameObject.AddComponent<Text>()).text = sprite == null ? "" : WithPlace ? transform.parent.name + " " + sprite.name : sprite.name;
+        if (NamesParent && sprite != null) transform.parent.name = sprite.name;
+    }
+}

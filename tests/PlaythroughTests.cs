@@ -54,7 +54,8 @@ public class PlaythroughTests
                 PlayerTurn();
                 var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
                 if (foe == null) break;
-                Do($"drag Character{i} Position{foe.SlotID}", $"click Character{i}", "click Slap", "press Fill All", "press Perform Ability");
+                var member = Stats.CharactersOnField.Values.FirstOrDefault(c => c.FieldID == i);
+                if (member != null) Do($"drag Character{member.SlotID} Position{foe.SlotID}", $"click Character{foe.SlotID}", "click Slap", "press Fill All", "press Perform Ability");
                 health = Stats.Characters.Values.ToDictionary(c => c.Name, c => c.CurrentHealth);
             }
             if (Stats.InCombat) { PlayerTurn(); Program.Command("press End Turn"); }
@@ -88,7 +89,7 @@ public class PlaythroughTests
             var free = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).Select(e => e.SlotID)
                 .FirstOrDefault(s => !Stats.CharactersOnField.Values.Any(c => c.IsAlive && c.SlotID == s), -1);
             var idle = Stats.CharactersOnField.Values.FirstOrDefault(c => c.IsAlive && !Stats.EnemiesOnField.Values.Any(e => e.IsAlive && e.SlotID == c.SlotID));
-            if (free >= 0 && idle != null) Program.Command($"drag Character{idle.FieldID} Position{free}");
+            if (free >= 0 && idle != null) Program.Command($"drag Character{idle.SlotID} Position{free}");
             Program.Command("press End Turn");
         }
         string over = "";

@@ -45,27 +45,64 @@ public static class CombatScene
         var characters = (CharacterZoneHandler)SceneKit.Get(ui, "_characterZone");
         var characterInfos = Many<CharacterInfoLayout>("CharacterInfo", CharacterSlots, characters.transform);
         SceneKit.Set(characters, "_characters", characterInfos);
-        for (int i = 0; i < CharacterSlots; i++) ((Component)SceneKit.Get(characterInfos[i], "_character")).name = "Character" + i; // clicked and dragged by the player
-        var characterSlots = Many<CharacterSlotLayout>("CharacterSlot", CharacterSlots, characters.transform);
+        // A member is one row (its sprite, health and status effects) that moves to its slot's holder and goes by its slot
+        var members = new CharacterInFieldLayout[CharacterSlots];
+        for (int i = 0; i < CharacterSlots; i++)
+        {
+            var member = members[i] = (CharacterInFieldLayout)SceneKit.Get(characterInfos[i], "_character");
+            member.name = "Character" + i;
+            SceneKit.Set(member, "_rootTransform", member.gameObject.AddComponent<RectTransform>());
+            Row(member, (Image)SceneKit.Get(member, "_renderer"));
+            Under(member, characterInfos[i], "_health", "_statusListLayout");
+            member.gameObject.SetActive(false);
+        }
+        // A slot is a row of its field effects, and where a dragged member is dropped
+        var characterSlots = Many<CharacterSlotLayout>("Position", CharacterSlots, characters.transform);
         SceneKit.Set(characters, "_slots", characterSlots);
-        for (int i = 0; i < CharacterSlots; i++) ((Component)SceneKit.Get(characterSlots[i], "_slotDropLayout")).name = "Position" + i; // where a dragged member is dropped
+        foreach (var slot in characterSlots)
+        {
+            ((Component)SceneKit.Get(slot, "_slotDropLayout")).gameObject.SetActive(false);
+            SceneKit.Set(slot, "_slotDropLayout", slot.gameObject.AddComponent<SlotZoneDetectorLayout>());
+            Row(slot, null);
+            Under(slot, slot, "_swapLayout", "_fieldListLayout");
+        }
         foreach (var holders in new[] { "_slotBackHolders", "_slotFrontHolders", "_characterBackHolders", "_characterFrontHolders" })
             SceneKit.Set(characters, holders, Enumerable.Range(0, CharacterSlots).Select(i => SceneKit.Make<Transform>(holders.TrimStart('_') + i, characters.transform)).ToArray());
         var enemies = (EnemyZoneHandler)SceneKit.Get(ui, "_enemyZone");
-        SceneKit.Set(enemies, "_enemies", Many<EnemyInfoLayout>("Enemy", EnemySlots, enemies.transform));
-        SceneKit.Set(enemies, "_slots", Many<EnemySlotLayout>("EnemySlot", EnemySlots, enemies.transform));
-        SceneKit.Set(enemies, "_uiSlots", Many<EnemySlotUILayout>("EnemySlotUI", EnemySlots, enemies.transform));
+        // An enemy's UI is one row (its sprite, health and status effects) shown while it is on the field
+        var enemyInfos = Many<EnemyInfoLayout>("EnemyInfo", EnemySlots, enemies.transform);
+        SceneKit.Set(enemies, "_enemies", enemyInfos);
+        foreach (var info in enemyInfos)
+        {
+            var holder = (Component)SceneKit.Get(info, "_uiHolder");
+            holder.name = "Enemy";
+            Row(holder, null);
+            SceneKit.Make<SpriteName>("Label", holder.transform);
+            Under(holder, info, "_health", "_statusListLayout");
+            var turn = SceneKit.Make<Text>("Turn", holder.transform); // the outline an enemy has on its turn
+            turn.text = "(its turn)";
+            turn.gameObject.SetActive(false);
+            holder.gameObject.SetActive(false);
+        }
+        var enemySlots = Many<EnemySlotLayout>("EnemySlot", EnemySlots, enemies.transform);
+        SceneKit.Set(enemies, "_slots", enemySlots);
+        for (int i = 0; i < EnemySlots; i++) ((GameObject)SceneKit.Get(enemySlots[i], "_gridObject")).transform.position = new Vector3(i, 0, 0); // the slots stand in a line
+        var enemySlotUIs = Many<EnemySlotUILayout>("EnemyPosition", EnemySlots, enemies.transform);
+        SceneKit.Set(enemies, "_uiSlots", enemySlotUIs);
+        foreach (var slot in enemySlotUIs) { Row(slot, null); Under(slot, slot, "_fieldListLayout"); }
 
         // Mana bars, cost bar and its buttons
         var mainBar = (ManaBarLayout)SceneKit.Get(ui, "_mainManaBar");
         SceneKit.Set(mainBar, "_type", ManaBarType.Main);
-        SceneKit.Set(mainBar, "_slots", Many<ManaSlotLayout>("ManaSlot", MainManaSlots, mainBar.transform));
+        SceneKit.Set(mainBar, "_slots", Pigments("ManaSlot", MainManaSlots, mainBar.transform));
         var yellowBar = (ManaBarLayout)SceneKit.Get(ui, "_yellowManaBar");
         SceneKit.Set(yellowBar, "_type", ManaBarType.Yellow);
-        SceneKit.Set(yellowBar, "_slots", Many<ManaSlotLayout>("YellowSlot", YellowManaSlots, yellowBar.transform));
+        SceneKit.Set(yellowBar, "_slots", Pigments("YellowSlot", YellowManaSlots, yellowBar.transform));
         SceneKit.Set(SceneKit.Get(ui, "_manaOverflow"), "_exposedSlots", Enumerable.Range(0, 3).Select(i => SceneKit.Make<Image>("Overflow" + i, yellowBar.transform)).ToArray());
         var cost = (AttackCostLayout)SceneKit.Get(ui, "_characterCost");
-        SceneKit.Set(cost, "_costSlots", Many<ManaSlotLayout>("CostSlot", CostSlots, cost.transform));
+        var costSlots = Pigments("CostSlot", CostSlots, SceneKit.Make<HorizontalLayoutGroup>("Cost", cost.transform).transform);
+        foreach (var slot in costSlots) Label(slot, (Image)SceneKit.Get(slot, "_manaSlotImage"), true).transform.SetAsFirstSibling(); // the cost's pigment colour
+        SceneKit.Set(cost, "_costSlots", costSlots);
         var perform = (Button)SceneKit.Get(cost, "_performAttackButton");
         perform.name = "PerformAbility";
         perform.onClick.AddListener(cost.OnPerformAbilityButtonPressed);
@@ -84,6 +121,23 @@ public static class CombatScene
         SceneKit.Make<Text>("Label", endTurn.transform).text = "End Turn";
         endTurn.onClick.AddListener(nextTurn.EndTurnButtonPressed);
         ((Component)SceneKit.Get(manager, "_pauseHandler")).gameObject.SetActive(false);
+
+        // The timeline: a row of the enemies' turns, each showing its enemy's sprite
+        var timeline = (TimelineZoneLayout)SceneKit.Get(ui, "_timeline");
+        var turns = (Component)SceneKit.Get(timeline, "_contentRect");
+        turns.name = "Timeline";
+        turns.gameObject.AddComponent<HorizontalLayoutGroup>();
+        var turnTemplate = (TimelineSlotLayout)SceneKit.Get(timeline, "_slotTemplate");
+        Label(turnTemplate, (Image)SceneKit.Get(turnTemplate, "_enemyIcon"), true);
+
+        // The unit shown in the information zone
+        var infoZone = (InformationZoneLayout)SceneKit.Get(ui, "_infoZone");
+        infoZone.name = "Info";
+        Row(infoZone, null);
+        Health(infoZone, "_unitHealthBar");
+        ((Component)SceneKit.Get(infoZone, "_unitNameText")).transform.SetAsFirstSibling();
+        infoZone.gameObject.SetActive(false);
+        SceneKit.Make<CombatPlaces>("Places").Set(members, enemyInfos, turns.transform);
 
         // The 3D pop-ups' text options (data assets of the scene)
         var popUps = (PopUpHandler3D)SceneKit.Get(ui, "_popUpHandler3D");
@@ -106,6 +160,91 @@ public static class CombatScene
                 new RuntimeAnimatorController.Transition { from = "ActionInformation_Shown", to = "ActionInformation_Hidden", parameter = "IsShowing", value = 0 },
             },
         };
+    }
+
+    // Nothing is drawn: a row lists what its children show; the image's sprite is named by a label.
+    static void Row(Component row, Image image)
+    {
+        row.gameObject.AddComponent<HorizontalLayoutGroup>();
+        if (image != null) Label(row, image, false);
+    }
+
+    static SpriteName Label(Component parent, Image image, bool withPlace)
+    {
+        var label = SceneKit.Make<SpriteName>("Label", parent.transform);
+        label.Image = image;
+        label.WithPlace = withPlace;
+        return label;
+    }
+
+    // The owner's parts (a health bar, an effect list, a text) laid out in the row; health reads "current / max",
+    // effect lists get their icons (each showing its sprite, then its text).
+    static void Under(Component row, object owner, params string[] fields)
+    {
+        foreach (var field in fields)
+        {
+            var part = (Component)SceneKit.Get(owner, field);
+            part.transform.SetParent(row.transform, false);
+            if (part is CombatHealthBarLayout) Health(owner, field);
+            if (part is UnitEffectListLayout list)
+            {
+                var icons = Many<CombatInfoIconLayout>("Effect", 5, list.transform);
+                foreach (var icon in icons)
+                {
+                    Label(icon, (Image)SceneKit.Get(icon, "_iconImage"), false);
+                    ((Component)SceneKit.Get(icon, "_iconText")).transform.SetAsLastSibling();
+                }
+                SceneKit.Set(list, "_slotList", icons);
+                SceneKit.Set(list, "_tooltipType", (owner is EnemyInfoLayout ? "En" : "Ch") + (field == "_fieldListLayout" ? "Field" : "Status"));
+            }
+        }
+    }
+
+    static void Health(object owner, string field)
+    {
+        var bar = (Component)SceneKit.Get(owner, field);
+        bar.name = "Health";
+        SceneKit.Make<Text>("Slash", bar.transform).text = "/";
+        ((Component)SceneKit.Get(bar, "_unitMaxHealthText")).transform.SetAsLastSibling();
+    }
+
+    // A bar's pigment slots, each labelled with its place and the pigment it holds.
+    static ManaSlotLayout[] Pigments(string name, int count, Transform bar)
+    {
+        if (bar.GetComponent<HorizontalLayoutGroup>() == null) bar.gameObject.AddComponent<HorizontalLayoutGroup>();
+        var slots = Many<ManaSlotLayout>(name, count, bar);
+        foreach (var slot in slots) Label(slot, (Image)SceneKit.Get(slot, "_manaImage"), true);
+        return slots;
+    }
+
+    // Names what the game places at run time by where it stands, as the scene's objects go by their slots: a member
+    // by its slot, an enemy (and its UI) by the slot under it, a timeline entry by its turn; an enemy's UI shows its
+    // sprite and, on its turn, its outline.
+    class CombatPlaces : MonoBehaviour
+    {
+        CharacterInFieldLayout[] _members;
+        EnemyInfoLayout[] _enemies;
+        Transform _turns;
+
+        public void Set(CharacterInFieldLayout[] members, EnemyInfoLayout[] enemies, Transform turns) { _members = members; _enemies = enemies; _turns = turns; }
+
+        void Awake() => LateUpdate();
+
+        void LateUpdate()
+        {
+            foreach (var member in _members) member.name = "Character" + member.SlotID;
+            foreach (var info in _enemies)
+            {
+                var enemy = info.FieldEntity;
+                var holder = (Component)SceneKit.Get(info, "_uiHolder");
+                if (enemy == null || !holder.gameObject.activeSelf) continue;
+                enemy.name = holder.name = "Enemy" + Mathf.FloorToInt(enemy.Position.x + 0.01f);
+                holder.GetComponentInChildren<SpriteName>().Renderer = (SpriteRenderer)SceneKit.Get(enemy, "_renderer");
+                holder.transform.Find("Turn").gameObject.SetActive(enemy.TurnSelected);
+            }
+            for (int i = 0; i < _turns.childCount; i++)
+                if (_turns.GetChild(i).GetComponent<TimelineSlotLayout>() is TimelineSlotLayout turn) turn.name = "Turn" + (turn.TimelineSlotID + 1);
+        }
     }
 
     static ManaColorSO Pigment(string name) => Resources.Load<ManaColorSO>("ManaColors/" + name + "_Pigment");

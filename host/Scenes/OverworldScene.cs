@@ -260,18 +260,4 @@ public static class OverworldScene
         Replace(owner, field, part);
         return part;
     }
-
-    // Nothing is drawn: a label shows the name of the sprite an image or renderer holds (a card's sign, a character).
-    class SpriteName : MonoBehaviour
-    {
-        public Image Image;
-        public SpriteRenderer Renderer;
-        public bool NamesParent; // the parent (a loot entry made from a template) goes by the sprite's name too
-        void Update()
-        {
-            var sprite = Image != null ? (Image.gameObject.activeInHierarchy ? Image.sprite : null) : Renderer != null && Renderer.enabled ? Renderer.sprite : null;
-            (GetComponent<Text>() ?? gameObject.AddComponent<Text>()).text = sprite != null ? sprite.name : "";
-            if (NamesParent && sprite != null) transform.parent.name = sprite.name;
-        }
-    }
 }
