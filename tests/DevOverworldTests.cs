@@ -12,41 +12,9 @@ using Random = UnityEngine.Random;
 public class DevOverworldTests
 {
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
-    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
-    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
-
     static void Do(params string[] commands) { foreach (var command in commands) Program.Command(command); }
 
-    // Until the player can act (past Bosch's combat tips) or the fight is over.
-    static void Ready()
-    {
-        while (true)
-        {
-            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
-            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return;
-            Program.Command("press Continue");
-        }
-    }
-
-    // Each turn every member steps before the weakest enemy and slaps it, until the fight is over; returns the screen after.
-    static string Fight()
-    {
-        for (int turn = 0; turn < 8 && InCombat; turn++)
-        {
-            foreach (var member in Stats.CharactersOnField.Values.ToList())
-            {
-                Ready();
-                if (!InCombat || !Stats.InCombat) break;
-                if (!member.IsAlive) continue;
-                var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).First();
-                Do($"drag Character{member.FieldID} Position{foe.SlotID}", $"click Character{member.FieldID}", "click Slap", "press Fill All", "press Perform Ability");
-            }
-            Ready();
-            if (InCombat && Stats.InCombat) Program.Command("press End Turn");
-        }
-        EngineLoop.RunUntil(() => !InCombat, 3000);
-        return Program.Command("wait 240");
-    }
+    static string Fight() => GameTest.Fight("Slap");
 
     static string Start(string button)
     {

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is one static world: the tests run one at a time.
@@ -23,5 +26,59 @@ public static class GameTest
     public static void ClearSaves()
     {
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
+    }
+
+    static CombatStats Stats => (CombatStats)SceneKit.Get(UnityEngine.Object.FindObjectOfType<CombatManager>(), "_stats");
+    public static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
+
+    /// <summary>Until the player can act (past Bosch's combat tips, which it returns) or the fight is over.</summary>
+    public static string PlayerTurn()
+    {
+        string tips = "";
+        while (true)
+        {
+            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
+            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return tips;
+            tips += Program.Command("press Continue");
+        }
+    }
+
+    /// <summary>Plays the fight to its end as typed: each turn every member steps before the weakest enemy and uses
+    /// the first of these abilities its pigment pays for; returns what the screen showed, up to the scene after.</summary>
+    public static string Fight(params string[] abilities)
+    {
+        string log = "";
+        for (int turn = 0; turn < 12 && InCombat; turn++)
+        {
+            foreach (var member in Stats.CharactersOnField.Values.ToList())
+            {
+                log += PlayerTurn();
+                if (!InCombat || !Stats.InCombat) break;
+                var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
+                if (!member.IsAlive || foe == null) continue;
+                log += Program.Command($"drag Character{member.SlotID} Position{foe.SlotID}") + Program.Command($"click Character{foe.SlotID}");
+                foreach (var ability in abilities)
+                {
+                    log += Program.Command("click " + ability) + Program.Command("press Fill All");
+                    if (Program.FindButton("Perform Ability") != null) break;
+                }
+                log += Program.Command("press PerformAbility");
+            }
+            log += PlayerTurn();
+            if (InCombat && Stats.InCombat) log += Program.Command("press End Turn");
+        }
+        return log + Leave();
+    }
+
+    /// <summary>Out of the fight that has ended, past what it still shows (tips, the game over's lines); returns it all.</summary>
+    public static string Leave()
+    {
+        string log = "";
+        for (int i = 0; i < 8 && InCombat; i++)
+        {
+            EngineLoop.RunUntil(() => !InCombat || Program.FindButton("Continue") != null, 3000);
+            if (InCombat) log += Program.Command("press Continue");
+        }
+        return log + Program.Command("wait 240");
     }
 }

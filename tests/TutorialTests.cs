@@ -9,26 +9,9 @@ using Xunit;
 public class TutorialTests
 {
     static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
-    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
-    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
-
-    // Enters the room's combat and plays it as a new player would, past Bosch's tips: each turn Burnout steps before
-    // the weakest enemy and scorches it (or slaps it when the pigment can't pay for Scorch); back in the overworld, "Continue".
-    static string Fight()
-    {
-        string log = Do("click Enemy", "wait 300");
-        for (int step = 0; step < 30 && InCombat; step++)
-        {
-            EngineLoop.RunUntil(() => !InCombat || Program.FindButton("Continue") != null || Stats.InCombat && !Stats.PlayerInputLocked, 3000);
-            if (Program.FindButton("Continue") != null) { log += Do("press Continue"); continue; }
-            var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
-            if (!InCombat || foe == null) continue;
-            log += Do($"drag Character0 Position{foe.SlotID}", "click Character0", "click Scorch", "press Fill All");
-            if (Program.FindButton("Perform Ability") == null) log += Do("click Slap", "press Fill All");
-            log += Do("press PerformAbility", "press End Turn");
-        }
-        return log + Do("wait 240", "press Continue");
-    }
+    // Enters the room's combat and plays it as a new player would, past Bosch's tips: Burnout steps before the weakest
+    // enemy and scorches it (or slaps it when the pigment can't pay for Scorch); back in the overworld, "Continue".
+    static string Fight() => Do("click Enemy", "wait 300") + GameTest.Fight("Scorch", "Slap") + Do("press Continue");
 
     [Fact]
     public void TheTutorialTalksAndFightsThenIsMarkedDoneAndTheMenuOpens()
@@ -50,7 +33,7 @@ public class TutorialTests
 
         string last = Do("press Bosch", "press Enemies") + Fight();
         Assert.Contains("Bosch: You are ready", last);
-        Assert.Contains("[scene MainMenu_Scene]", last);
+        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
         Assert.True(SaveManager.LoadFirstTutorialState());
         string menu = Program.Boot();
         Assert.Contains("[button Start]", menu);
