@@ -7,6 +7,70 @@ using Xunit;
 
 public class CinematicsTests
 {
+    static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
+    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
+    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
+    static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
+
+    /// <summary>Plays the fight to its end: each turn each member steps before the enemy and slaps it (or, sparing it,
+    /// the turn is only ended), past Bosch's combat tips.</summary>
+    public static void PlayTheFight(bool slap = true)
+    {
+        for (int turn = 0; turn < 8 && InCombat && Stats.InCombat; turn++)
+        {
+            for (int i = 0; i < 3 && slap && Stats.InCombat; i++)
+            {
+                PlayerTurn();
+                var foe = Stats.EnemiesOnField.Values.FirstOrDefault(e => e.IsAlive);
+                if (foe == null) break;
+                Do($"drag Character{i} Position{foe.SlotID}", $"click Character{i}", "click Slap", "press Fill All", "press Perform Ability");
+            }
+            PlayerTurn();
+            if (InCombat && Stats.InCombat) Program.Command("press End Turn");
+        }
+        EngineLoop.RunUntil(() => !InCombat, 3000);
+    }
+
+    static void PlayerTurn()
+    {
+        while (true)
+        {
+            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
+            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return;
+            Program.Command("press Continue");
+        }
+    }
+
+    /// <summary>The zone's boss room, entered as a player reaches it: through the rooms ahead of it in its pile.</summary>
+    public static void EnterTheBossRoom()
+    {
+        var zone = Holder.Run.CurrentZoneData;
+        var boss = zone.ZoneCards.First(c => c.CardType == CardType.Boss);
+        string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
+        for (var ahead = zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard(); ahead != boss; ahead = zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard())
+            Do("press " + Label(ahead), "press Bosch");
+        Do("press " + Label(boss), "click BossPortal");
+    }
+
+    /// <summary>A run played to the last zone's boss room: a new run (hard mode chosen in the options, if asked), the
+    /// first zone's boss fought, its loot taken, its zone portal, then the last zone's boss room.</summary>
+    static void RunToTheLastBoss(bool hardMode = false)
+    {
+        MainMenuTests.BootAfterTutorial();
+        if (hardMode)
+        {
+            SaveManager.TryUnlockHardMode();   // as the good ending leaves it
+            Program.Boot();
+            Assert.Contains("[toggle Hard Mode: on]", Do("press Options", "press Back"));
+        }
+        Random.InitState(1);
+        Do("press Start", "press Boyle", "press Embark", "wait 240");
+        EnterTheBossRoom();
+        PlayTheFight();
+        Do("wait 240", "press Continue", "click ZonePortal", "wait 240");
+        EnterTheBossRoom();
+    }
+
     /// <summary>A run as the game holds it when its boss falls: the main menu's run (through the tutorial button), the
     /// party and boss the overworld handed to the combat, the combat's results and the overworld's notifications.</summary>
     public static GameInformationHolder RunAfterBoss()
@@ -22,6 +86,8 @@ public class CinematicsTests
         Tools.NtfUtils.InitializeNotifications();
         return info;
     }
+
+    static bool Unlocked(Achievement a) => SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(a);
 
     static bool Stopped(string path) => RuntimeManager.CreatedInstances.Where(i => i.Path == path)
         .All(i => { i.getPlaybackState(out var s); return s == PLAYBACK_STATE.STOPPED; });
@@ -46,33 +112,36 @@ public class CinematicsTests
     }
 
     [Fact]
-    public void BadEasyEndingFeedsThePartyToTheSlimesThenPlaysToTheMainMenu()
+    public void KillingTheLastBossFeedsThePartyToTheSlimesThenPlaysToTheMainMenu()
     {
-        var combat = RunAfterBoss().CombatData;
-        var boyle = new CharacterInGameData(Resources.Load<CharacterInGameDataSO>("DevScenes/Boyle_Template"));
-        combat.CharactersData = combat.CharactersData.Append(boyle).ToArray();
-        SceneManager.LoadScene("EasyEnding");
-        Assert.Contains("[scene EasyEnding]", Program.Command("wait 2"));
+        RunToTheLastBoss();
+        Assert.Equal(BossType.PitifulCorpse, Holder.CombatData.enemyBundle.BossType);
+        PlayTheFight();
+        string ending = Program.Command("wait 2");
+        Assert.Contains("[scene EasyEnding]", ending);
+        Assert.True(Unlocked(Achievement.ACH_Ending_Easy_CorpseKill));
         Assert.True(SaveManager.LoadBadEasyEndingExperience());
 
         Program.Command("wait 540");
-        var slime = Program.Find("Slime1");
-        Assert.NotNull(boyle.Character.characterSprite);
-        Assert.Same(boyle.Character.characterSprite, slime.GetComponentInChildren<SpriteRenderer>().sprite);
-        Assert.Null(Program.Find("Slime0"));
-        Assert.Single(RuntimeManager.CreatedInstances, i => i.Path == "event:/SFX/Cinematics/SlimeEat");
+        var boyle = Holder.CombatData.CharactersData.First(c => c.Character.characterName == "Boyle");
+        Assert.Same(boyle.Character.characterSprite, Program.Find("Slime1").GetComponentInChildren<SpriteRenderer>().sprite);
+        Assert.Contains(RuntimeManager.CreatedInstances, i => i.Path == "event:/SFX/Cinematics/SlimeEat");
 
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("wait 240"));
         Assert.True(Stopped("event:/Music/Cinematics/BadEasyEnding"));
+        Assert.Null(SaveManager.LoadRunData(false));
         Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
-    public void HardEndingGoesOnToTheCreditsWhichSkipToTheMainMenu()
+    public void BeatingTheLastBossInHardModeGoesOnToTheCreditsWhichSkipToTheMainMenu()
     {
-        RunAfterBoss();
-        SceneManager.LoadScene("HardEnding");
-        Assert.Contains("[scene HardEnding]", Program.Command("wait 2"));
+        RunToTheLastBoss(hardMode: true);
+        Assert.Equal(BossType.Heaven, Holder.CombatData.enemyBundle.BossType);
+        PlayTheFight();
+        string ending = Program.Command("wait 2");
+        Assert.Contains("[scene HardEnding]", ending);
+        Assert.True(Unlocked(Achievement.ACH_Ending_Hard));
         Assert.Contains("[scene Credits]", Program.Command("wait 720"));
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Skip"));
         Assert.True(Stopped("event:/Music/Cinematics/HardEnding") && Stopped("event:/Music/Cinematics/Credits"));
@@ -80,11 +149,13 @@ public class CinematicsTests
     }
 
     [Fact]
-    public void GoodEndingTalksOnceAVisitAndTheMainMenuContinuesTheStory()
+    public void SparingTheLastBossTalksOnceAVisitAndTheMainMenuContinuesTheStory()
     {
-        RunAfterBoss();
-        SceneManager.LoadScene("GoodEndingDialog_Scene");
-        Assert.Contains("You spared me. Why?", Program.Command("wait 60"));
+        RunToTheLastBoss();
+        PlayTheFight(slap: false);
+        string ending = Program.Screen(true);
+        Assert.Contains("You spared me. Why?", ending);
+        Assert.True(Unlocked(Achievement.ACH_Ending_Easy_EnterHardmode));
         Assert.Equal(GoodEasyEndingState.SecondTalk, SaveManager.LoadGoodEasyEndingState());
         Assert.Contains("Rest now. The run is over.", Program.Command("press Continue"));
         Assert.Contains(RuntimeManager.CreatedInstances, i => i.Path == "event:/SFX/Combat/DeadlyDamage");
