@@ -14,7 +14,7 @@ public class CinematicsTests
 
     /// <summary>Plays the fight to its end: each turn each member steps before the enemy and slaps it (or, sparing it,
     /// the turn is only ended), past Bosch's combat tips.</summary>
-    public static void PlayTheFight(bool slap = true)
+    internal static void PlayTheFight(bool slap = true)
     {
         for (int turn = 0; turn < 8 && InCombat && Stats.InCombat; turn++)
         {
@@ -42,19 +42,19 @@ public class CinematicsTests
     }
 
     /// <summary>The zone's boss room, entered as a player reaches it: through the rooms ahead of it in its pile.</summary>
-    public static void EnterTheBossRoom()
+    static void EnterTheBossRoom()
     {
         var zone = Holder.Run.CurrentZoneData;
         var boss = zone.ZoneCards.First(c => c.CardType == CardType.Boss);
+        Card Ahead() => zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard();
         string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
-        for (var ahead = zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard(); ahead != boss; ahead = zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard())
-            Do("press " + Label(ahead), "press Bosch");
+        for (int i = 0; i < 4 && Ahead() != boss; i++) Do("press " + Label(Ahead()), "press Bosch");
         Do("press " + Label(boss), "click BossPortal");
     }
 
-    /// <summary>A run played to the last zone's boss room: a new run (hard mode chosen in the options, if asked), the
-    /// first zone's boss fought, its loot taken, its zone portal, then the last zone's boss room.</summary>
-    static void RunToTheLastBoss(bool hardMode = false)
+    /// <summary>A new run (hard mode on in the options, if asked; Start, Boyle, Embark), the same every time, walked
+    /// to its first zone's boss room.</summary>
+    internal static void NewRunToTheBossRoom(bool hardMode = false)
     {
         MainMenuTests.BootAfterTutorial();
         if (hardMode)
@@ -66,6 +66,13 @@ public class CinematicsTests
         Random.InitState(1);
         Do("press Start", "press Boyle", "press Embark", "wait 240");
         EnterTheBossRoom();
+    }
+
+    /// <summary>A run played to the last zone's boss room: the first zone's boss fought, its loot taken, its zone
+    /// portal, then the last zone's boss room.</summary>
+    static void RunToTheLastBoss(bool hardMode = false)
+    {
+        NewRunToTheBossRoom(hardMode);
         PlayTheFight();
         Do("wait 240", "press Continue", "click ZonePortal", "wait 240");
         EnterTheBossRoom();

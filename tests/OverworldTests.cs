@@ -138,12 +138,13 @@ public class OverworldTests
     [Fact]
     public void ABossBeatenInCombatUnlocksItsAchievement()
     {
-        NewRun();
-        Enter(CardOf(CardType.Boss));
-        Program.Command("click BossPortal");
+        CinematicsTests.NewRunToTheBossRoom();
         var boss = Holder.CombatData.enemyBundle.BossType;
-        WinCombat(new PostCombatResults());
+        CinematicsTests.PlayTheFight();
+        string loot = Program.Command("wait 240");
+        Program.Command("press Continue");
 
+        Assert.Contains(Player.ItemListData[0].Item.wearableName, loot);
         Program.Boot();
         Assert.True(SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(boss == BossType.Roids ? Achievement.ACH_Boss_Roids : Achievement.ACH_Boss_Hickory));
     }
