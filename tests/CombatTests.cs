@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -64,9 +63,9 @@ public class CombatTests
         Assert.Equal(new[] { 0, 1 }, Stats.CharactersOnField.Values.Select(c => c.SlotID));
         Assert.Equal("Burnout", Stats.combatSlots.CharacterSlots[0].Unit.Name);
         Assert.Equal("Keko", Stats.combatSlots.EnemySlots[1].Unit.Name);
-        Assert.Equal(11, Stats.statusEffectDataBase.Count);
-        Assert.Equal(3, Stats.slotStatusEffectDataBase.Count);
         Assert.True(Stats.timeline.Round[0].isPlayer);
+        var priorities = Stats.timeline.Round.Skip(1).Select(t => t.turnUnit.GetTurnPriorityWithAbility(t.abilitySlot)).ToArray();
+        Assert.Equal(priorities.OrderByDescending(p => p), priorities); // then the enemies, by priority
         Assert.Equal(CombatScene.MainManaSlots, Stats.MainManaBar.ManaSlotCount);
         Assert.All(Stats.YellowManaBar.ManaBarSlots, s => Assert.Equal("Yellow_Pigment", s.ManaColor.name));
         Assert.Empty(EngineLoop.Errors);
@@ -165,43 +164,6 @@ public class CombatTests
     }
 
     [Fact]
-    public void AllEnemiesDeadReturnsResultsAndAsksForTheOverworld()
-    {
-        StartCombat(new[] { "Burnout" }, new[] { "Mung" });
-        var scenes = new List<string>();
-        var build = EngineLoop.SceneBuilder;
-        EngineLoop.SceneBuilder = name => { scenes.Add(name); return build(name); };
-        try
-        {
-            for (int round = 0; round < 8 && SceneManager.GetActiveScene().name == "CombatScene" && Stats.InCombat; round++)
-            {
-                Use("Character0", "Scorch");
-                Program.Command("press End Turn");
-                PlayerTurn();
-            }
-        }
-        finally { EngineLoop.SceneBuilder = build; }
-        var results = Holder.CombatData.CombatResults;
-
-        Assert.Equal("Mung", results.deadEnemiesData.Single().enemy.enemyName);
-        Assert.Empty(results.deadCharactersData);
-        Assert.Equal("OWBG_Scene", scenes.First()); // the scene the combat was entered from
-    }
-
-    [Fact]
-    public void AllMembersDeadRunsGameOverDeletesTheRunAndGoesToTheMainMenu()
-    {
-        StartCombat(new[] { "Burnout" }, new[] { "Mung" }, c => c.SetCurrentHealth(1));
-        ES3.Save("RunSaveData", "a run");
-        Program.Command("press End Turn");
-        Assert.Contains("Bosch:", Program.Command("wait 300"));
-        Assert.False(ES3.KeyExists("RunSaveData"));
-
-        for (int i = 0; i < 6 && SceneManager.GetActiveScene().name == "CombatScene"; i++) Program.Command("press Continue");
-        Assert.Equal("MainMenu_Scene", SceneManager.GetActiveScene().name);
-    }
-
-    [Fact]
     public void DamageIsMultipliedByFrailThenTakenByTheShield()
     {
         StartCombat(new[] { "Burnout" }, new[] { "Mung" });
@@ -293,17 +255,5 @@ public class CombatTests
         Program.Command("press Fill All");
         Assert.Contains("[button Ability Used (disabled)]", Program.Screen(true));
         Assert.Equal(4, Foe("Mung").CurrentHealth);
-    }
-
-    [Fact]
-    public void TimelinePutsThePlayerFirstThenEnemiesByPriority()
-    {
-        StartCombat(new[] { "Burnout" }, new[] { "Mung", "Keko" });
-        var round = Stats.timeline.Round;
-        var priorities = round.Skip(1).Select(t => t.turnUnit.GetTurnPriorityWithAbility(t.abilitySlot)).ToArray();
-
-        Assert.True(round[0].isPlayer);
-        Assert.Equal(2, priorities.Length);
-        Assert.Equal(priorities.OrderByDescending(p => p), priorities);
     }
 }

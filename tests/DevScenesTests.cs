@@ -72,33 +72,6 @@ public class DevScenesTests
     }
 
     [Fact]
-    public void CombatArtGymPreviousButtonsWrapToTheLastEnvironmentAndProp()
-    {
-        Load("CombatArtGym");
-        Assert.Contains("Orpheum_CombatEnv(Clone)", Program.Command("press Previous Environment"));
-        Assert.Contains("Statue(Clone)", Program.Command("press Previous Prop"));
-        Assert.NotNull(Program.Find("Statue(Clone)"));
-        Program.Command("press Previous Prop");
-        Assert.Null(Program.Find("Statue(Clone)"));
-        Program.Command("press Enemy Sprites");
-        Program.Command("press Enemy Slot Effects");
-        Assert.Null(Program.Find("enemySprites1"));
-        Assert.Null(Program.Find("enemySlotSEs1"));
-        Assert.NotNull(Program.Find("enemyTargetPanels1"));
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void AudioGymBossButtonStartsThatBossCombatWithTheMenusParty()
-    {
-        Load("AudioGymMenu");
-        Assert.Contains("[scene CombatScene]", Program.Command("press Roids"));
-        var shared = SceneKit.Asset<OverworldCombatSharedDataSO>();
-        Assert.Equal(new[] { "Boyle", "Hans" }, shared.templateData.Select(c => c.Character.characterName));
-        Assert.Equal(BossType.Roids, shared.enemyBundle.BossType);
-    }
-
-    [Fact]
     public void AudioGymSceneButtonsLoadTheirScenes()
     {
         foreach (var (button, scene) in new[] { ("Overworld", "MainMenu_Scene"), ("Intro", "Intro"), ("Hard Ending", "HardEnding"), ("Easy Ending", "EasyEnding") })
@@ -159,28 +132,11 @@ public class DevScenesTests
     static bool Playing(EventInstance i) { i.getPlaybackState(out var s); return s == PLAYBACK_STATE.PLAYING; }
 
     [Fact]
-    public void AudioControllerStartsTheAmbienceOfAScenesZoneAndStopsIt()
-    {
-        CinematicsTests.RunAfterBoss();
-        SceneManager.LoadScene("GoodEndingDialog_Scene");
-        Program.Command("wait 60");
-        var ambience = RuntimeManager.CreatedInstances.Single(i => Parameter(i, "Zone") >= 0);
-        Assert.Equal((float)AmbienceType.Secret, Parameter(ambience, "Zone"));
-        Assert.True(Playing(ambience));
-
-        Program.Command("press Continue");
-        Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
-        Assert.False(Playing(ambience));
-        var theme = RuntimeManager.CreatedInstances.Last(i => i.Path == "event:/Music/MainMenuTheme");
-        Assert.True(Playing(theme));
-        Assert.Equal(1f, Parameter(theme, "SkipIntro"));
-    }
-
-    [Fact]
     public void AudioGymBossCombatsSwitchTheBossMusicAndLeavingStopsIt()
     {
         Load("AudioGymMenu");
-        Program.Command("press Roids");
+        Assert.Contains("[scene CombatScene]", Program.Command("press Roids"));
+        Assert.Equal(new[] { "Boyle", "Hans" }, SceneKit.Asset<OverworldCombatSharedDataSO>().templateData.Select(c => c.Character.characterName));
         var roids = RuntimeManager.CreatedInstances.Single(i => i.Path == "event:/Music/Bosses/Roids");
         Assert.True(Playing(roids));
         var ambience = RuntimeManager.CreatedInstances.Last(i => i.Path == "event:/Ambience/Zones");

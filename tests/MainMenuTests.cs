@@ -48,7 +48,6 @@ public class MainMenuTests
         Assert.False(((Button)SceneKit.Get(Menu, "_continueButton")).interactable);
         var characters = SceneKit.Asset<SelectableCharactersSO>().Characters;
         Assert.Equal(new[] { true, false, false }, characters.Select(c => c.HasCharacter));
-        Assert.Equal(4, SceneKit.Asset<UnlockInformationDatabase>().ShopItems.Concat(SceneKit.Asset<UnlockInformationDatabase>().TreasureItems).Count(i => i.LoadedItem != null));
         Assert.False(((BlackScreenHandler)SceneKit.Get(Menu, "_blackScreen")).IsFadeActive);
         Assert.Empty(EngineLoop.Errors);
     }

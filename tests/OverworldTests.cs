@@ -292,7 +292,7 @@ public class OverworldTests
 
         Assert.Contains("Anton: Hello, traveller.", line);
         Assert.Contains("[button Refuse]", Program.Command("press Continue"));
-        Program.Command("press Refuse");
+        Assert.Contains("Anton: Then go on your way, and mind the crows.", Program.Command("press Refuse"));
         Program.Command("press Continue");
         Assert.Contains("[button Bosch]", Program.Screen(true));
     }
