@@ -93,12 +93,10 @@ public class DamageReceivedValueChangeException : IntValueChangeException
 public class DamageDealtValueChangeException : IntValueChangeException
 {
     public readonly bool opponentHealthIsBigger;
-    public readonly int targetSize;
 
     public DamageDealtValueChangeException(int amount, bool opponentHealthIsBigger, int targetSize)
         : base(amount)
     {
         this.opponentHealthIsBigger = opponentHealthIsBigger;
-        this.targetSize = targetSize;
     }
 }

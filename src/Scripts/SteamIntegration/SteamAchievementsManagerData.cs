@@ -87,26 +87,8 @@ public class SteamAchievementsManagerData : ScriptableObject
         GetAchievementData(achievementID).m_offlinebAchieved = true;
         Debug.Log($"Achievement unlocked: {achievementID}");
 
-        TryUnlock100PercentAchievement();
         SaveManager.SaveAchievementsSaveData(_unlockedAchievements);
         return true;
-    }
-
-    /// <summary>
-    /// Unlocks the 100% achievement once every other achievement of the game is unlocked.
-    /// </summary>
-    private void TryUnlock100PercentAchievement()
-    {
-        if (_unlockedAchievements.Contains((int)Achievement.ACH_100Percent)) return;
-
-        foreach (Achievement ach in System.Enum.GetValues(typeof(Achievement)))
-        {
-            if (ach != Achievement.ACH_100Percent && !_unlockedAchievements.Contains((int)ach)) return;
-        }
-
-        _unlockedAchievements.Add((int)Achievement.ACH_100Percent);
-        GetAchievementData(Achievement.ACH_100Percent).m_offlinebAchieved = true;
-        Debug.Log($"Achievement unlocked: {Achievement.ACH_100Percent}");
     }
     #endregion
 }

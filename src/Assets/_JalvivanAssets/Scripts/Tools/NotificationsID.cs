@@ -17,9 +17,4 @@ public readonly struct NotificationsID
     {
         return id.Name;
     }
-
-    public override string ToString()
-    {
-        return Name;
-    }
 }
