@@ -11,6 +11,7 @@ public class DialogueTests
     [Fact]
     public void CombatDialogueRunsUntilItsLastLine()
     {
+        GameTest.ClearSaves(); // no saved run: the main menu's Continue is then not the dialogue's
         Program.Boot();
         NtfUtils.InitializeNotifications();
         CombatDialogueHandler handler = null;

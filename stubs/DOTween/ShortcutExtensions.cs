@@ -1,6 +1,6 @@
 // Stand-in for DOTween's shortcut extensions (ShortcutExtensions, DOTweenModuleUI, DOTweenModuleSprite): tweens
 // that move, scale, rotate, jump, shake, fade and colour Transforms, RectTransforms, UI graphics (Image, Text,
-// TMP_Text), CanvasGroups and SpriteRenderers. Each one's target is the component it changes.
+// TMP_Text) and SpriteRenderers. Each one's target is the component it changes.
 using System;
 using DG.Tweening.Plugins.Core.PathCore;
 using UnityEngine;
@@ -14,8 +14,6 @@ namespace DG.Tweening
         static Tweener V3(Component c, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration) =>
             TweenManager.Make(get, set, duration, (s, e) => L(s, end, e), c);
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
-            V3(t, () => t.position, v => t.position = v, endValue, duration);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
@@ -101,18 +99,11 @@ namespace DG.Tweening
             V2(t, () => t.anchorMin, v => t.anchorMin = v, endValue, duration);
         public static Tweener DOAnchorMax(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) =>
             V2(t, () => t.anchorMax, v => t.anchorMax = v, endValue, duration);
-        public static Tweener DOSizeDelta(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) =>
-            V2(t, () => t.sizeDelta, v => t.sizeDelta = v, endValue, duration);
 
         /// <summary>Colour and fade of any UI graphic: Image, Text, TextMeshPro's TMP_Text.</summary>
         public static Tweener DOColor(this Graphic g, Color endValue, float duration) => Col(g, () => g.color, c => g.color = c, endValue, duration);
         public static Tweener DOFade(this Graphic g, float endValue, float duration) => Alpha(g, () => g.color, c => g.color = c, endValue, duration);
-        public static Tweener DOFillAmount(this Image i, float endValue, float duration) =>
-            TweenManager.Make(() => i.fillAmount, v => i.fillAmount = v, duration, (s, e) => s + (Mathf.Clamp01(endValue) - s) * e, i);
-        public static Tweener DOFade(this CanvasGroup g, float endValue, float duration) =>
-            TweenManager.Make(() => g.alpha, v => g.alpha = v, duration, (s, e) => s + (endValue - s) * e, g);
 
         public static Tweener DOColor(this SpriteRenderer r, Color endValue, float duration) => Col(r, () => r.color, c => r.color = c, endValue, duration);
-        public static Tweener DOFade(this SpriteRenderer r, float endValue, float duration) => Alpha(r, () => r.color, c => r.color = c, endValue, duration);
     }
 }

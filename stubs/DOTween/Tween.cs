@@ -1,6 +1,6 @@
 // Stand-in for DOTween's Tween, Tweener and Sequence: a tween moves its position through time (delay, loops,
 // direction), renders its value with its ease, fires its callbacks, completes and is killed; a sequence places
-// child tweens and callbacks on its own timeline and renders them in order.
+// child tweens on its own timeline and renders them in order.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,19 +9,18 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public float timeScale = 1f;
         public bool isBackwards;
-        public object id, target;
-        public TweenCallback onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public object target;
+        public TweenCallback onUpdate, onStepComplete, onComplete;
         internal TweenCallback onStart;
 
         internal float duration, delay, elapsedDelay, position;
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
-        internal Ease easeType = DOTween.defaultEaseType;
+        internal Ease easeType = Ease.OutQuad;
         internal AnimationCurve easeCurve;
         internal float overshoot = 1.70158f, period;
-        internal bool autoKill = DOTween.defaultAutoKill, active = true, isPlaying = true, isComplete, started, delayComplete, isSequenced;
+        internal bool autoKill = true, active = true, isPlaying = true, isComplete, started, delayComplete, isSequenced;
 
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * Math.Max(1, loops);
 
@@ -59,7 +58,6 @@ namespace DG.Tweening
         internal void Update(float dt)
         {
             if (!active || !isPlaying) return;
-            dt *= timeScale;
             if (!delayComplete && !isBackwards)
             {
                 elapsedDelay += dt;
@@ -68,7 +66,7 @@ namespace DG.Tweening
             }
             Goto(isBackwards ? position - dt : position + dt);
             if (!active) return;
-            if (isBackwards && position <= 0f) { isPlaying = false; onRewind?.Invoke(); }
+            if (isBackwards && position <= 0f) isPlaying = false;
             else if (!isBackwards && isComplete) { isPlaying = false; if (autoKill) DoKill(); }
         }
 
@@ -81,22 +79,11 @@ namespace DG.Tweening
             if (autoKill) DoKill();
         }
 
-        internal void DoRewind(bool includeDelay)
-        {
-            if (!active) return;
-            isPlaying = false; isBackwards = false;
-            if (started && position > 0f) Goto(0f);
-            position = 0f; completedLoops = 0; isComplete = false;
-            if (includeDelay) { elapsedDelay = 0f; delayComplete = false; }
-            onRewind?.Invoke();
-        }
-
         internal void DoKill()
         {
             if (!active) return;
             active = false; isPlaying = false;
             OnKilled();
-            onKill?.Invoke();
         }
 
         internal void SetPlaying(bool play, bool? backwards = null)
@@ -129,7 +116,7 @@ namespace DG.Tweening
 
     public sealed class Sequence : Tween
     {
-        class Item { public float start; public Tween tween; public TweenCallback callback; public bool fired; }
+        class Item { public float start; public Tween tween; }
         readonly List<Item> items = new List<Item>();
         internal float lastInsertTime;
         float lastLocal; int lastLoop;
@@ -146,14 +133,7 @@ namespace DG.Tweening
             duration = Math.Max(duration, at + t.delay + t.FullDuration);
         }
 
-        internal void AddCallback(float at, TweenCallback callback)
-        {
-            if (callback == null || started) return;
-            Place(new Item { start = at, callback = callback });
-            duration = Math.Max(duration, at);
-        }
-
-        /// <summary>Moves everything later by <paramref name="by"/> seconds (for the Prepend calls).</summary>
+        /// <summary>Moves everything later by <paramref name="by"/> seconds (for PrependInterval).</summary>
         internal void Shift(float by)
         {
             foreach (var i in items) i.start += by;
@@ -168,7 +148,7 @@ namespace DG.Tweening
             if (loop > lastLoop)
             {
                 if (loopType == LoopType.Yoyo) RenderTo(lastLoop % 2 == 0 ? duration : 0f);
-                else { RenderTo(duration); RenderTo(0f); foreach (var i in items) i.fired = false; }
+                else { RenderTo(duration); RenderTo(0f); }
             }
             lastLoop = loop;
             RenderTo(to);
@@ -182,12 +162,6 @@ namespace DG.Tweening
             {
                 if (!active) return;
                 var it = items[forward ? n : items.Count - 1 - n];
-                if (it.callback != null)
-                {
-                    if (to < it.start) it.fired = false;
-                    else if (forward && !it.fired) { it.fired = true; it.callback(); }
-                    continue;
-                }
                 var c = it.tween;
                 float local = to - it.start, target = local < 0f ? 0f : Math.Min(local, c.FullDuration);
                 if (!c.started ? local < 0f : c.position == target) continue;
@@ -195,6 +169,6 @@ namespace DG.Tweening
             }
         }
 
-        protected override void OnKilled() { foreach (var i in items) i.tween?.DoKill(); }
+        protected override void OnKilled() { foreach (var i in items) i.tween.DoKill(); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions: chained settings (ease, loops, delay,
-// callbacks), sequence building (Append, Join, Insert, intervals, callbacks) and control (Play, Pause, Kill,
+// callbacks), sequence building (Append, Join, intervals) and control (Play, Pause, Kill,
 // Complete, ...). Like DOTween's, they accept a null or dead tween and then do nothing.
 using UnityEngine;
 
@@ -10,7 +10,6 @@ namespace DG.Tweening
         static bool Ok(Tween t) => t != null && t.active;
 
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (Ok(t)) t.autoKill = autoKillOnCompletion; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { if (Ok(t)) t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (Ok(t)) t.target = target; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
@@ -19,7 +18,6 @@ namespace DG.Tweening
         }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (Ok(t) && !t.isSequenced) t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween => t.SetEase(ease, 1.70158f, 0f);
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => t.SetEase(ease, overshoot, 0f);
         public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
         {
             if (Ok(t)) { t.easeType = ease; t.overshoot = amplitude; t.period = period; t.easeCurve = null; }
@@ -35,20 +33,11 @@ namespace DG.Tweening
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (Ok(t)) t.onKill = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) { if (Ok(s)) s.Add(s.duration, t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { if (Ok(s)) s.Add(s.lastInsertTime, t); return s; }
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t) { if (Ok(s)) s.Add(atPosition, t); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (!Ok(s) || !Ok(t) || t.isSequenced || s.started) return s;
-            s.Shift(t.delay + (t.loops < 0 ? t.duration : t.FullDuration)); s.Add(0f, t); return s;
-        }
         public static Sequence AppendInterval(this Sequence s, float interval) { if (Ok(s) && !s.started) s.duration += interval; return s; }
         public static Sequence PrependInterval(this Sequence s, float interval) { if (Ok(s) && !s.started) s.Shift(interval); return s; }
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { if (Ok(s)) s.AddCallback(s.duration, callback); return s; }
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { if (Ok(s)) s.AddCallback(atPosition, callback); return s; }
     }
 
     public static class TweenExtensions
@@ -56,7 +45,6 @@ namespace DG.Tweening
         static bool Ok(Tween t) => t != null && t.active;
 
         public static void Complete(this Tween t) { if (Ok(t)) t.DoComplete(); }
-        public static void Complete(this Tween t, bool withCallbacks) => t.Complete();
         public static void Kill(this Tween t, bool complete = false)
         {
             if (!Ok(t) || t.isSequenced) return;
@@ -67,11 +55,8 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { if (Ok(t)) t.SetPlaying(true); return t; }
         public static void PlayForward(this Tween t) { if (Ok(t)) t.SetPlaying(true, false); }
         public static void PlayBackwards(this Tween t) { if (Ok(t)) t.SetPlaying(true, true); }
-        public static void Rewind(this Tween t, bool includeDelay = true) { if (Ok(t)) t.DoRewind(includeDelay); }
-        public static void Restart(this Tween t, bool includeDelay = true) { if (Ok(t)) { t.DoRewind(includeDelay); t.SetPlaying(true); } }
 
         public static bool IsActive(this Tween t) => Ok(t);
-        public static bool IsPlaying(this Tween t) => Ok(t) && t.isPlaying;
         public static float Duration(this Tween t, bool includeLoops = true) =>
             !Ok(t) ? 0f : includeLoops ? t.FullDuration : t.duration;
         public static float Elapsed(this Tween t, bool includeLoops = true)

@@ -9,17 +9,11 @@ using UnityEngine;
 public class ES3Settings
 {
     private static ES3Settings _defaults;
-    public static ES3Settings defaultSettings => _defaults ??= new ES3Settings();
+    public static ES3Settings defaultSettings => _defaults ??= new ES3Settings("SaveFile.es3");
 
-    public string path = "SaveFile.es3";
-    public ES3.Location location = ES3.Location.File;
+    public string path;
 
-    public ES3Settings() { }
     public ES3Settings(string path) { this.path = path; }
-    public ES3Settings(string path, ES3Settings settings) : this(path)
-    {
-        if (settings != null) location = settings.location;
-    }
 
     /// <summary>The file's absolute path: relative paths are under Application.persistentDataPath.</summary>
     public string FullPath => Path.IsPathRooted(path) ? path : Path.Combine(Application.persistentDataPath, path);
@@ -27,14 +21,10 @@ public class ES3Settings
 
 public static class ES3
 {
-    public enum Location { File, PlayerPrefs, InternalMS, Resources, Cache }
-
     #region Save / Load
-    public static void Save<T>(string key, T value) => Save(key, value, ES3Settings.defaultSettings);
-    public static void Save<T>(string key, T value, string filePath) => Save(key, value, new ES3Settings(filePath, ES3Settings.defaultSettings));
-
-    public static void Save<T>(string key, T value, ES3Settings settings)
+    public static void Save<T>(string key, T value)
     {
+        var settings = ES3Settings.defaultSettings;
         var file = ReadFile(settings) ?? new JObj();
         var type = value == null ? typeof(T) : value.GetType();
         var entry = new JObj
@@ -46,69 +36,45 @@ public static class ES3
         WriteFile(settings, file);
     }
 
-    public static T Load<T>(string key) => Load<T>(key, ES3Settings.defaultSettings);
-    public static T Load<T>(string key, string filePath) => Load<T>(key, new ES3Settings(filePath, ES3Settings.defaultSettings));
-    public static T Load<T>(string key, T defaultValue) => Load(key, defaultValue, ES3Settings.defaultSettings);
-    public static T Load<T>(string key, string filePath, T defaultValue) => Load(key, defaultValue, new ES3Settings(filePath, ES3Settings.defaultSettings));
-
-    public static T Load<T>(string key, ES3Settings settings)
+    /// <summary>The key's value; the game asks only for keys it has checked with KeyExists, so a missing one is an error.</summary>
+    public static T Load<T>(string key)
     {
-        var file = ReadFile(settings) ?? throw new FileNotFoundException("File \"" + settings.FullPath + "\" could not be found.");
-        if (!file.TryGet(key, out var entry))
-            throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + settings.FullPath + "\".");
-        return ReadEntry<T>(entry);
-    }
-
-    public static T Load<T>(string key, T defaultValue, ES3Settings settings)
-    {
-        var file = ReadFile(settings);
-        return file != null && file.TryGet(key, out var entry) ? ReadEntry<T>(entry) : defaultValue;
-    }
-
-    private static T ReadEntry<T>(object entry)
-    {
+        object entry = null;
+        if (ReadFile(ES3Settings.defaultSettings)?.TryGet(key, out entry) != true)
+            throw new KeyNotFoundException($"no saved value for {key} in {ES3Settings.defaultSettings.FullPath}");
         object node = entry is JObj e && e.TryGet("value", out var v) ? v : entry;
         return (T)ES3Serializer.FromNode(node, ES3TypeMgr.GetES3Type(typeof(T)), typeof(T));
     }
     #endregion
 
     #region Keys and files
-    public static bool KeyExists(string key) => KeyExists(key, ES3Settings.defaultSettings);
-    public static bool KeyExists(string key, string filePath) => KeyExists(key, new ES3Settings(filePath, ES3Settings.defaultSettings));
-    public static bool KeyExists(string key, ES3Settings settings) => ReadFile(settings)?.TryGet(key, out _) ?? false;
+    public static bool KeyExists(string key) => ReadFile(ES3Settings.defaultSettings)?.TryGet(key, out _) ?? false;
 
-    public static void DeleteKey(string key) => DeleteKey(key, ES3Settings.defaultSettings);
-    public static void DeleteKey(string key, string filePath) => DeleteKey(key, new ES3Settings(filePath, ES3Settings.defaultSettings));
-    public static void DeleteKey(string key, ES3Settings settings)
+    public static void DeleteKey(string key)
     {
-        var file = ReadFile(settings);
-        if (file != null && file.Remove(key)) WriteFile(settings, file);
+        var file = ReadFile(ES3Settings.defaultSettings);
+        if (file != null && file.Remove(key)) WriteFile(ES3Settings.defaultSettings, file);
     }
 
-    public static bool FileExists() => FileExists(ES3Settings.defaultSettings);
-    public static bool FileExists(string filePath) => FileExists(new ES3Settings(filePath, ES3Settings.defaultSettings));
-    public static bool FileExists(ES3Settings settings) => File.Exists(settings.FullPath);
+    public static bool FileExists() => File.Exists(ES3Settings.defaultSettings.FullPath);
+    public static bool FileExists(string filePath) => File.Exists(new ES3Settings(filePath).FullPath);
 
-    public static void DeleteFile() => DeleteFile(ES3Settings.defaultSettings);
-    public static void DeleteFile(string filePath) => DeleteFile(new ES3Settings(filePath, ES3Settings.defaultSettings));
-    public static void DeleteFile(ES3Settings settings)
+    public static void DeleteFile()
     {
-        if (File.Exists(settings.FullPath)) File.Delete(settings.FullPath);
+        if (FileExists()) File.Delete(ES3Settings.defaultSettings.FullPath);
     }
 
-    public static void CopyFile(string oldFilePath, string newFilePath) =>
-        CopyFile(new ES3Settings(oldFilePath, ES3Settings.defaultSettings), new ES3Settings(newFilePath, ES3Settings.defaultSettings));
-
-    public static void CopyFile(ES3Settings oldSettings, ES3Settings newSettings)
+    /// <summary>Copies an existing save file to another path (the game moves an old save file this way).</summary>
+    public static void CopyFile(string oldFilePath, string newFilePath)
     {
-        if (!File.Exists(oldSettings.FullPath)) throw new FileNotFoundException("File \"" + oldSettings.FullPath + "\" could not be found.");
-        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(newSettings.FullPath));
-        File.Copy(oldSettings.FullPath, newSettings.FullPath, true);
+        string to = new ES3Settings(newFilePath).FullPath;
+        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(to));
+        File.Copy(new ES3Settings(oldFilePath).FullPath, to, true);
     }
     #endregion
 
     #region File access
-    /// <summary>The file's top-level object, or null when there is no file. A damaged file throws (as Easy Save does).</summary>
+    /// <summary>The file's top-level object, or null when there is no file; a damaged file throws.</summary>
     private static JObj ReadFile(ES3Settings settings)
     {
         ES3TypeMgr.Init();
@@ -116,7 +82,7 @@ public static class ES3
         if (!File.Exists(path)) return null;
         string text = File.ReadAllText(path);
         if (string.IsNullOrWhiteSpace(text)) return new JObj();
-        return ES3Json.Parse(text) as JObj ?? throw new FormatException("The save file \"" + path + "\" is not an ES3 file.");
+        return ES3Json.Parse(text) as JObj ?? throw new FormatException($"{path} holds no object of saved keys");
     }
 
     private static void WriteFile(ES3Settings settings, JObj file)

@@ -70,8 +70,6 @@ namespace ES3Types
             isCollection = true;
         }
 
-        public ES3ArrayType(Type type) : this(type, null) { }
-
         internal override object ToNode(object obj) =>
             ((Array)obj).Cast<object>().Select(e => ES3Serializer.ToNode(e, ElementType)).ToList();
 

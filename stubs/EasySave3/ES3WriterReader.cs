@@ -12,11 +12,6 @@ public class ES3Writer : IDisposable
 
     internal ES3Writer(JObj node) { this.node = node; }
 
-    public void WriteProperty(string name, object value) =>
-        WriteProperty(name, value, value == null ? null : ES3TypeMgr.GetES3Type(value.GetType()));
-
-    public void WriteProperty<T>(string name, object value) => WriteProperty(name, value, ES3TypeMgr.GetES3Type(typeof(T)));
-
     public void WriteProperty(string name, object value, ES3Type type) => node.Set(name, ES3Serializer.ToNode(value, type));
 
     public void WritePrivateField(string name, object objectContainingField)

@@ -4,18 +4,17 @@ using System.Runtime.InteropServices;
 
 namespace FMOD
 {
-    public enum RESULT { OK, ERR_INVALID_HANDLE = 30, ERR_INVALID_PARAM = 31, ERR_EVENT_NOTFOUND = 74 }
+    public enum RESULT { OK, ERR_INVALID_HANDLE = 30, ERR_EVENT_NOTFOUND = 74 }
 
     public struct VECTOR { public float x, y, z; }
 
-    public struct ATTRIBUTES_3D { public VECTOR position, velocity, forward, up; }
+    public struct ATTRIBUTES_3D { public VECTOR position, forward, up; }
 
     /// <summary>A pointer to a native UTF-8 string, as FMOD hands names to callbacks.</summary>
     [StructLayout(LayoutKind.Sequential)]
     public struct StringWrapper
     {
         IntPtr nativeUtf8Ptr;
-        public StringWrapper(IntPtr ptr) { nativeUtf8Ptr = ptr; }
         public static implicit operator string(StringWrapper w) =>
             w.nativeUtf8Ptr == IntPtr.Zero ? "" : Marshal.PtrToStringUTF8(w.nativeUtf8Ptr);
     }

@@ -1,5 +1,5 @@
 // Stand-in for FMOD Studio's API (FMOD.Studio): event instances and buses keep their state (playback, paused,
-// parameters, timeline position, volume); nothing sounds. Playing instances advance with the engine's time and
+// parameters, timeline position); nothing sounds. Playing instances advance with the engine's time and
 // stop by themselves after their length (0 = until stopped), which RuntimeManager gives them. EngineLoop.Reset
 // drops every instance.
 using System;
@@ -9,20 +9,19 @@ using UnityEngine;
 
 namespace FMOD.Studio
 {
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum PLAYBACK_STATE { PLAYING, STOPPED }
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
     [Flags]
     public enum EVENT_CALLBACK_TYPE : uint
     {
-        CREATED = 0x1, DESTROYED = 0x2, STARTING = 0x4, STARTED = 0x8, RESTARTED = 0x10, STOPPED = 0x20,
-        TIMELINE_MARKER = 0x800, TIMELINE_BEAT = 0x1000, ALL = 0xFFFFFFFF
+        DESTROYED = 0x2, STARTED = 0x8, STOPPED = 0x20, TIMELINE_MARKER = 0x800, ALL = 0xFFFFFFFF
     }
 
     public delegate RESULT EVENT_CALLBACK(EVENT_CALLBACK_TYPE type, IntPtr @event, IntPtr parameters);
 
     [StructLayout(LayoutKind.Sequential)]
-    public struct TIMELINE_MARKER_PROPERTIES { public StringWrapper name; public int position; }
+    public struct TIMELINE_MARKER_PROPERTIES { public StringWrapper name; }
 
     public struct EventInstance
     {
@@ -30,7 +29,7 @@ namespace FMOD.Studio
         {
             public IntPtr handle; public string path; public int length; public bool released, destroyed, paused;
             public PLAYBACK_STATE playback = PLAYBACK_STATE.STOPPED;
-            public float position, volume = 1f; public ATTRIBUTES_3D attributes; public IntPtr userData;
+            public float position; public ATTRIBUTES_3D attributes;
             public readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
             public EVENT_CALLBACK callback; public EVENT_CALLBACK_TYPE callbackMask;
         }
@@ -73,28 +72,9 @@ namespace FMOD.Studio
         { var s = Live; value = 0; if (s == null || !s.parameters.TryGetValue(name, out value)) return s == null ? RESULT.ERR_INVALID_HANDLE : RESULT.ERR_EVENT_NOTFOUND; return RESULT.OK; }
         public RESULT setTimelinePosition(int position) => Do(s => s.position = Math.Max(0, position));
         public RESULT getTimelinePosition(out int position) { var s = Live; position = s == null ? 0 : (int)s.position; return Ok(s); }
-        public RESULT setVolume(float volume) => Do(s => s.volume = volume);
-        public RESULT getVolume(out float volume) { var s = Live; volume = s?.volume ?? 0; return Ok(s); }
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes) => Do(s => s.attributes = attributes);
-        public RESULT setUserData(IntPtr userdata) => Do(s => s.userData = userdata);
-        public RESULT getUserData(out IntPtr userdata) { var s = Live; userdata = s?.userData ?? IntPtr.Zero; return Ok(s); }
         public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask = EVENT_CALLBACK_TYPE.ALL)
             => Do(s => { s.callback = callback; s.callbackMask = callbackmask; });
-
-        /// <summary>Plays the part of the sound engine reaching a timeline marker: calls the TIMELINE_MARKER callback.</summary>
-        public RESULT FireTimelineMarker(string name, int position)
-        {
-            var s = Live; if (s == null) return RESULT.ERR_INVALID_HANDLE;
-            IntPtr str = Marshal.StringToCoTaskMemUTF8(name);
-            IntPtr props = Marshal.AllocHGlobal(Marshal.SizeOf<TIMELINE_MARKER_PROPERTIES>());
-            try
-            {
-                Marshal.StructureToPtr(new TIMELINE_MARKER_PROPERTIES { name = new StringWrapper(str), position = position }, props, false);
-                Fire(s, EVENT_CALLBACK_TYPE.TIMELINE_MARKER, props);
-            }
-            finally { Marshal.FreeHGlobal(props); Marshal.FreeCoTaskMem(str); }
-            return RESULT.OK;
-        }
 
         static RESULT Ok(State s) => s == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
 
@@ -136,7 +116,5 @@ namespace FMOD.Studio
         public Bus(string path) { this.path = path; }
         public bool isValid() => !string.IsNullOrEmpty(path);
         public RESULT setVolume(float volume) { if (!isValid()) return RESULT.ERR_INVALID_HANDLE; volumes[path] = volume; return RESULT.OK; }
-        public RESULT getVolume(out float volume)
-        { volume = 1f; if (!isValid()) return RESULT.ERR_INVALID_HANDLE; if (volumes.TryGetValue(path, out var v)) volume = v; return RESULT.OK; }
     }
 }

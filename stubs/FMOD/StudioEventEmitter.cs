@@ -18,8 +18,6 @@ namespace FMODUnity
         protected EventInstance instance;
         private bool hasTriggered;
 
-        public EventInstance EventInstance => instance;
-
         public void Play()
         {
             if ((TriggerOnce && hasTriggered) || string.IsNullOrEmpty(Event)) return;
@@ -36,15 +34,6 @@ namespace FMODUnity
             instance.release();
             instance = default;
         }
-
-        public bool IsPlaying()
-        {
-            if (!instance.isValid()) return false;
-            instance.getPlaybackState(out var state);
-            return state != PLAYBACK_STATE.STOPPED;
-        }
-
-        public void SetParameter(string name, float value, bool ignoreseekspeed = false) => instance.setParameterByName(name, value, ignoreseekspeed);
 
         private void Handle(EmitterGameEvent e)
         {

@@ -1,10 +1,7 @@
-// Stand-in for TextMeshPro's TMP_ColorGradient: an asset holding the four corner colours of a text gradient.
+// Stand-in for TextMeshPro's TMP_ColorGradient: the gradient asset the game's text options name; its colours are not read.
 using UnityEngine;
 
 namespace TMPro
 {
-    public class TMP_ColorGradient : ScriptableObject
-    {
-        public Color topLeft = Color.white, topRight = Color.white, bottomLeft = Color.white, bottomRight = Color.white;
-    }
+    public class TMP_ColorGradient : ScriptableObject { }
 }

@@ -7,13 +7,9 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = "";
-        [SerializeField] protected float m_fontSize = 36f;
         [SerializeField] protected TMP_ColorGradient m_fontColorGradientPreset;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public void SetText(string sourceText) => text = sourceText;
-        public float fontSize { get => m_fontSize; set => m_fontSize = value; }
-        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public TMP_ColorGradient colorGradientPreset { get => m_fontColorGradientPreset; set => m_fontColorGradientPreset = value; }
     }
 

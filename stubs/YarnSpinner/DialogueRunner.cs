@@ -1,6 +1,6 @@
 // Stand-in for Yarn Spinner 1.x's DialogueRunner: runs the nodes of the YarnPrograms added to it, hands lines,
 // options and unknown commands to its dialogueUI, calls the registered commands and functions, keeps variables in
-// its variableStorage, and raises onNodeStart/onNodeComplete/onDialogueComplete.
+// its variableStorage, and raises onNodeStart/onNodeComplete.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace Yarn.Unity
         [Serializable] public class StringUnityEvent : UnityEvent<string> { }
 
         public delegate void CommandHandler(string[] parameters);
-        public delegate void BlockingCommandHandler(string[] parameters, Action onComplete);
 
         public YarnProgram[] yarnScripts = new YarnProgram[0];
         public VariableStorageBehaviour variableStorage;
@@ -27,17 +26,15 @@ namespace Yarn.Unity
 
         public StringUnityEvent onNodeStart = new StringUnityEvent();
         public StringUnityEvent onNodeComplete = new StringUnityEvent();
-        public UnityEvent onDialogueComplete = new UnityEvent();
 
-        public bool IsDialogueRunning { get; private set; }
-        public string CurrentNodeName { get; private set; }
+        private bool _running;
+        private string _node;
 
         private class Frame { public List<Stmt> List; public int Pc; }
 
         private readonly Dictionary<string, YarnNode> _nodes = new Dictionary<string, YarnNode>();
         private readonly Dictionary<string, CommandHandler> _commands = new Dictionary<string, CommandHandler>();
-        private readonly Dictionary<string, BlockingCommandHandler> _blockingCommands = new Dictionary<string, BlockingCommandHandler>();
-        private readonly Dictionary<string, KeyValuePair<int, Delegate>> _functions = new Dictionary<string, KeyValuePair<int, Delegate>>();
+        private readonly Dictionary<string, KeyValuePair<int, ReturningFunction>> _functions = new Dictionary<string, KeyValuePair<int, ReturningFunction>>();
         private readonly Dictionary<string, int> _visits = new Dictionary<string, int>();
         private readonly Dictionary<string, Value> _fallbackVariables = new Dictionary<string, Value>();
         private readonly Stack<Frame> _stack = new Stack<Frame>();
@@ -49,7 +46,7 @@ namespace Yarn.Unity
         private void Start()
         {
             if (yarnScripts != null) foreach (var s in yarnScripts) if (s != null) Add(s);
-            if (startAutomatically && !IsDialogueRunning && NodeExists(startNode)) StartDialogue(startNode);
+            if (startAutomatically && !_running && NodeExists(startNode)) StartDialogue(startNode);
         }
 
         public void Add(YarnProgram scriptToLoad)
@@ -63,60 +60,36 @@ namespace Yarn.Unity
         public IEnumerable<string> GetTagsForNode(string nodeName) =>
             _nodes.TryGetValue(nodeName, out var n) ? n.Tags : Enumerable.Empty<string>();
 
-        public void AddCommandHandler(string commandName, CommandHandler handler)
-        {
-            _blockingCommands.Remove(commandName);
-            _commands[commandName] = handler;
-        }
-
-        public void AddCommandHandler(string commandName, BlockingCommandHandler handler)
-        {
-            _commands.Remove(commandName);
-            _blockingCommands[commandName] = handler;
-        }
-
-        public void RemoveCommandHandler(string commandName) { _commands.Remove(commandName); _blockingCommands.Remove(commandName); }
+        public void AddCommandHandler(string commandName, CommandHandler handler) => _commands[commandName] = handler;
 
         public void AddFunction(string name, int parameterCount, ReturningFunction implementation) =>
-            _functions[name] = new KeyValuePair<int, Delegate>(parameterCount, implementation);
-
-        public void AddFunction(string name, int parameterCount, Function implementation) =>
-            _functions[name] = new KeyValuePair<int, Delegate>(parameterCount, implementation);
-
-        public void RemoveFunction(string name) => _functions.Remove(name);
+            _functions[name] = new KeyValuePair<int, ReturningFunction>(parameterCount, implementation);
         #endregion
 
         #region Running
-        public void StartDialogue() => StartDialogue(startNode);
-
         public void StartDialogue(string nodeName)
         {
-            if (IsDialogueRunning)
+            if (_running)
             {
-                Debug.LogError("Can't start a dialogue that is already running");
+                Debug.LogError($"DialogueRunner: {nodeName} asked to start while {_node} still runs; ignored");
                 return;
             }
-            IsDialogueRunning = true;
+            _running = true;
             _stack.Clear();
             dialogueUI?.DialogueStarted();
             if (!EnterNode(nodeName)) return;
             Continue();
         }
 
-        public void Stop()
-        {
-            if (IsDialogueRunning) Finish();
-        }
-
         private bool EnterNode(string nodeName)
         {
             if (!NodeExists(nodeName))
             {
-                Debug.LogError($"No node named \"{nodeName}\" has been loaded.");
+                Debug.LogError($"DialogueRunner: none of the added yarn programs has a node {nodeName}");
                 Finish();
                 return false;
             }
-            CurrentNodeName = nodeName;
+            _node = nodeName;
             _stack.Clear();
             _pendingLinks.Clear();
             _stack.Push(new Frame { List = _nodes[nodeName].Body });
@@ -126,7 +99,7 @@ namespace Yarn.Unity
 
         private void CompleteNode()
         {
-            string node = CurrentNodeName;
+            string node = _node;
             _visits[node] = _visits.TryGetValue(node, out int n) ? n + 1 : 1;
             onNodeComplete?.Invoke(node);
         }
@@ -134,17 +107,16 @@ namespace Yarn.Unity
         private void Jump(string nodeName)
         {
             CompleteNode();
-            if (IsDialogueRunning) EnterNode(nodeName);
+            if (_running) EnterNode(nodeName);
         }
 
         private void Finish()
         {
-            IsDialogueRunning = false;
+            _running = false;
             _token++;
             _stack.Clear();
             _pendingLinks.Clear();
             dialogueUI?.DialogueComplete();
-            onDialogueComplete?.Invoke();
         }
 
         /// <summary>Makes the callback that resumes the dialogue once the UI/handler is done (only the first call counts).</summary>
@@ -154,7 +126,7 @@ namespace Yarn.Unity
             int token = ++_token;
             return () =>
             {
-                if (token != _token || !IsDialogueRunning) return;
+                if (token != _token || !_running) return;
                 _token++;
                 Continue();
             };
@@ -168,7 +140,7 @@ namespace Yarn.Unity
             try
             {
                 int steps = 0;
-                while (IsDialogueRunning && !_waiting)
+                while (_running && !_waiting)
                 {
                     Step();
                     if (++steps > 100000) { Debug.LogError("Dialogue ran 100000 statements without waiting; stopping it."); Finish(); }
@@ -214,7 +186,7 @@ namespace Yarn.Unity
             if (_pendingLinks.Count == 0)
             {
                 CompleteNode();
-                if (IsDialogueRunning) Finish();
+                if (_running) Finish();
                 return;
             }
             var links = _pendingLinks.ToList();
@@ -224,17 +196,17 @@ namespace Yarn.Unity
 
         private void RunLine(string text, Action onComplete)
         {
-            if (dialogueUI != null) dialogueUI.RunLine(new Line(CurrentNodeName + "-" + text.GetHashCode().ToString("x"), text), onComplete);
+            if (dialogueUI != null) dialogueUI.RunLine(new Line(_node + "-" + text.GetHashCode().ToString("x"), text), onComplete);
             else { Debug.Log(text); onComplete(); }
         }
 
         private void ShowOptions(List<string> texts, List<string> destinations, Action<int> chosen)
         {
             var resume = Pause();
-            var options = texts.Select((t, i) => new OptionSet.Option(new Line(CurrentNodeName + "-option-" + i, t), i, destinations[i])).ToArray();
+            var options = texts.Select((t, i) => new OptionSet.Option(new Line(_node + "-option-" + i, t), i, destinations[i])).ToArray();
             Action<int> select = id =>
             {
-                if (!IsDialogueRunning || id < 0 || id >= options.Length) return;
+                if (!_running || id < 0 || id >= options.Length) return;
                 chosen(id);
                 resume();
             };
@@ -250,12 +222,11 @@ namespace Yarn.Unity
             if (name == "set") { RunSet(text.Substring(3).Trim()); return; }
             words = SplitWords(Substitute(text));
             var args = words.Skip(1).ToArray();
-            if (_blockingCommands.TryGetValue(name, out var blocking)) { blocking(args, Pause()); return; }
             if (_commands.TryGetValue(name, out var handler)) { handler(args); return; }
             switch (name)
             {
                 case "jump": Jump(string.Join(" ", args)); return;
-                case "stop": CompleteNode(); if (IsDialogueRunning) Finish(); return;
+                case "stop": CompleteNode(); if (_running) Finish(); return;
                 case "wait":
                     float seconds = args.Length > 0 && float.TryParse(args[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var s) ? s : 0f;
                     StartCoroutine(Wait(seconds, Pause()));
@@ -295,17 +266,15 @@ namespace Yarn.Unity
             if (_functions.TryGetValue(name, out var f))
             {
                 if (f.Key >= 0 && f.Key != args.Length)
-                    Debug.LogError($"Function {name} takes {f.Key} parameters but was given {args.Length}");
-                if (f.Value is ReturningFunction rf) return new Value(rf(args));
-                ((Function)f.Value)(args);
-                return Value.NULL;
+                    Debug.LogError($"DialogueRunner: {name} was registered for {f.Key} arguments and is called with {args.Length}");
+                return new Value(f.Value(args));
             }
             switch (name) // built in, when the game registers none of its own
             {
                 case "visited": return new Value(args.Length > 0 && _visits.ContainsKey(args[0].AsString));
                 case "visit_count": return new Value(args.Length > 0 && _visits.TryGetValue(args[0].AsString, out int n) ? n : 0);
             }
-            Debug.LogError($"Dialogue function \"{name}\" is not registered");
+            Debug.LogError($"DialogueRunner: no function {name} is registered");
             return Value.NULL;
         }
 

@@ -1,11 +1,10 @@
-// Stand-in for Yarn Spinner 1.x's DialogueUIBehaviour and DialogueUI: shows lines through its UnityEvents
-// (onLineStart, onLineUpdate as the text types out, onLineFinishDisplaying, onLineEnd), waits for MarkLineComplete,
-// puts options on its optionButtons and waits for SelectOption, and passes unknown commands to onCommand.
+// Stand-in for Yarn Spinner 1.x's DialogueUIBehaviour and DialogueUI, as the game's dialogue handlers use them: a
+// line is typed out through onLineUpdate and stays until MarkLineComplete (the continue button); options are put on
+// the optionButtons and the clicked one goes back to the runner.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -34,104 +33,79 @@ namespace Yarn.Unity
         public UnityEvent onLineFinishDisplaying = new UnityEvent();
         public DialogueRunner.StringUnityEvent onLineUpdate = new DialogueRunner.StringUnityEvent();
         public UnityEvent onLineEnd = new UnityEvent();
-        public UnityEvent onOptionsStart = new UnityEvent();
         public UnityEvent onOptionsEnd = new UnityEvent();
-        public DialogueRunner.StringUnityEvent onCommand = new DialogueRunner.StringUnityEvent();
 
-        private bool _userRequestedNextLine;
-        private bool _waitingForOptionSelection;
-        private int _selectedOption = -1;
-        private int _generation;
-
-        /// <summary>The text of the line being shown (all of it), or null between lines.</summary>
-        public string CurrentLineText { get; private set; }
+        // Set by the continue button: a line still typing is shown whole, a whole line ends.
+        private bool _continuePressed;
+        // The clicked option's ID; -1 while the options wait for a click.
+        private int _chosen = -1;
+        // Counts the dialogues started and ended, so a line or options left from an ended dialogue stop waiting.
+        private int _dialogue;
 
         public override void DialogueStarted()
         {
-            _generation++;
+            _dialogue++;
             if (dialogueContainer != null) dialogueContainer.SetActive(true);
             onDialogueStart?.Invoke();
         }
 
         public override void DialogueComplete()
         {
-            _generation++;
-            CurrentLineText = null;
-            _waitingForOptionSelection = false;
+            _dialogue++;
             onDialogueEnd?.Invoke();
             if (dialogueContainer != null) dialogueContainer.SetActive(false);
         }
 
-        public override void RunLine(Line line, Action onLineComplete) => StartCoroutine(DoRunLine(line, onLineComplete, _generation));
+        public override void RunLine(Line line, Action onLineComplete) => StartCoroutine(ShowLine(line.Text ?? "", onLineComplete, _dialogue));
 
-        private IEnumerator DoRunLine(Line line, Action onComplete, int generation)
+        private IEnumerator ShowLine(string text, Action done, int dialogue)
         {
-            _userRequestedNextLine = false;
-            CurrentLineText = line.Text ?? "";
+            _continuePressed = false;
             onLineStart?.Invoke();
-            if (textSpeed > 0f)
+            for (int typed = textSpeed > 0f ? 1 : text.Length; typed < text.Length && !_continuePressed; typed++)
             {
-                var sb = new StringBuilder();
-                foreach (char c in CurrentLineText)
-                {
-                    sb.Append(c);
-                    onLineUpdate?.Invoke(sb.ToString());
-                    if (_userRequestedNextLine) { onLineUpdate?.Invoke(CurrentLineText); break; }
-                    yield return new WaitForSeconds(textSpeed);
-                    if (generation != _generation) yield break;
-                }
+                onLineUpdate?.Invoke(text.Substring(0, typed));
+                yield return new WaitForSeconds(textSpeed);
+                if (dialogue != _dialogue) yield break;
             }
-            else onLineUpdate?.Invoke(CurrentLineText);
-
-            _userRequestedNextLine = false;
+            onLineUpdate?.Invoke(text);
+            _continuePressed = false;
             onLineFinishDisplaying?.Invoke();
-            while (!_userRequestedNextLine)
+            while (!_continuePressed)
             {
-                if (generation != _generation) yield break;
                 yield return null;
+                if (dialogue != _dialogue) yield break;
             }
-            if (generation != _generation) yield break;
-            CurrentLineText = null;
             onLineEnd?.Invoke();
-            onComplete();
+            done();
         }
 
         public override void RunOptions(OptionSet optionSet, Action<int> onOptionSelected) =>
-            StartCoroutine(DoRunOptions(optionSet, onOptionSelected, _generation));
+            StartCoroutine(ShowOptions(optionSet.Options, onOptionSelected, _dialogue));
 
-        private IEnumerator DoRunOptions(OptionSet optionSet, Action<int> onSelected, int generation)
+        private IEnumerator ShowOptions(OptionSet.Option[] options, Action<int> done, int dialogue)
         {
-            if (optionSet.Options.Length > optionButtons.Count)
-                Debug.LogWarning("There are more options to present than there are buttons to present them in.");
+            // one button an option (the game's panels have as many as its dialogues offer); the rest are hidden
             for (int i = 0; i < optionButtons.Count; i++)
             {
                 var button = optionButtons[i];
-                if (button == null) continue;
-                bool used = i < optionSet.Options.Length;
-                button.gameObject.SetActive(used);
+                button.gameObject.SetActive(i < options.Length);
                 button.onClick.RemoveAllListeners();
-                if (!used) continue;
-                int id = optionSet.Options[i].ID;
-                button.onClick.AddListener(() => SelectOption(id));
-                SetButtonText(button, optionSet.Options[i].Line.Text);
+                if (i >= options.Length) continue;
+                int id = options[i].ID;
+                button.onClick.AddListener(() => _chosen = id);
+                SetButtonText(button, options[i].Line.Text);
             }
-            _selectedOption = -1;
-            _waitingForOptionSelection = true;
-            CurrentOptions = optionSet;
-            onOptionsStart?.Invoke();
-            while (_waitingForOptionSelection)
+            _chosen = -1;
+            while (_chosen < 0)
             {
-                if (generation != _generation) yield break;
                 yield return null;
+                if (dialogue != _dialogue) yield break;
             }
-            foreach (var button in optionButtons) if (button != null) button.gameObject.SetActive(false);
-            CurrentOptions = default;
+            foreach (var button in optionButtons) button.gameObject.SetActive(false);
             onOptionsEnd?.Invoke();
-            onSelected(_selectedOption);
+            done(_chosen);
         }
-
-        /// <summary>The options being offered (Options null when none).</summary>
-        public OptionSet CurrentOptions { get; private set; }
 
         /// <summary>Sets the text of the button's label (a Text or TMP text component among its children).</summary>
         private static void SetButtonText(Button button, string text)
@@ -144,23 +118,6 @@ namespace Yarn.Unity
             }
         }
 
-        public override void RunCommand(Command command, Action onCommandComplete)
-        {
-            onCommand?.Invoke(command.Text);
-            onCommandComplete();
-        }
-
-        public void MarkLineComplete() => _userRequestedNextLine = true;
-
-        public void SelectOption(int optionID)
-        {
-            if (!_waitingForOptionSelection)
-            {
-                Debug.LogWarning("An option was selected, but the dialogue UI was not expecting it.");
-                return;
-            }
-            _selectedOption = optionID;
-            _waitingForOptionSelection = false;
-        }
+        public void MarkLineComplete() => _continuePressed = true;
     }
 }

@@ -5,7 +5,6 @@ using System.Globalization;
 
 namespace Yarn
 {
-    public delegate void Function(Value[] parameters);
     public delegate object ReturningFunction(Value[] parameters);
 
     public class Value : IComparable<Value>

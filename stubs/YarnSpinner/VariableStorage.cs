@@ -11,10 +11,7 @@ namespace Yarn.Unity
     {
         public virtual Value GetValue(string variableName) => Value.NULL;
         public virtual void SetValue(string variableName, Value value) { }
-        public virtual void SetValue(string variableName, string stringValue) => SetValue(variableName, new Value(stringValue));
-        public virtual void SetValue(string variableName, float floatValue) => SetValue(variableName, new Value(floatValue));
         public virtual void SetValue(string variableName, bool boolValue) => SetValue(variableName, new Value(boolValue));
-        public virtual void Clear() => ResetToDefaults();
         public virtual void ResetToDefaults() { }
     }
 
