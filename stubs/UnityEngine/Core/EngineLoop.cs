@@ -347,12 +347,8 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => EngineLoop.FrameDeltaTime * timeScale;
-        public static float unscaledDeltaTime => EngineLoop.FrameDeltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)EngineLoop.s_time;
         public static float unscaledTime => (float)EngineLoop.s_unscaledTime;
-        public static float realtimeSinceStartup => (float)EngineLoop.s_unscaledTime;
-        public static float timeSinceLevelLoad => (float)(EngineLoop.s_time - SceneManager.s_loadTime);
         public static int frameCount { get; internal set; }
     }
 
@@ -380,7 +376,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -394,7 +389,6 @@ namespace UnityEngine
     {
         double m_until = -1;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
 
         public override bool keepWaiting
         {
@@ -411,14 +405,12 @@ namespace UnityEngine
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
         public override bool keepWaiting => !m_predicate();
     }
 
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
         public override bool keepWaiting => m_predicate();
     }
 
@@ -428,13 +420,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else m_completed += value; }
-            remove => m_completed -= value;
-        }
 
         internal void Complete()
         {

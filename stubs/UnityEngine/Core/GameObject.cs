@@ -54,8 +54,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(componentType))
                 return componentType == typeof(RectTransform) ? m_transform.ToRect() : m_transform;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(req.requiredType) == null) AddComponent(req.requiredType);
             var c = AddRaw(componentType);
             EngineLoop.Activate(c);
             return c;
@@ -78,7 +77,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => InChildren(type, includeInactive).ToArray();
 
         public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
         public Component GetComponentInParent(Type type, bool includeInactive = false) => InParents(type, includeInactive).FirstOrDefault();
@@ -101,9 +99,6 @@ namespace UnityEngine
                     foreach (var c in t.gameObject.GetComponents(type)) yield return c;
         }
         #endregion
-
-        public static GameObject Find(string name) =>
-            EngineLoop.s_objects.FirstOrDefault(g => !g.m_destroyed && g.activeInHierarchy && (g.m_name == name || g.m_transform.Path() == name.TrimStart('/')));
 
         public void SendMessage(string methodName, object value = null)
         {
@@ -139,17 +134,12 @@ namespace UnityEngine
 
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject?.m_transform;
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => m_gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -175,7 +165,6 @@ namespace UnityEngine
         internal bool m_awoken, m_enabledState, m_started, m_ended;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
@@ -186,19 +175,6 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.m_root == routine);
-        public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, c => c.m_method == methodName);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineLoop.s_invokes.RemoveAll(i => i.Owner == this);
-        public void CancelInvoke(string methodName) => EngineLoop.s_invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
-        public bool IsInvoking() => EngineLoop.s_invokes.Any(i => i.Owner == this);
-        public bool IsInvoking(string methodName) => EngineLoop.s_invokes.Any(i => i.Owner == this && i.Method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     // The lifecycle methods a script declares (private ones too, base classes included), found once per type.

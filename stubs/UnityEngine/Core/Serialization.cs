@@ -45,7 +45,6 @@ namespace UnityEngine
         }
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -55,8 +54,6 @@ namespace UnityEngine
                 .Select(f => Load(Path.GetRelativePath(Root, f).Replace('\\', '/')[..^5], systemTypeInstance))
                 .Where(o => o != null).ToArray();
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 
         internal static void ClearCache() => s_cache.Clear();
 
@@ -144,15 +141,14 @@ namespace UnityEngine.Serialization
         {
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
             {
-                var f = t.GetField(name, Inst) ?? t.GetField($"<{name}>k__BackingField", Inst)
-                        ?? t.GetFields(Inst).FirstOrDefault(x => x.GetCustomAttributes<FormerlySerializedAsAttribute>().Any(a => a.oldName == name));
+                var f = t.GetField(name, Inst) ?? t.GetField($"<{name}>k__BackingField", Inst);
                 if (f != null && !f.IsStatic) return f;
             }
             return null;
         }
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(SerializeReference)));
+            !f.IsStatic && !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
 
         static readonly Dictionary<Assembly, bool> s_game = new Dictionary<Assembly, bool>();
 

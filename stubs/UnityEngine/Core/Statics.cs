@@ -17,14 +17,7 @@ namespace UnityEngine
         /// <summary>The URLs OpenURL was asked to open (nothing is opened).</summary>
         public static readonly List<string> openedURLs = new List<string>();
 
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
         public static string persistentDataPath
         {
@@ -51,23 +44,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static void Log(object message) => Application.Log(LogType.Log, message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Application.Log(LogType.Warning, message?.ToString() ?? "Null");
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Application.Log(LogType.Error, message?.ToString() ?? "Null");
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Application.Log(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace ?? "");
-        public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void LogAssertion(object message) => Application.Log(LogType.Assert, message?.ToString());
-        public static void Assert(bool condition) { if (!condition) Application.Log(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Application.Log(LogType.Assert, message?.ToString()); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
     }
 
     public static class Random
@@ -75,18 +56,9 @@ namespace UnityEngine
         static System.Random s_rng = new System.Random();
 
         public static void InitState(int seed) => s_rng = new System.Random(seed);
-        public static float value => (float)s_rng.NextDouble();
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * (float)s_rng.NextDouble();
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : s_rng.Next(minInclusive, maxExclusive);
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = s_rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(s_rng.NextDouble());
-                return new Vector2((float)(r * Math.Cos(a)), (float)(r * Math.Sin(a)));
-            }
-        }
     }
 
     public static class Screen
@@ -96,7 +68,6 @@ namespace UnityEngine
         // Unity keeps the window mode between launches (in its player preferences): here a file beside the saves.
         static string FullScreenFile => Path.Combine(Application.persistentDataPath, "Screen.fullScreen");
         public static bool fullScreen { get => !File.Exists(FullScreenFile) || File.ReadAllText(FullScreenFile) != "False"; set => File.WriteAllText(FullScreenFile, value.ToString()); }
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
     }
 
     public static class Gizmos
@@ -115,15 +86,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int handle) { this.name = name; this.handle = handle; }
         public string name { get; }
         public int handle { get; }
-        public int buildIndex => -1;
-        public bool isLoaded => handle != 0 && SceneManager.s_loaded.Contains(this);
-        public bool IsValid() => handle != 0;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var self = this;
-            return EngineLoop.s_objects.Where(g => !g.m_destroyed && g.transform.parent == null && g.m_scene == self).ToArray();
-        }
 
         public bool Equals(Scene other) => handle == other.handle;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
@@ -145,7 +107,6 @@ namespace UnityEngine.SceneManagement
         internal static double s_loadTime;
 
         public static Scene GetActiveScene() => s_activeScene;
-        public static int sceneCount => s_loaded.Count;
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => s_pending.Add(new Pending { Name = sceneName, Mode = mode });
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
@@ -213,7 +174,5 @@ namespace UnityEngine.Assertions
 {
     public static class Assert
     {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogAssertion(message ?? "Assertion failed. Value was False"); }
-        public static void IsNotNull(object value, string message = null) { if (value == null || value is Object o && o == null) Debug.LogAssertion(message ?? "Assertion failed. Value was Null"); }
     }
 }

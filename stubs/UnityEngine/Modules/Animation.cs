@@ -68,12 +68,6 @@ namespace UnityEngine
         {
             foreach (var kv in overrides) if (kv.Key != null) _overrides[kv.Key] = kv.Value;
         }
-        public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides)
-        {
-            overrides.Clear();
-            foreach (var s in Source.states.Where(s => s.clip != null).Select(s => s.clip).Distinct())
-                overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(s, this[s]));
-        }
     }
 
     public struct AnimatorStateInfo
@@ -81,11 +75,9 @@ namespace UnityEngine
         internal string name;
         public int shortNameHash { get; internal set; }
         public int fullPathHash { get; internal set; }
-        public int nameHash => fullPathHash;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public float speed { get; internal set; }
-        public bool IsName(string n) => n == name || n == "Base Layer." + name;
     }
 
     public class Animator : Behaviour
@@ -96,7 +88,6 @@ namespace UnityEngine
         [NonSerialized] private string _state;
         [NonSerialized] private float _stateStart;
 
-        public float speed { get => m_Speed; set => m_Speed = value; }
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get => m_Controller;
@@ -104,7 +95,6 @@ namespace UnityEngine
         }
         public AnimatorControllerParameter[] parameters =>
             m_Controller != null ? m_Controller.Source.parameters.ToArray() : new AnimatorControllerParameter[0];
-        public int parameterCount => parameters.Length;
 
         /// <summary>CRC-32 of the name, as Unity's.</summary>
         public static int StringToHash(string name)
@@ -139,18 +129,10 @@ namespace UnityEngine
         public bool GetBool(int id) => Get(id) != 0f;
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => Set(id, value);
-        public float GetFloat(string name) => Get(StringToHash(name));
-        public float GetFloat(int id) => Get(id);
-        public void SetInteger(string name, int value) => Set(StringToHash(name), value);
-        public void SetInteger(int id, int value) => Set(id, value);
-        public int GetInteger(string name) => (int)Get(StringToHash(name));
-        public int GetInteger(int id) => (int)Get(id);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => Set(id, 1f);
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => Values[id] = 0f;
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
             var s = States.FirstOrDefault(x => StringToHash(x.name) == stateNameHash || StringToHash("Base Layer." + x.name) == stateNameHash);
@@ -218,15 +200,11 @@ namespace UnityEngine
         [NonSerialized] private AnimationClip _current;
         [NonSerialized] private float _start;
 
-        public AnimationClip clip { get => m_Animation; set => m_Animation = value; }
         public bool isPlaying { get { Advance(); return _current != null; } }
         public bool IsPlaying(string name) { Advance(); return _current != null && _current.name == name; }
 
         public bool Play() => Begin(m_Animation);
-        public bool Play(PlayMode mode) => Play();
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer) => Begin(Find(animation));
         public void Stop() { _current = null; _queue.Clear(); }
-        public void Stop(string name) { if (IsPlaying(name)) Stop(); }
         public void PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
         {
             var c = Find(animation);

@@ -25,9 +25,7 @@ namespace UnityEngine
             }
         }
         internal static string IdToName(int id) { lock (Ids) return id >= 0 && id < Names.Count ? Names[id] : id.ToString(); }
-        public static void SetGlobalFloat(string name, float value) => SetGlobalFloat(PropertyToID(name), value);
         public static void SetGlobalFloat(int nameID, float value) { lock (GlobalFloats) GlobalFloats[nameID] = value; }
-        public static float GetGlobalFloat(string name) => GetGlobalFloat(PropertyToID(name));
         public static float GetGlobalFloat(int nameID) { lock (GlobalFloats) return GlobalFloats.TryGetValue(nameID, out var v) ? v : 0f; }
     }
 
@@ -44,15 +42,10 @@ namespace UnityEngine
             foreach (var kv in source._floats) _floats[kv.Key] = kv.Value;
             foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
         }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public void SetFloat(int id, float value) => SetFloat(Shader.IdToName(id), value);
         public float GetFloat(string name) => _floats.TryGetValue(name, out var v) ? v : 0f;
-        public float GetFloat(int id) => GetFloat(Shader.IdToName(id));
         public void SetColor(string name, Color value) => _colors[name] = value;
-        public void SetColor(int id, Color value) => SetColor(Shader.IdToName(id), value);
         public Color GetColor(string name) => _colors.TryGetValue(name, out var v) ? v : (name == "_Color" ? Color.white : default);
-        public Color GetColor(int id) => GetColor(Shader.IdToName(id));
     }
 
     [Serializable]
@@ -72,13 +65,6 @@ namespace UnityEngine
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public int length => keys.Length;
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-        {
-            float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f;
-            return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
-        }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-            new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0f;

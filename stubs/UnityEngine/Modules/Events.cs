@@ -66,9 +66,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
         protected void Remove(Delegate d) => _listeners.RemoveAll(x => x.Equals(d));
         public void RemoveAllListeners() => _listeners.Clear();
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
         /// <summary>Stand-in: wires a call the way a scene does (Unity does this in the editor).</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             m_PersistentCalls.Add(new PersistentCall(target, methodName, argument));
@@ -83,7 +80,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction d in Calls()) d(); }
     }
 
@@ -91,31 +87,23 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 a0) { foreach (UnityAction<T0> d in Calls(a0)) d(a0); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1) { foreach (UnityAction<T0, T1> d in Calls(a0, a1)) d(a0, a1); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2) { foreach (UnityAction<T0, T1, T2> d in Calls(a0, a1, a2)) d(a0, a1, a2); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
         public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) { foreach (UnityAction<T0, T1, T2, T3> d in Calls(a0, a1, a2, a3)) d(a0, a1, a2, a3); }
     }
 }

@@ -71,11 +71,7 @@ namespace UnityEngine.InputSystem
             public InputAction action { get; }
             public InputActionPhase phase { get; }
             public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
             public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(m_Value);
-            public object ReadValueAsObject() => m_Value;
-            public bool ReadValueAsButton() => Convert<float>(m_Value) >= 0.5f;
             public override string ToString() => $"{{ action={action?.name} phase={phase} value={m_Value} }}";
         }
 
@@ -93,7 +89,6 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; }
         public Guid id { get; } = Guid.NewGuid();
         public InputActionMap actionMap { get; internal set; }
-        public IReadOnlyList<InputBinding> bindings => m_Bindings;
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
         public bool inProgress => phase == InputActionPhase.Started || phase == InputActionPhase.Performed;
@@ -114,8 +109,6 @@ namespace UnityEngine.InputSystem
             if (inProgress) { m_Value = null; Raise(InputActionPhase.Canceled); }
             enabled = false; phase = InputActionPhase.Disabled;
         }
-
-        public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(m_Value);
 
         /// <summary>Index of the first binding the mask matches, or -1.</summary>
         public int GetBindingIndex(InputBinding bindingMask) => m_Bindings.FindIndex(b => bindingMask.Matches(b));
@@ -175,7 +168,6 @@ namespace UnityEngine.InputSystem
         public InputActionMap(string name = null) { this.name = name; }
         public string name { get; }
         public InputActionAsset asset { get; internal set; }
-        public IReadOnlyList<InputAction> actions => m_Actions;
         public bool enabled => m_Actions.Any(a => a.enabled);
         public event Action<InputAction.CallbackContext> actionTriggered;
 
@@ -192,7 +184,6 @@ namespace UnityEngine.InputSystem
             if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in map '{name}'");
             return a;
         }
-        public InputAction this[string actionNameOrId] => FindAction(actionNameOrId) ?? throw new KeyNotFoundException(actionNameOrId);
         public void Enable() { foreach (var a in m_Actions) a.Enable(); }
         public void Disable() { foreach (var a in m_Actions) a.Disable(); }
         internal void Triggered(InputAction.CallbackContext ctx) => actionTriggered?.Invoke(ctx);
@@ -202,14 +193,7 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
         public IReadOnlyList<InputActionMap> actionMaps => m_ActionMaps;
-        public bool enabled => m_ActionMaps.Any(m => m.enabled);
 
-        public InputActionMap AddActionMap(string name)
-        {
-            var m = new InputActionMap(name) { asset = this };
-            m_ActionMaps.Add(m);
-            return m;
-        }
         public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false)
         {
             var m = m_ActionMaps.FirstOrDefault(x => string.Equals(x.name, nameOrId, StringComparison.OrdinalIgnoreCase));
@@ -226,9 +210,6 @@ namespace UnityEngine.InputSystem
             if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in asset '{name}'");
             return a;
         }
-        public InputAction this[string actionNameOrId] => FindAction(actionNameOrId) ?? throw new KeyNotFoundException(actionNameOrId);
-        public void Enable() { foreach (var m in m_ActionMaps) m.Enable(); }
-        public void Disable() { foreach (var m in m_ActionMaps) m.Disable(); }
     }
 
     /// <summary>Names one action of an asset ("Map/Action"), or holds the action it was made from.</summary>
@@ -237,16 +218,8 @@ namespace UnityEngine.InputSystem
         [SerializeField] private InputActionAsset m_Asset;
         [SerializeField] private string m_ActionId;
         private InputAction m_Action;
-        public InputActionAsset asset => m_Asset;
         public InputAction action => m_Action ??= m_Asset != null && m_ActionId != null ? m_Asset.FindAction(m_ActionId) : null;
         public void Set(InputAction action) { m_Action = action; m_Asset = action?.actionMap?.asset; m_ActionId = action?.ToString(); }
-        public static InputActionReference Create(InputAction action)
-        {
-            var r = CreateInstance<InputActionReference>();
-            r.Set(action);
-            return r;
-        }
-        public static implicit operator InputAction(InputActionReference r) => r?.action;
     }
 
     public enum PlayerNotifications { InvokeUnityEvents = 2, InvokeCSharpEvents = 3 }
@@ -260,7 +233,6 @@ namespace UnityEngine.InputSystem
             [SerializeField] private string m_ActionName;
             public ActionEvent() { }
             public ActionEvent(string actionName) { m_ActionName = actionName; }
-            public ActionEvent(InputAction action) : this(action.ToString()) { }
             /// <summary>"Map/Action" (or just the action's name).</summary>
             public string actionName => m_ActionName;
             internal bool For(InputAction a) => m_ActionName == a.ToString() || m_ActionName == a.name;
@@ -277,25 +249,15 @@ namespace UnityEngine.InputSystem
         [NonSerialized] private InputActionMap m_CurrentActionMap;
         [NonSerialized] private bool m_Listening;
 
-        public InputActionAsset actions { get => m_Actions; set { Unhook(); m_Actions = value; if (isActiveAndEnabled) Hook(); } }
-        public string defaultControlScheme { get => m_DefaultControlScheme; set => m_DefaultControlScheme = value; }
-        public string defaultActionMap { get => m_DefaultActionMap; set => m_DefaultActionMap = value; }
         public string currentControlScheme => m_CurrentControlScheme ?? m_DefaultControlScheme;
-        public PlayerNotifications notificationBehavior { get => m_NotificationBehavior; set => m_NotificationBehavior = value; }
-        public List<ActionEvent> actionEvents => m_ActionEvents;
-        public ControlsChangedEvent controlsChangedEvent => m_ControlsChangedEvent;
         public event Action<InputAction.CallbackContext> onActionTriggered;
         public event Action<PlayerInput> onControlsChanged;
-        public bool inputIsActive => m_CurrentActionMap != null && m_CurrentActionMap.enabled;
 
         public InputActionMap currentActionMap
         {
             get => m_CurrentActionMap;
             set { m_CurrentActionMap?.Disable(); m_CurrentActionMap = value; if (isActiveAndEnabled) m_CurrentActionMap?.Enable(); }
         }
-        public void SwitchCurrentActionMap(string mapNameOrId) => currentActionMap = m_Actions?.FindActionMap(mapNameOrId, true);
-        public void ActivateInput() => m_CurrentActionMap?.Enable();
-        public void DeactivateInput() => m_CurrentActionMap?.Disable();
 
         /// <summary>Switches the control scheme (the stand-in has no devices) and tells the controls-changed listeners.</summary>
         public bool SwitchCurrentControlScheme(string controlScheme)

@@ -9,7 +9,6 @@ namespace UnityEngine
         [SerializeField] private Material m_Material;
         [System.NonSerialized] private bool _instanced;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public Material sharedMaterial { get => m_Material; set { m_Material = value; _instanced = false; } }
         /// <summary>As Unity's: the first read makes this renderer its own copy of the shared (or default) material.</summary>
         public Material material
         {
@@ -34,14 +33,12 @@ namespace UnityEngine
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
         public bool flipX { get => m_FlipX; set => m_FlipX = value; }
-        public bool flipY { get => m_FlipY; set => m_FlipY = value; }
     }
 
     /// <summary>An orthographic camera looking down -z at its position; viewport (0..1) maps onto Screen's pixels.</summary>
     public class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
-        public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect => pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
@@ -60,8 +57,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (v.x - 0.5f) * 2f * m_OrthographicSize * aspect, c.y + (v.y - 0.5f) * 2f * m_OrthographicSize, c.z + v.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
     }
 
     public class Canvas : Behaviour
@@ -78,15 +73,12 @@ namespace UnityEngine
         [SerializeField] private bool m_Interactable = true, m_BlocksRaycasts = true;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
     }
 
     public class ParticleSystem : Component
     {
         public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
         [System.NonSerialized] private bool _playing;
-        public bool isPlaying => _playing;
-        public bool isStopped => !_playing;
         public void Play(bool withChildren = true) { _playing = true; Children(withChildren, p => p.Play(false)); }
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         { _playing = false; Children(withChildren, p => p.Stop(false, stopBehavior)); }
