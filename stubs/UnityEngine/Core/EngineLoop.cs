@@ -325,9 +325,6 @@ namespace UnityEngine
         #region Invoke
         internal sealed class InvokeCall { public MonoBehaviour Owner; public string Method; public double Time; public float Repeat; public int Frame; }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            s_invokes.Add(new InvokeCall { Owner = owner, Method = method, Time = s_time + time, Repeat = repeat, Frame = s_frame });
-
         static void RunInvokes()
         {
             foreach (var inv in s_invokes.Where(i => i.Time <= s_time + 1e-6 && i.Frame < s_frame).ToArray())

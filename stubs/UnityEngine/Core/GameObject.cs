@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => m_components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => m_components.Where(c => c is T && !c.m_destroyed).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => m_components.Where(c => type.IsInstanceOfType(c) && !c.m_destroyed).ToArray();
 
@@ -100,15 +99,6 @@ namespace UnityEngine
         }
         #endregion
 
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var c in m_components.OfType<MonoBehaviour>().ToArray())
-            {
-                var m = Hooks.Find(c.GetType(), methodName, value == null ? Type.EmptyTypes : new[] { value.GetType() })
-                        ?? Hooks.Find(c.GetType(), methodName, Type.EmptyTypes);
-                if (m != null) EngineLoop.Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
-            }
-        }
     }
 
     public class Component : Object
@@ -165,15 +155,6 @@ namespace UnityEngine
         internal bool m_awoken, m_enabledState, m_started, m_ended;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Hooks.Find(GetType(), methodName, value == null ? Type.EmptyTypes : new[] { value.GetType() })
-                    ?? Hooks.Find(GetType(), methodName, Type.EmptyTypes);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) { Debug.LogError($"Coroutine '{methodName}' couldn't be started!"); return null; }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return EngineLoop.StartCoroutine(this, routine, methodName);
-        }
 
     }
 

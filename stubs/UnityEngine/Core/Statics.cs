@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -48,7 +47,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Application.Log(LogType.Warning, message?.ToString() ?? "Null");
         public static void LogError(object message) => Application.Log(LogType.Error, message?.ToString() ?? "Null");
         public static void LogException(Exception exception) => Application.Log(LogType.Exception, $"{exception.GetType().Name}: {exception.Message}", exception.StackTrace ?? "");
-        public static void LogAssertion(object message) => Application.Log(LogType.Assert, message?.ToString());
     }
 
     public static class Random
@@ -172,7 +170,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-    }
+    // src/ only imports the namespace.
+    public static class Assert { }
 }

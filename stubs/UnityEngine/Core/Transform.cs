@@ -160,23 +160,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Vector3 worldPosition)
-        {
-            var f = worldPosition - position;
-            if (f.sqrMagnitude < 1e-10f) return;
-            f = f.normalized;
-            var r = Vector3.Cross(new Vector3(0, 1, 0), f);
-            r = r.sqrMagnitude < 1e-10f ? new Vector3(1, 0, 0) : r.normalized;
-            var u = Vector3.Cross(f, r);
-            // rotation whose columns are r, u, f
-            float t = r.x + u.y + f.z;
-            Quaternion q;
-            if (t > 0) { float s = MathF.Sqrt(t + 1) * 2; q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s); }
-            else if (r.x > u.y && r.x > f.z) { float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2; q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s); }
-            else if (u.y > f.z) { float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2; q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s); }
-            else { float s = MathF.Sqrt(1 + f.z - r.x - u.y) * 2; q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s); }
-            rotation = q;
-        }
         #endregion
     }
 

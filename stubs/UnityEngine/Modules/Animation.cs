@@ -59,11 +59,6 @@ namespace UnityEngine
             clip = m_Controller != null ? m_Controller.Resolve(clip) : clip;
             return clip != null && _overrides.TryGetValue(clip, out var o) && o != null ? o : clip;
         }
-        public AnimationClip this[AnimationClip original]
-        {
-            get => _overrides.TryGetValue(original, out var o) ? o : null;
-            set => _overrides[original] = value;
-        }
         public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides)
         {
             foreach (var kv in overrides) if (kv.Key != null) _overrides[kv.Key] = kv.Value;
@@ -131,14 +126,6 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => Set(id, value);
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => Set(id, 1f);
-        public void ResetTrigger(int id) => Values[id] = 0f;
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
-        {
-            var s = States.FirstOrDefault(x => StringToHash(x.name) == stateNameHash || StringToHash("Base Layer." + x.name) == stateNameHash);
-            if (s != null) Enter(s.name, normalizedTime);
-            else Debug.LogWarning("Animator.GotoState: State could not be found");
-        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -201,10 +188,8 @@ namespace UnityEngine
         [NonSerialized] private float _start;
 
         public bool isPlaying { get { Advance(); return _current != null; } }
-        public bool IsPlaying(string name) { Advance(); return _current != null && _current.name == name; }
 
         public bool Play() => Begin(m_Animation);
-        public void Stop() { _current = null; _queue.Clear(); }
         public void PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
         {
             var c = Find(animation);

@@ -24,9 +24,7 @@ namespace UnityEngine
                 return id;
             }
         }
-        internal static string IdToName(int id) { lock (Ids) return id >= 0 && id < Names.Count ? Names[id] : id.ToString(); }
         public static void SetGlobalFloat(int nameID, float value) { lock (GlobalFloats) GlobalFloats[nameID] = value; }
-        public static float GetGlobalFloat(int nameID) { lock (GlobalFloats) return GlobalFloats.TryGetValue(nameID, out var v) ? v : 0f; }
     }
 
     /// <summary>A material keeps the property values set on it ("_Color" is its colour); copies are independent.</summary>
@@ -43,18 +41,13 @@ namespace UnityEngine
             foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
         }
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public float GetFloat(string name) => _floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetColor(string name, Color value) => _colors[name] = value;
-        public Color GetColor(string name) => _colors.TryGetValue(name, out var v) ? v : (name == "_Color" ? Color.white : default);
     }
 
     [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     /// <summary>A curve of keys, evaluated with Hermite interpolation between keys (clamped outside them).</summary>
@@ -63,7 +56,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public int length => keys.Length;
         public float Evaluate(float time)
         {

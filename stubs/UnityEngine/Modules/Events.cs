@@ -26,7 +26,6 @@ namespace UnityEngine.Events
         /// <summary>The target; a GameObject given with a type name (as data gives "#path") stands for its component of that type.</summary>
         public Object target => m_Target is GameObject go && !string.IsNullOrEmpty(m_TargetAssemblyTypeName)
             ? go.GetComponent(Serialization.SerializedFields.FindType(m_TargetAssemblyTypeName)) : m_Target;
-        public string methodName => m_MethodName;
 
         internal void Invoke(object[] args)
         {
@@ -64,7 +63,6 @@ namespace UnityEngine.Events
         [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] private readonly List<Delegate> _listeners = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
-        protected void Remove(Delegate d) => _listeners.RemoveAll(x => x.Equals(d));
         public void RemoveAllListeners() => _listeners.Clear();
         /// <summary>Stand-in: wires a call the way a scene does (Unity does this in the editor).</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
@@ -88,16 +86,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void Invoke(T0 a0) { foreach (UnityAction<T0> d in Calls(a0)) d(a0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
     }
 
     [Serializable]

@@ -77,7 +77,6 @@ namespace UnityEngine.InputSystem
 
         private readonly List<InputBinding> m_Bindings = new List<InputBinding>();
         private object m_Value;
-        private int m_PerformedFrame = -1;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
@@ -92,8 +91,6 @@ namespace UnityEngine.InputSystem
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
         public bool inProgress => phase == InputActionPhase.Started || phase == InputActionPhase.Performed;
-        /// <summary>Performed during the current frame.</summary>
-        public bool triggered => m_PerformedFrame == Time.frameCount;
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
@@ -144,7 +141,6 @@ namespace UnityEngine.InputSystem
         private void Raise(InputActionPhase p)
         {
             phase = p;
-            if (p == InputActionPhase.Performed) m_PerformedFrame = Time.frameCount;
             var ctx = new CallbackContext(this, p, m_Value);
             (p == InputActionPhase.Started ? started : p == InputActionPhase.Performed ? performed : canceled)?.Invoke(ctx);
             actionMap?.Triggered(ctx);
@@ -167,8 +163,6 @@ namespace UnityEngine.InputSystem
         private readonly List<InputAction> m_Actions = new List<InputAction>();
         public InputActionMap(string name = null) { this.name = name; }
         public string name { get; }
-        public InputActionAsset asset { get; internal set; }
-        public bool enabled => m_Actions.Any(a => a.enabled);
         public event Action<InputAction.CallbackContext> actionTriggered;
 
         public InputAction AddAction(string name, InputActionType type = InputActionType.Value, string binding = null)
@@ -219,7 +213,6 @@ namespace UnityEngine.InputSystem
         [SerializeField] private string m_ActionId;
         private InputAction m_Action;
         public InputAction action => m_Action ??= m_Asset != null && m_ActionId != null ? m_Asset.FindAction(m_ActionId) : null;
-        public void Set(InputAction action) { m_Action = action; m_Asset = action?.actionMap?.asset; m_ActionId = action?.ToString(); }
     }
 
     public enum PlayerNotifications { InvokeUnityEvents = 2, InvokeCSharpEvents = 3 }
@@ -232,42 +225,20 @@ namespace UnityEngine.InputSystem
         {
             [SerializeField] private string m_ActionName;
             public ActionEvent() { }
-            public ActionEvent(string actionName) { m_ActionName = actionName; }
-            /// <summary>"Map/Action" (or just the action's name).</summary>
-            public string actionName => m_ActionName;
+            // "Map/Action" (or just the action's name)
             internal bool For(InputAction a) => m_ActionName == a.ToString() || m_ActionName == a.name;
         }
-        [Serializable] public class ControlsChangedEvent : UnityEvent<PlayerInput> { }
 
         [SerializeField] private InputActionAsset m_Actions;
         [SerializeField] private string m_DefaultControlScheme;
         [SerializeField] private string m_DefaultActionMap;
         [SerializeField] private PlayerNotifications m_NotificationBehavior = PlayerNotifications.InvokeUnityEvents;
         [SerializeField] private List<ActionEvent> m_ActionEvents = new List<ActionEvent>();
-        [SerializeField] private ControlsChangedEvent m_ControlsChangedEvent = new ControlsChangedEvent();
-        [NonSerialized] private string m_CurrentControlScheme;
         [NonSerialized] private InputActionMap m_CurrentActionMap;
         [NonSerialized] private bool m_Listening;
 
-        public string currentControlScheme => m_CurrentControlScheme ?? m_DefaultControlScheme;
+        public string currentControlScheme => m_DefaultControlScheme;
         public event Action<InputAction.CallbackContext> onActionTriggered;
-        public event Action<PlayerInput> onControlsChanged;
-
-        public InputActionMap currentActionMap
-        {
-            get => m_CurrentActionMap;
-            set { m_CurrentActionMap?.Disable(); m_CurrentActionMap = value; if (isActiveAndEnabled) m_CurrentActionMap?.Enable(); }
-        }
-
-        /// <summary>Switches the control scheme (the stand-in has no devices) and tells the controls-changed listeners.</summary>
-        public bool SwitchCurrentControlScheme(string controlScheme)
-        {
-            if (controlScheme == currentControlScheme) return true;
-            m_CurrentControlScheme = controlScheme;
-            if (m_NotificationBehavior == PlayerNotifications.InvokeUnityEvents) m_ControlsChangedEvent?.Invoke(this);
-            else onControlsChanged?.Invoke(this);
-            return true;
-        }
 
         private void OnEnable()
         {

@@ -29,7 +29,7 @@ namespace UnityEngine
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_FlipX, m_FlipY;
+        [SerializeField] private bool m_FlipX;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
         public bool flipX { get => m_FlipX; set => m_FlipX = value; }
@@ -46,16 +46,10 @@ namespace UnityEngine
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z);
         public Vector3 WorldToViewportPoint(Vector3 w)
         {
             Vector3 c = transform.position;
             return new Vector3((w.x - c.x) / (2f * m_OrthographicSize * aspect) + 0.5f, (w.y - c.y) / (2f * m_OrthographicSize) + 0.5f, w.z - c.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (v.x - 0.5f) * 2f * m_OrthographicSize * aspect, c.y + (v.y - 0.5f) * 2f * m_OrthographicSize, c.z + v.z);
         }
     }
 
@@ -70,7 +64,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true, m_BlocksRaycasts = true;
+        [SerializeField] private bool m_Interactable = true;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI: graphics and controls hold their state (sprite, colour, fill, text, isOn, value...);
 // Button/Toggle answer clicks and submits sent through ExecuteEvents; setting Toggle.isOn / Slider.value / InputField.text
-// fires onValueChanged as Unity does (the *WithoutNotify setters don't). Nothing is drawn and no layout is computed.
+// fires onValueChanged as Unity does. Nothing is drawn and no layout is computed.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -154,7 +154,7 @@ namespace UnityEngine.UI
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] private int m_Left, m_Right, m_Top, m_Bottom;
+        [SerializeField] private int m_Left, m_Right;
         public RectOffset() { }
         public int left { get => m_Left; set => m_Left = value; }
         public int right { get => m_Right; set => m_Right = value; }
