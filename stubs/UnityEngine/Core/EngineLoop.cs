@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
         static readonly List<(Object obj, double time)> s_destroyQueue = new List<(Object, double)>();
         static readonly List<Component> s_deferred = new List<Component>();
         static int s_deferDepth;
@@ -63,7 +62,6 @@ namespace UnityEngine
             }
             Each(h => h.FixedUpdate);
             Each(h => h.Update);
-            RunInvokes();
             RunCoroutines();
             Each(h => h.LateUpdate);
             if (OnFrame != null)
@@ -90,7 +88,7 @@ namespace UnityEngine
                 if (roots.Length == 0) break;
                 foreach (var go in roots) DestroyNow(go);
             }
-            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_deferred.Clear();
+            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear(); s_deferred.Clear();
             s_deferDepth = 0; s_assetDepth = 0; s_frame = 0; s_time = s_unscaledTime = 0;
             Time.frameCount = 0; Time.timeScale = 1f;
             SceneManager.ResetScenes();
@@ -235,7 +233,6 @@ namespace UnityEngine
         static void EndBehaviour(MonoBehaviour mb)
         {
             StopCoroutines(mb, c => true);
-            s_invokes.RemoveAll(i => i.Owner == mb);
             if (mb.m_ended) return;
             mb.m_ended = true;
             if (mb.m_awoken) Call(mb, Hooks.Of(mb.GetType()).OnDestroy);
@@ -244,15 +241,15 @@ namespace UnityEngine
         #endregion
 
         #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) { Debug.LogError("Coroutine couldn't be started because the routine is null."); return null; }
+            if (routine == null) { Debug.LogError($"StartCoroutine on {owner.name}: no routine given"); return null; }
             if (owner.m_destroyed || !owner.gameObject.IsLive)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.LogError($"StartCoroutine on {owner.name}: its object is inactive or destroyed, so nothing runs");
                 return null;
             }
-            var co = new Coroutine { m_owner = owner, m_root = routine, m_method = method };
+            var co = new Coroutine { m_owner = owner };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
@@ -321,23 +318,6 @@ namespace UnityEngine
             finally { co.m_running = false; }
         }
         #endregion
-
-        #region Invoke
-        internal sealed class InvokeCall { public MonoBehaviour Owner; public string Method; public double Time; public float Repeat; public int Frame; }
-
-        static void RunInvokes()
-        {
-            foreach (var inv in s_invokes.Where(i => i.Time <= s_time + 1e-6 && i.Frame < s_frame).ToArray())
-            {
-                if (!s_invokes.Contains(inv)) continue;
-                if (inv.Repeat > 0) inv.Time += inv.Repeat; else s_invokes.Remove(inv);
-                if (inv.Owner.m_destroyed) { s_invokes.Remove(inv); continue; }
-                var m = Hooks.Find(inv.Owner.GetType(), inv.Method);
-                if (m == null) Debug.LogError($"Trying to Invoke method: {inv.Owner.GetType().Name}.{inv.Method} couldn't be called.");
-                else Call(inv.Owner, m);
-            }
-        }
-        #endregion
     }
 
     public static class Time
@@ -354,8 +334,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
-        internal string m_method;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
         internal int m_readyFrame;
@@ -382,38 +360,8 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_until = -1;
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0) m_until = EngineLoop.s_unscaledTime + waitTime;
-                bool wait = EngineLoop.s_unscaledTime + 1e-6 < m_until;
-                if (!wait) m_until = -1;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public override bool keepWaiting => !m_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_completed;
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
@@ -422,7 +370,6 @@ namespace UnityEngine
         {
             isDone = true;
             progress = 1f;
-            m_completed?.Invoke(this);
         }
     }
 }

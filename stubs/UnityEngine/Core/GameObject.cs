@@ -154,7 +154,7 @@ namespace UnityEngine
     {
         internal bool m_awoken, m_enabledState, m_started, m_ended;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
 
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object, ScriptableObject and HideFlags: identity, names, Instantiate/Destroy and Unity's "destroyed equals null" comparison.
+// Stand-in for Unity's UnityEngine.Object and ScriptableObject: identity, names, Instantiate/Destroy and Unity's "destroyed equals null" comparison.
 using System;
 using System.Collections.Generic;
 using System.Linq;

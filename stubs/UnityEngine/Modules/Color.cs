@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color and Color32: RGBA floats/bytes with Unity's named colours, Lerp, HSV conversion and operators.
+// Stand-in for Unity's Color and Color32: RGBA floats/bytes with Unity's named colours, HSV conversion and operators.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0..T3> Invoke their persistent calls (a target object and a
+// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0> / UnityEvent<T0..T3> Invoke their persistent calls (a target object and a
 // method name, as a scene wires a button; the host adds them with AddPersistentListener) and then their runtime listeners.
 using System;
 using System.Collections.Generic;
