@@ -205,7 +205,7 @@ namespace UnityEngine
                     go.transform.m_parent?.m_children.Remove(go.transform);
                     break;
                 case Transform t:
-                    Debug.LogError($"Destroying the transform component is not permitted. Destroy the GameObject '{t.name}' instead.");
+                    Debug.LogError($"Destroy({t.name}'s transform): a transform goes only with its object; nothing destroyed");
                     break;
                 case Component c:
                     if (c is MonoBehaviour mb) { Deactivate(mb); EndBehaviour(mb); }

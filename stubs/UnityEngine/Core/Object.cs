@@ -82,7 +82,7 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) { Debug.LogError($"Instance of {type} couldn't be created."); return null; }
+            if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) { Debug.LogError($"CreateInstance: {type} is no ScriptableObject that can be made"); return null; }
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             Serialization.SerializedFields.InitDefaults(so);
             so.Loaded();

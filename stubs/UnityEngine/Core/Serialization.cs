@@ -370,7 +370,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("Instantiate was given no object to copy");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)

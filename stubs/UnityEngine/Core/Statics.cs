@@ -138,7 +138,7 @@ namespace UnityEngine.SceneManagement
         {
             if (EngineLoop.SceneExists != null && !EngineLoop.SceneExists(name))
             {
-                Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                Debug.LogError($"LoadScene: the host builds no scene named {name}");
                 return;
             }
             if (mode == LoadSceneMode.Single)

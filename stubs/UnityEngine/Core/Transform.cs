@@ -31,7 +31,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
-            if (p != null && p.IsChildOf(this)) { Debug.LogError($"Cannot make '{name}' a child of its own descendant."); return; }
+            if (p != null && p.IsChildOf(this)) { Debug.LogError($"SetParent: {p.name} is under {name}, so it can't be its parent"); return; }
             Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
             bool was = gameObject.IsLive;
             if (m_parent != null) { gameObject.m_scene = m_parent.gameObject.scene; m_parent.m_children.Remove(this); }

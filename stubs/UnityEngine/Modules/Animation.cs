@@ -200,7 +200,7 @@ namespace UnityEngine
         private AnimationClip Find(string name)
         {
             var c = m_Animation != null && m_Animation.name == name ? m_Animation : m_Animations.FirstOrDefault(a => a != null && a.name == name);
-            if (c == null) Debug.LogWarning($"The animation state {name} could not be played because it couldn't be found!");
+            if (c == null) Debug.LogWarning($"Animation on {gameObject.name}: it has no clip {name} to play");
             return c;
         }
         private bool Begin(AnimationClip c)

@@ -95,7 +95,7 @@ namespace UnityEngine.EventSystems
         /// <summary>Deselects the old object and selects the new one, sending IDeselectHandler / ISelectHandler.</summary>
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
-            if (m_Selecting) { Debug.LogError("Attempting to select " + selected + " while already selecting an object."); return; }
+            if (m_Selecting) { Debug.LogError($"EventSystem: {selected} selected from inside another selection; ignored"); return; }
             if (selected == m_CurrentSelected) return;
             m_Selecting = true;
             try
