@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        internal static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
         static readonly List<(Object obj, double time)> s_destroyQueue = new List<(Object, double)>();
         static readonly List<Component> s_deferred = new List<Component>();
         static int s_deferDepth;
@@ -63,7 +62,6 @@ namespace UnityEngine
             }
             Each(h => h.FixedUpdate);
             Each(h => h.Update);
-            RunInvokes();
             RunCoroutines();
             Each(h => h.LateUpdate);
             if (OnFrame != null)
@@ -90,7 +88,7 @@ namespace UnityEngine
                 if (roots.Length == 0) break;
                 foreach (var go in roots) DestroyNow(go);
             }
-            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_deferred.Clear();
+            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroyQueue.Clear(); s_deferred.Clear();
             s_deferDepth = 0; s_assetDepth = 0; s_frame = 0; s_time = s_unscaledTime = 0;
             Time.frameCount = 0; Time.timeScale = 1f;
             SceneManager.ResetScenes();
@@ -207,7 +205,7 @@ namespace UnityEngine
                     go.transform.m_parent?.m_children.Remove(go.transform);
                     break;
                 case Transform t:
-                    Debug.LogError($"Destroying the transform component is not permitted. Destroy the GameObject '{t.name}' instead.");
+                    Debug.LogError($"Destroy({t.name}'s transform): a transform goes only with its object; nothing destroyed");
                     break;
                 case Component c:
                     if (c is MonoBehaviour mb) { Deactivate(mb); EndBehaviour(mb); }
@@ -235,7 +233,6 @@ namespace UnityEngine
         static void EndBehaviour(MonoBehaviour mb)
         {
             StopCoroutines(mb, c => true);
-            s_invokes.RemoveAll(i => i.Owner == mb);
             if (mb.m_ended) return;
             mb.m_ended = true;
             if (mb.m_awoken) Call(mb, Hooks.Of(mb.GetType()).OnDestroy);
@@ -244,15 +241,15 @@ namespace UnityEngine
         #endregion
 
         #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null) { Debug.LogError("Coroutine couldn't be started because the routine is null."); return null; }
+            if (routine == null) { Debug.LogError($"StartCoroutine on {owner.name}: no routine given"); return null; }
             if (owner.m_destroyed || !owner.gameObject.IsLive)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.LogError($"StartCoroutine on {owner.name}: its object is inactive or destroyed, so nothing runs");
                 return null;
             }
-            var co = new Coroutine { m_owner = owner, m_root = routine, m_method = method };
+            var co = new Coroutine { m_owner = owner };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
@@ -321,38 +318,14 @@ namespace UnityEngine
             finally { co.m_running = false; }
         }
         #endregion
-
-        #region Invoke
-        internal sealed class InvokeCall { public MonoBehaviour Owner; public string Method; public double Time; public float Repeat; public int Frame; }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            s_invokes.Add(new InvokeCall { Owner = owner, Method = method, Time = s_time + time, Repeat = repeat, Frame = s_frame });
-
-        static void RunInvokes()
-        {
-            foreach (var inv in s_invokes.Where(i => i.Time <= s_time + 1e-6 && i.Frame < s_frame).ToArray())
-            {
-                if (!s_invokes.Contains(inv)) continue;
-                if (inv.Repeat > 0) inv.Time += inv.Repeat; else s_invokes.Remove(inv);
-                if (inv.Owner.m_destroyed) { s_invokes.Remove(inv); continue; }
-                var m = Hooks.Find(inv.Owner.GetType(), inv.Method);
-                if (m == null) Debug.LogError($"Trying to Invoke method: {inv.Owner.GetType().Name}.{inv.Method} couldn't be called.");
-                else Call(inv.Owner, m);
-            }
-        }
-        #endregion
     }
 
     public static class Time
     {
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => EngineLoop.FrameDeltaTime * timeScale;
-        public static float unscaledDeltaTime => EngineLoop.FrameDeltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)EngineLoop.s_time;
         public static float unscaledTime => (float)EngineLoop.s_unscaledTime;
-        public static float realtimeSinceStartup => (float)EngineLoop.s_unscaledTime;
-        public static float timeSinceLevelLoad => (float)(EngineLoop.s_time - SceneManager.s_loadTime);
         public static int frameCount { get; internal set; }
     }
 
@@ -361,8 +334,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
-        internal string m_method;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
         internal int m_readyFrame;
@@ -380,7 +351,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -390,57 +360,16 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        double m_until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0) m_until = EngineLoop.s_unscaledTime + waitTime;
-                bool wait = EngineLoop.s_unscaledTime + 1e-6 < m_until;
-                if (!wait) m_until = -1;
-                return wait;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => !m_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => m_predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_completed;
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else m_completed += value; }
-            remove => m_completed -= value;
-        }
 
         internal void Complete()
         {
             isDone = true;
             progress = 1f;
-            m_completed?.Invoke(this);
         }
     }
 }

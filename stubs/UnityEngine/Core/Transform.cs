@@ -31,7 +31,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
-            if (p != null && p.IsChildOf(this)) { Debug.LogError($"Cannot make '{name}' a child of its own descendant."); return; }
+            if (p != null && p.IsChildOf(this)) { Debug.LogError($"SetParent: {p.name} is under {name}, so it can't be its parent"); return; }
             Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
             bool was = gameObject.IsLive;
             if (m_parent != null) { gameObject.m_scene = m_parent.gameObject.scene; m_parent.m_children.Remove(this); }
@@ -62,8 +62,6 @@ namespace UnityEngine
 
         internal string Path() => m_parent == null ? name : m_parent.Path() + "/" + name;
 
-        public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (m_parent == null) return;
@@ -74,7 +72,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null, true); }
 
         // AddComponent<RectTransform> turns the object's Transform into a RectTransform, as Unity does.
         internal RectTransform ToRect()
@@ -142,7 +139,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -150,8 +146,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
@@ -166,25 +160,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            var f = worldPosition - position;
-            if (f.sqrMagnitude < 1e-10f) return;
-            f = f.normalized;
-            var r = Vector3.Cross(new Vector3(0, 1, 0), f);
-            r = r.sqrMagnitude < 1e-10f ? new Vector3(1, 0, 0) : r.normalized;
-            var u = Vector3.Cross(f, r);
-            // rotation whose columns are r, u, f
-            float t = r.x + u.y + f.z;
-            Quaternion q;
-            if (t > 0) { float s = MathF.Sqrt(t + 1) * 2; q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, 0.25f * s); }
-            else if (r.x > u.y && r.x > f.z) { float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2; q = new Quaternion(0.25f * s, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s); }
-            else if (u.y > f.z) { float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2; q = new Quaternion((u.x + r.y) / s, 0.25f * s, (f.y + u.z) / s, (f.x - r.z) / s); }
-            else { float s = MathF.Sqrt(1 + f.z - r.x - u.y) * 2; q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s); }
-            rotation = q;
-        }
         #endregion
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0..T3> Invoke their persistent calls (a target object and a
+// Stand-in for UnityEngine.Events: UnityEvent / UnityEvent<T0> / UnityEvent<T0..T3> Invoke their persistent calls (a target object and a
 // method name, as a scene wires a button; the host adds them with AddPersistentListener) and then their runtime listeners.
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,6 @@ namespace UnityEngine.Events
         /// <summary>The target; a GameObject given with a type name (as data gives "#path") stands for its component of that type.</summary>
         public Object target => m_Target is GameObject go && !string.IsNullOrEmpty(m_TargetAssemblyTypeName)
             ? go.GetComponent(Serialization.SerializedFields.FindType(m_TargetAssemblyTypeName)) : m_Target;
-        public string methodName => m_MethodName;
 
         internal void Invoke(object[] args)
         {
@@ -64,11 +63,7 @@ namespace UnityEngine.Events
         [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] private readonly List<Delegate> _listeners = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
-        protected void Remove(Delegate d) => _listeners.RemoveAll(x => x.Equals(d));
         public void RemoveAllListeners() => _listeners.Clear();
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].methodName;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].target;
         /// <summary>Stand-in: wires a call the way a scene does (Unity does this in the editor).</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             m_PersistentCalls.Add(new PersistentCall(target, methodName, argument));
@@ -83,7 +78,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction d in Calls()) d(); }
     }
 
@@ -91,31 +85,13 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 a0) { foreach (UnityAction<T0> d in Calls(a0)) d(a0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1) { foreach (UnityAction<T0, T1> d in Calls(a0, a1)) d(a0, a1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2) { foreach (UnityAction<T0, T1, T2> d in Calls(a0, a1, a2)) d(a0, a1, a2); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
         public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) { foreach (UnityAction<T0, T1, T2, T3> d in Calls(a0, a1, a2, a3)) d(a0, a1, a2, a3); }
     }
 }
