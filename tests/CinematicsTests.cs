@@ -8,37 +8,17 @@ using Xunit;
 public class CinematicsTests
 {
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
-    static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
-    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
     static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
 
-    /// <summary>Plays the fight to its end: each turn each member steps before the enemy and slaps it (or, sparing it,
-    /// the turn is only ended), past Bosch's combat tips.</summary>
-    internal static void PlayTheFight(bool slap = true)
+    /// <summary>Spares the fight's enemy: each turn is only ended, past Bosch's combat tips, until the fight is over.</summary>
+    static string SpareTheFight()
     {
-        for (int turn = 0; turn < 8 && InCombat && Stats.InCombat; turn++)
+        for (int turn = 0; turn < 8 && GameTest.InCombat; turn++)
         {
-            for (int i = 0; i < 3 && slap && Stats.InCombat; i++)
-            {
-                PlayerTurn();
-                var foe = Stats.EnemiesOnField.Values.FirstOrDefault(e => e.IsAlive);
-                if (foe == null) break;
-                Do($"drag Character{i} Position{foe.SlotID}", $"click Character{i}", "click Slap", "press Fill All", "press Perform Ability");
-            }
-            PlayerTurn();
-            if (InCombat && Stats.InCombat) Program.Command("press End Turn");
+            GameTest.PlayerTurn();
+            if (GameTest.InCombat) Program.Command("press End Turn");
         }
-        EngineLoop.RunUntil(() => !InCombat, 3000);
-    }
-
-    static void PlayerTurn()
-    {
-        while (true)
-        {
-            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
-            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return;
-            Program.Command("press Continue");
-        }
+        return GameTest.Leave();
     }
 
     /// <summary>The zone's boss room, entered as a player reaches it: through the rooms ahead of it in its pile.</summary>
@@ -73,8 +53,8 @@ public class CinematicsTests
     static void RunToTheLastBoss(bool hardMode = false)
     {
         NewRunToTheBossRoom(hardMode);
-        PlayTheFight();
-        Do("wait 240", "press Continue", "click ZonePortal", "wait 240");
+        GameTest.Fight("Slap");
+        Do("press Continue", "click ZonePortal", "wait 240");
         EnterTheBossRoom();
     }
 
@@ -123,13 +103,12 @@ public class CinematicsTests
     {
         RunToTheLastBoss();
         Assert.Equal(BossType.PitifulCorpse, Holder.CombatData.enemyBundle.BossType);
-        PlayTheFight();
-        string ending = Program.Command("wait 2");
+        string ending = GameTest.Fight("Slap");
         Assert.Contains("[scene EasyEnding]", ending);
         Assert.True(Unlocked(Achievement.ACH_Ending_Easy_CorpseKill));
         Assert.True(SaveManager.LoadBadEasyEndingExperience());
 
-        Program.Command("wait 540");
+        Program.Command("wait 300");
         var boyle = Holder.CombatData.CharactersData.First(c => c.Character.characterName == "Boyle");
         Assert.Same(boyle.Character.characterSprite, Program.Find("Slime1").GetComponentInChildren<SpriteRenderer>().sprite);
         Assert.Contains(RuntimeManager.CreatedInstances, i => i.Path == "event:/SFX/Cinematics/SlimeEat");
@@ -145,8 +124,7 @@ public class CinematicsTests
     {
         RunToTheLastBoss(hardMode: true);
         Assert.Equal(BossType.Heaven, Holder.CombatData.enemyBundle.BossType);
-        PlayTheFight();
-        string ending = Program.Command("wait 2");
+        string ending = GameTest.Fight("Slap");
         Assert.Contains("[scene HardEnding]", ending);
         Assert.True(Unlocked(Achievement.ACH_Ending_Hard));
         Assert.Contains("[scene Credits]", Program.Command("wait 720"));
@@ -159,8 +137,7 @@ public class CinematicsTests
     public void SparingTheLastBossTalksOnceAVisitAndTheMainMenuContinuesTheStory()
     {
         RunToTheLastBoss();
-        PlayTheFight(slap: false);
-        string ending = Program.Screen(true);
+        string ending = SpareTheFight() + Program.Screen(true);
         Assert.Contains("You spared me. Why?", ending);
         Assert.True(Unlocked(Achievement.ACH_Ending_Easy_EnterHardmode));
         Assert.Equal(GoodEasyEndingState.SecondTalk, SaveManager.LoadGoodEasyEndingState());

@@ -56,7 +56,8 @@ public static class GameTest
                 if (!InCombat || !Stats.InCombat) break;
                 var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
                 if (!member.IsAlive || foe == null) continue;
-                log += Program.Command($"drag Character{member.SlotID} Position{foe.SlotID}") + Program.Command($"click Character{foe.SlotID}");
+                log += Program.Command($"drag Character{member.SlotID} Position{foe.SlotID}");
+                log += Program.Command($"click Character{member.SlotID}");
                 foreach (var ability in abilities)
                 {
                     log += Program.Command("click " + ability) + Program.Command("press Fill All");

@@ -140,8 +140,7 @@ public class OverworldTests
     {
         CinematicsTests.NewRunToTheBossRoom();
         var boss = Holder.CombatData.enemyBundle.BossType;
-        CinematicsTests.PlayTheFight();
-        string loot = Program.Command("wait 240");
+        string loot = GameTest.Fight("Slap");
         Program.Command("press Continue");
 
         Assert.Contains(Player.ItemListData[0].Item.wearableName, loot);
