@@ -58,22 +58,6 @@ public class CinematicsTests
         EnterTheBossRoom();
     }
 
-    /// <summary>A run as the game holds it when its boss falls: the main menu's run (through the tutorial button), the
-    /// party and boss the overworld handed to the combat, the combat's results and the overworld's notifications.</summary>
-    public static GameInformationHolder RunAfterBoss()
-    {
-        GameTest.ClearSaves();
-        Program.Boot();
-        Program.Command("press Play Tutorial");
-        var info = SceneKit.Asset<GameInformationHolder>();
-        var combat = info.CombatData;
-        combat.enemyBundle = Resources.Load<SpecificEnemyBundleSO>("EnemyBundles/Bundle_IdolBoss").GetEnemyBundle(BundleDifficulty.Boss, "");
-        combat.CharactersData = info.Run.playerData.CharactersInParty;
-        combat.CombatResults = new PostCombatResults();
-        Tools.NtfUtils.InitializeNotifications();
-        return info;
-    }
-
     static bool Unlocked(Achievement a) => SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(a);
 
     static bool Stopped(string path) => RuntimeManager.CreatedInstances.Where(i => i.Path == path)
@@ -130,6 +114,9 @@ public class CinematicsTests
         Assert.Contains("[scene Credits]", Program.Command("wait 720"));
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Skip"));
         Assert.True(Stopped("event:/Music/Cinematics/HardEnding") && Stopped("event:/Music/Cinematics/Credits"));
+        Program.Boot(); // its unlocks and achievements were saved
+        Assert.True(Unlocked(Achievement.ACH_Misc_Speedrun));
+        Assert.Contains("CursedRing_TW", Holder.Game.UnlockedItems);
         Assert.Empty(EngineLoop.Errors);
     }
 

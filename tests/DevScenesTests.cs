@@ -148,22 +148,4 @@ public class DevScenesTests
         Assert.True(Playing(RuntimeManager.CreatedInstances.Single(i => i.Path == "event:/Music/Bosses/Hickory")));
         Assert.Empty(EngineLoop.Errors);
     }
-
-    [Fact]
-    public void HardEndingUnlocksAreSavedAndReportedAsAchievements()
-    {
-        CinematicsTests.RunAfterBoss();
-        SceneManager.LoadScene("HardEnding");
-        Program.Command("wait 2");
-
-        Program.Boot();
-        var achievements = SceneKit.Asset<SteamAchievementsManagerData>();
-        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_1));
-        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Misc_Speedrun));
-        Assert.True(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Ending_Hard));
-        Assert.False(achievements.IsAchievementOfflineUnlocked(Achievement.ACH_Area_2));
-        var game = SceneKit.Asset<GameInformationHolder>().Game;
-        Assert.Contains("Boyle_CH", game.UnlockedCharacters);
-        Assert.Contains("CursedRing_TW", game.UnlockedItems);
-    }
 }

@@ -15,7 +15,7 @@ public class PlaythroughTests
     static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
 
     // A new run (Start, Boyle, Embark), then the zone's easy enemy room, through the room ahead of it in its pile.
-    static void NewRunToTheEnemyRoom(System.Action<CharacterInGameData> party = null)
+    internal static void NewRunToTheEnemyRoom(System.Action<CharacterInGameData> party = null)
     {
         MainMenuTests.BootAfterTutorial();
         Random.InitState(1); // the same party, deck and enemy turns every time
@@ -29,17 +29,6 @@ public class PlaythroughTests
         Do("press " + Label(enemy), "click Enemy");
     }
 
-    // Until the player can act (past Bosch's combat tips) or the fight is over.
-    static void PlayerTurn()
-    {
-        while (true)
-        {
-            EngineLoop.RunUntil(() => !InCombat || !Stats.InCombat || !Stats.PlayerInputLocked || Program.FindButton("Continue") != null, 3000);
-            if (!InCombat || !Stats.InCombat || Program.FindButton("Continue") == null) return;
-            Program.Command("press Continue");
-        }
-    }
-
     [Fact]
     public void AnEnemyRoomsFightPlayedToAWinReturnsToTheOverworldWithItsResults()
     {
@@ -51,14 +40,14 @@ public class PlaythroughTests
             // each member in turn steps before the weakest enemy and slaps it
             for (int i = 0; i < 3 && Stats.InCombat; i++)
             {
-                PlayerTurn();
+                GameTest.PlayerTurn();
                 var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
                 if (foe == null) break;
                 var member = Stats.CharactersOnField.Values.FirstOrDefault(c => c.FieldID == i);
                 if (member != null) Do($"drag Character{member.SlotID} Position{foe.SlotID}", $"click Character{foe.SlotID}", "click Slap", "press Fill All", "press Perform Ability");
                 health = Stats.Characters.Values.ToDictionary(c => c.Name, c => c.CurrentHealth);
             }
-            if (Stats.InCombat) { PlayerTurn(); Program.Command("press End Turn"); }
+            if (Stats.InCombat) { GameTest.PlayerTurn(); Program.Command("press End Turn"); }
         }
         EngineLoop.RunUntil(() => !InCombat, 3000);
         string loot = Program.Command("wait 240");
@@ -83,7 +72,7 @@ public class PlaythroughTests
         Assert.NotNull(SaveManager.LoadRunData(false));
         for (int turn = 0; turn < 8 && InCombat && Stats.InCombat; turn++)
         {
-            PlayerTurn();
+            GameTest.PlayerTurn();
             if (!Stats.InCombat) break;
             // a member out of reach steps before an enemy that faces no one, then the enemies act
             var free = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).Select(e => e.SlotID)
@@ -92,13 +81,7 @@ public class PlaythroughTests
             if (free >= 0 && idle != null) Program.Command($"drag Character{idle.SlotID} Position{free}");
             Program.Command("press End Turn");
         }
-        string over = "";
-        for (int i = 0; i < 6 && InCombat; i++)
-        {
-            EngineLoop.RunUntil(() => !InCombat || Program.FindButton("Continue") != null, 3000);
-            if (InCombat) over += Program.Command("press Continue");
-        }
-
+        string over = GameTest.Leave();
         Assert.Contains("Bosch:", over);
         Assert.Contains("[scene MainMenu_Scene]", over);
         Assert.Contains("[button Continue (disabled)]", over);
