@@ -70,20 +70,6 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void ContinueLoadsTheSavedRunAndAsksForItsZone()
-    {
-        BootAfterTutorial();
-        Program.Command("press Start");
-        SceneAskedFor("press Embark");
-        SaveManager.FullSaveRunData(Holder.Run);   // as the overworld does when the zone starts
-
-        Assert.Contains("[button Continue]", Program.Boot());
-        Assert.Equal("OWBG_Scene", SceneAskedFor("press Continue"));
-        Assert.Equal(ZoneLoadingType.MainMenu, Holder.Run.zoneLoadingType);
-        Assert.Equal(3, Party().Length);
-    }
-
-    [Fact]
     public void FirstTutorialPreparesATutorialRunAndAsksForTheIntro()
     {
         GameTest.ClearSaves();

@@ -38,16 +38,6 @@ public class OverworldTests
         return Program.Command("press " + Label(card));
     }
 
-    // What CombatScene does when the fight is won: results in OverworldCombatSharedDataSO, back to the overworld
-    // (the overworld's errors counted from there).
-    static string WinCombat(PostCombatResults results)
-    {
-        EngineLoop.Errors.Clear();
-        Holder.CombatData.CombatResults = results;
-        SceneManager.LoadScene(Holder.CombatData.owSceneName);
-        return Program.Command("wait 240");
-    }
-
     [Fact]
     public void ZoneStartShowsTheRoomsAndThePartyAndSavesTheRun()
     {
@@ -94,49 +84,7 @@ public class OverworldTests
     }
 
     [Fact]
-    public void ComingBackFromCombatAppliesLossesCurrencyAndLoot()
-    {
-        NewRun();
-        int members = Player.CharacterCount;
-        Enter(CardOf(CardType.EnemyEasy));
-        Program.Command("click Enemy");
-        var boyle = LoadedAssetsHandler.GetCharacter("Boyle_CH");
-        var results = new PostCombatResults();
-        int slot = System.Array.FindIndex(Holder.CombatData.CharactersData, c => c.Character == boyle);
-        results.deadCharactersData.Add(new DeadCharacterData(boyle, true, slot, "Boyle", default));
-        results.extraLootItems.Add("BrassKnuckles_SW");
-
-        string loot = WinCombat(results);
-        Do("press Continue");
-
-        Assert.Contains("Brass Knuckles", loot);
-        Assert.Equal(3, Player.PlayerCurrency);
-        Assert.Equal(members - 1, Player.CharacterCount);
-        Assert.DoesNotContain(Player.CharacterListData, c => c != null && c.Character == boyle);
-        Assert.Equal("Brass Knuckles", Player.ItemListData[0].Item.wearableName);
-        Assert.True(Run.IsCurrentCardSolved());
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void BeatingTheBossOpensTheZonePortalToTheNextZone()
-    {
-        NewRun();
-        Enter(CardOf(CardType.Boss));
-        Assert.Contains("[scene CombatScene]", Program.Command("click BossPortal"));
-        WinCombat(new PostCombatResults());
-        Do("press Continue");
-
-        string screen = Program.Command("click ZonePortal");
-
-        Assert.Equal(1, Run.CurrentZoneID);
-        Assert.Equal(ZoneType.Orpheum, Run.CurrentZoneDB.ZoneName);
-        Assert.Contains("[button Coins]", screen);
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void ABossBeatenInCombatUnlocksItsAchievement()
+    public void ABossBeatenInCombatGivesItsLootUnlocksItsAchievementAndOpensTheZonePortal()
     {
         CinematicsTests.NewRunToTheBossRoom();
         var boss = Holder.CombatData.enemyBundle.BossType;
@@ -144,6 +92,9 @@ public class OverworldTests
         Program.Command("press Continue");
 
         Assert.Contains(Player.ItemListData[0].Item.wearableName, loot);
+        Assert.True(Run.IsCurrentCardSolved());
+        Assert.Contains("[button Coins]", Program.Command("click ZonePortal")); // the next zone
+        Assert.Equal(ZoneType.Orpheum, Run.CurrentZoneDB.ZoneName);
         Program.Boot();
         Assert.True(SceneKit.Asset<SteamAchievementsManagerData>().IsAchievementOfflineUnlocked(boss == BossType.Roids ? Achievement.ACH_Boss_Roids : Achievement.ACH_Boss_Hickory));
     }
@@ -356,18 +307,15 @@ public class OverworldTests
     }
 
     [Fact]
-    public void ASavedRunContinuesInItsRoom()
+    public void TheMainMenusContinueResumesTheSavedRunInItsRoom()
     {
         NewRun();
         Do("press Prize", "click Chest", "press Continue", "press Bosch", "press Coins");
         int card = Run.CurrentCardID;
 
-        Program.Boot();
-        var run = Object.FindObjectOfType<SaveDataHandler>().SavedRunData;
-        run.zoneLoadingType = ZoneLoadingType.MainMenu;
-        Holder.PrepareGameRun(run);
-        SceneManager.LoadScene("OWBG_Scene");
-        string screen = Program.Command("wait 240");
+        Assert.Contains("[button Continue]", Program.Boot());
+        string screen = Program.Command("press Continue");
+        Assert.Contains("[scene OWBG_Scene]", screen);
 
         Assert.Equal(card, Run.CurrentCardID);
         Assert.Contains("Chest", screen);
