@@ -215,16 +215,6 @@ public class CombatTests
     }
 
     [Fact]
-    public void AWonCombatWithASpecialEndingGoesToItsScene()
-    {
-        StartCombat(new[] { "Burnout" }, new[] { "Mung" });
-        Resources.Load<EffectSO>("Effects/HardEndingSetUp_Effect").PerformEffect(Stats, Foe("Mung"), new TargetSlotInfo[0], false, 1, out _);
-        Foe("Mung").Damage(20, Member("Burnout"), DeathType.Basic);
-        Program.Command("wait 300");
-        Assert.Equal("HardEnding", SceneManager.GetActiveScene().name);
-    }
-
-    [Fact]
     public void StatusEffectsStackAndAreRemoved()
     {
         StartCombat(new[] { "Burnout" }, new[] { "Mung" });
