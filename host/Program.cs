@@ -22,7 +22,7 @@ public static class Program
 
     static GameObject s_pointed;
 
-    static HashSet<string> s_lastScreen = new HashSet<string>();
+    static List<string> s_lastScreen = new List<string>();
 
     public static int Main(string[] args)
     {
@@ -176,21 +176,29 @@ public static class Program
     static void Look()
     {
         var lines = Lines();
-        foreach (var line in lines.Where(l => !s_lastScreen.Contains(l) && !s_appeared.Contains(l)))
+        foreach (var line in New(lines))
         {
-            s_appeared.RemoveAll(l => line.StartsWith(l)); // a text being typed out shows once, whole
+            s_appeared.RemoveAll(l => l.Length < line.Length && line.StartsWith(l)); // a text being typed out shows once, whole
             s_appeared.Add(line);
         }
-        s_lastScreen = new HashSet<string>(lines);
+        s_lastScreen = lines;
+    }
+
+    // The lines more objects show than at the last look: a pop-up shows even when its text is on screen already
+    // (an enemy's ability named in the ability list), and each time it comes.
+    static List<string> New(List<string> lines)
+    {
+        var last = s_lastScreen.ToList();
+        return lines.Where(l => !last.Remove(l)).ToList();
     }
 
     /// <summary>The texts and buttons the active UI shows: all of them, or those that came on screen since the last look.</summary>
     public static string Screen(bool all)
     {
         var lines = Lines();
-        var shown = all ? lines : s_appeared.Concat(lines.Where(l => !s_lastScreen.Contains(l) && !s_appeared.Contains(l))).ToList();
+        var shown = all ? lines : s_appeared.Concat(New(lines)).ToList();
         s_appeared.Clear();
-        s_lastScreen = new HashSet<string>(lines);
+        s_lastScreen = lines;
         return string.Join(Environment.NewLine, shown);
     }
 

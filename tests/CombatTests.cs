@@ -275,6 +275,6 @@ public class CombatTests
         Program.Command("point Turn2");
         Assert.Contains("Keko", Program.Command("click Enemy1"));
         string enemies = Program.Command("press End Turn");
-        Assert.Contains("Enemy0: Mung_Combat, 8 / 8, (its turn)", enemies);
+        Assert.Matches(@"(Bite|Gnaw)\s+Enemy0: Mung_Combat, 8 / 8, \(its turn\)", enemies); // the ability it uses, just before its row
     }
 }
