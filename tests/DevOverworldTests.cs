@@ -2,17 +2,14 @@ using System;
 using System.Linq;
 using Tools;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 // "TestMenu" (TestMenuManager) into "OW_Scene" (OverworldNewManager): a run prepared, its rooms on the mini map,
 // travel between them and a combat entered; "OW_Scene" loaded without a run; a fallen ranked member's refund.
 public class DevOverworldTests
 {
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
-    static void Do(params string[] commands) { foreach (var command in commands) Program.Command(command); }
 
     static string Fight() => GameTest.Fight("Slap");
 
@@ -86,23 +83,18 @@ public class DevOverworldTests
     [Fact]
     public void ARankedMemberWhoFallsInAWonFightRefundsPartOfItsRankPrice()
     {
-        MainMenuTests.BootAfterTutorial();
-        Random.InitState(1);
-        Do("press Start", "press Boyle", "press Embark", "wait 240");
-        // a member ranked up as the rank menu does comes to the fight with 1 health
-        var player = Holder.Run.playerData;
-        int slot = Array.FindIndex(player.CharacterListData, c => c != null && !c.IsMainCharacter);
-        var ranked = (CharacterInGameData)player.CharacterListData[slot];
-        player.RankUpCharacter(slot, CharacterRankUtils.GetRankPrice(1));
-        ranked.SetCurrentHealth(1);
-        int coins = player.PlayerCurrency;
-
-        var zone = Holder.Run.CurrentZoneData;
-        var enemy = zone.ZoneCards.First(c => c.CardType == CardType.EnemyEasy);
-        var ahead = zone.ZonePiles.First(p => p.Cards.Contains(enemy)).GetFirstUnsolvedCard();
-        string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
-        if (ahead != enemy) Do("press " + Label(ahead), "press Bosch");
-        Do("press " + Label(enemy), "click Enemy");
+        // the first member but the main one, ranked up as the rank menu does, comes to the fight with 1 health
+        PlayerInGameData player = null;
+        CharacterInGameData ranked = null;
+        int coins = 0;
+        PlaythroughTests.NewRunToTheEnemyRoom(member =>
+        {
+            if (member.IsMainCharacter || ranked != null) return;
+            player = Holder.Run.playerData;
+            player.RankUpCharacter(Array.IndexOf(player.CharacterListData, ranked = member), CharacterRankUtils.GetRankPrice(1));
+            ranked.SetCurrentHealth(1);
+            coins = player.PlayerCurrency;
+        });
         string loot = Fight();
 
         int refund = Mathf.CeilToInt(CharacterRankUtils.GetRankPrice(1) * CharacterRankUtils.expDeathRecoveryPercentage);
