@@ -240,6 +240,7 @@ public class CombatTests
         Assert.Contains("[button Pigment Required (disabled)]", Program.Screen(true));
         Assert.Contains("[button Perform Ability]", Program.Command("drag YellowSlot1 CostSlot1"));
         Program.Command("press Perform Ability");
+        Assert.Contains("OnFire 2 (Slot 1)", Program.Command("point OnFire_Icon")); // the enemy slot's fire
 
         Program.Command("click Slap");
         Program.Command("press Fill All");

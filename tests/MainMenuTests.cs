@@ -130,7 +130,7 @@ public class MainMenuTests
         BootAfterTutorial();
         Program.Command("press Glossary");
         Program.Command("press Passives");
-        Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
+        Assert.Contains("The damage this unit takes is split among the other living units of its side, when there are any.", Program.Command("point Passive 2"));
         Program.Command("press Back");
         Program.Command("press Status and Field Effects");
         Assert.Contains("Ruptured", Program.Command("point Status 1"));

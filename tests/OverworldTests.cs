@@ -92,6 +92,7 @@ public class OverworldTests
         Program.Command("press Continue");
 
         Assert.Contains(Player.ItemListData[0].Item.wearableName, loot);
+        Assert.Contains(Holder.CombatData.enemyBundle.Enemies[0].enemy.enemyName, loot[loot.LastIndexOf("[scene OWBG_Scene]")..].Split(System.Environment.NewLine)); // the fallen are listed beside the loot
         Assert.True(Run.IsCurrentCardSolved());
         Assert.Contains("[button Coins]", Program.Command("click ZonePortal")); // the next zone
         Assert.Equal(ZoneType.Orpheum, Run.CurrentZoneDB.ZoneName);
@@ -284,7 +285,7 @@ public class OverworldTests
         foreach (var sound in new[] { "event:/Music/Zone01", "event:/Ambience/Zones", "bus:/Music volume 0.5" })
             Assert.Contains(sound, sounds);
         Do("press Back", "press Glossary", "press Passives");
-        Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
+        Assert.Contains("The damage this unit takes is split among the other living units of its side, when there are any.", Program.Command("point Passive 2"));
         Do("press Back", "press Close", "press Resume");
         Assert.DoesNotContain("[button Resume]", Program.Screen(true));
 

@@ -195,7 +195,7 @@ public static class CombatScene
                     ((Component)SceneKit.Get(icon, "_iconText")).transform.SetAsLastSibling();
                 }
                 SceneKit.Set(list, "_slotList", icons);
-                SceneKit.Set(list, "_tooltipType", (owner is EnemyInfoLayout ? "En" : "Ch") + (field == "_fieldListLayout" ? "Field" : "Status"));
+                SceneKit.Set(list, "_tooltipType", (owner is EnemyInfoLayout || owner is EnemySlotUILayout ? "En" : "Ch") + (field == "_fieldListLayout" ? "Field" : "Status"));
             }
         }
     }

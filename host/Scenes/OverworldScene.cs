@@ -204,6 +204,8 @@ public static class OverworldScene
     {
         foreach (var field in new[] { "_gainedCurrencyLayout", "_playerCurrencyLayout", "_withLootGainedCurrencyLayout", "_withLootPlayerCurrencyLayout" })
             Own<PriceUILayout>(loot, field, field.TrimStart('_'));
+        foreach (var list in new[] { "_casualtiesHandler", "_lootHandler" }) // a list of its own each
+            Own<CombatInformationListUIHandler>(loot, list, list.TrimStart('_'));
         SceneKit.Button("Continue", loot.transform, loot.OnContinuePressed);
         loot.gameObject.SetActive(false);
     }

@@ -713,7 +713,13 @@ public class OverworldNewManager : MonoBehaviour
         index = Random.Range(0, characterPool.Count);
         chosenCharacters.Add(characterPool[index]);
 
-        runData.InitializeRun(_informationHolder.Game, chosenCharacters.ConvertAll(c => new InitialCharacter(c, 0, Random.Range(0, 3), c == chosenCharacters[0])).ToArray(), _informationHolder.GetZoneDBs());
+        List<InitialCharacter> initialParty = new List<InitialCharacter>();
+        foreach (CharacterSO character in chosenCharacters)
+        {
+            initialParty.Add(new InitialCharacter(character, 0, Random.Range(0, 3), initialParty.Count == 0));
+        }
+
+        runData.InitializeRun(_informationHolder.Game, initialParty.ToArray(), _informationHolder.GetZoneDBs());
         _informationHolder.PrepareGameRun(runData);
         yield return runData.InitializeDataBase(_informationHolder.Game, _informationHolder.ItemPoolDB);
 

@@ -87,7 +87,7 @@ public class OverworldLootUIHandler : MonoBehaviour
                     movingMoney = false;
                 }
                     
-                _playerCurrencyLayout.SetInformation(player);
+                (hasLoot ? _withLootPlayerCurrencyLayout : _playerCurrencyLayout).SetInformation(player);
                 counter = moneyTimer;
             }
         }

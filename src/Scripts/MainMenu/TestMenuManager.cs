@@ -36,7 +36,11 @@ public class TestMenuManager : MonoBehaviour {
             selectedChara.Add(temp[random]);
         }
 
-        runData.InitializeRun(_informationHolder.Game, selectedChara.ConvertAll(c => new InitialCharacter(c, 0, Random.Range(0, 3), c == selectedChara[0])).ToArray(), _informationHolder.GetZoneDBs());
+        List<InitialCharacter> initialParty = new List<InitialCharacter>();
+        foreach (CharacterSO chara in selectedChara) {
+            initialParty.Add(new InitialCharacter(chara, 0, Random.Range(0, 3), initialParty.Count == 0));
+        }
+        runData.InitializeRun(_informationHolder.Game, initialParty.ToArray(), _informationHolder.GetZoneDBs());
         runData.zoneLoadingType = ZoneLoadingType.ZoneStart;
         _informationHolder.PrepareGameRun(runData);
         yield return runData.InitializeDataBase(_informationHolder.Game, _informationHolder.ItemPoolDB);
