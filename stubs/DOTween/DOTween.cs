@@ -10,24 +10,24 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
-    public delegate void DOSetter<in T>(T pNewValue);
+    public delegate void DOSetter<in T>(T value);
 
     public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear, CatmullRom }
     public enum RotateMode { Fast, WorldAxisAdd, LocalAxisAdd }
-    public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, InOutQuad, OutElastic, OutBack, InOutFlash, INTERNAL_Custom }
+    public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, InOutQuad, OutElastic, OutBack, InOutFlash, Curve }
 
     public static class DOTween
     {
-        public static Sequence Sequence() => TweenManager.Add(new Sequence());
+        public static Sequence Sequence() => RunningTweens.Add(new Sequence());
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            TweenManager.Make(() => getter(), v => setter(v), duration, (s, e) => s + (endValue - s) * e);
+            RunningTweens.Make(() => getter(), v => setter(v), duration, (s, e) => s + (endValue - s) * e);
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
-            TweenManager.Make(() => getter(), v => setter(v), duration, (s, e) => s + (endValue - s) * e);
+            RunningTweens.Make(() => getter(), v => setter(v), duration, (s, e) => s + (endValue - s) * e);
 
         /// <summary>Kills every tween (completing them first if asked); returns how many.</summary>
-        public static int KillAll(bool complete = false) => TweenManager.KillWhere(t => true, complete);
+        public static int KillAll(bool complete = false) => RunningTweens.KillWhere(t => true, complete);
     }
 
     public static class DOVirtual
@@ -38,10 +38,10 @@ namespace DG.Tweening
     }
 
     /// <summary>Holds the running (not sequenced) tweens and advances them each frame.</summary>
-    internal static class TweenManager
+    internal static class RunningTweens
     {
         static readonly List<Tween> tweens = new List<Tween>();
-        static TweenManager()
+        static RunningTweens()
         {
             EngineLoop.OnFrame += Update;
             EngineLoop.OnReset += () => KillWhere(t => true, false);
@@ -50,14 +50,14 @@ namespace DG.Tweening
         internal static T Add<T>(T t) where T : Tween { tweens.Add(t); return t; }
 
         internal static Tweener Make<T>(Func<T> getter, Action<T> setter, float duration, Func<T, float, T> evaluate, object target = null) =>
-            Add(new TweenerCore<T>(getter, setter, evaluate) { duration = Math.Max(0f, duration), target = target });
+            Add(new ValueTweener<T>(getter, setter, evaluate) { duration = Math.Max(0f, duration), target = target });
 
         internal static int KillWhere(Predicate<Tween> match, bool complete)
         {
             int n = 0;
             foreach (var t in tweens.ToArray())
             {
-                if (!t.active || t.isSequenced || !match(t)) continue;
+                if (!t.active || t.inSequence || !match(t)) continue;
                 if (complete) t.DoComplete();
                 t.DoKill(); n++;
             }
@@ -70,12 +70,12 @@ namespace DG.Tweening
             float dt = Time.deltaTime;
             foreach (var t in tweens.ToArray())
             {
-                if (!t.active || t.isSequenced) continue;
+                if (!t.active || t.inSequence) continue;
                 if (t.target is UnityEngine.Object o && o == null) { t.DoKill(); continue; } // target destroyed
                 try { t.Update(dt); }
                 catch (Exception e) { Debug.LogWarning("DOTween: a tween was killed after an error inside it: " + e); t.DoKill(); }
             }
-            tweens.RemoveAll(t => !t.active || t.isSequenced);
+            tweens.RemoveAll(t => !t.active || t.inSequence);
         }
     }
 
@@ -84,7 +84,7 @@ namespace DG.Tweening
         public static float Evaluate(Tween t, float x)
         {
             if (x <= 0f) return 0f;
-            if (t.easeType == Ease.INTERNAL_Custom) return t.easeCurve == null || t.easeCurve.length == 0 ? x : t.easeCurve.Evaluate(x);
+            if (t.easeType == Ease.Curve) return t.easeCurve == null || t.easeCurve.length == 0 ? x : t.easeCurve.Evaluate(x);
             if (t.easeType == Ease.InOutFlash)
             {   // flashes back and forth between start and end 'overshoot' times
                 int n = Math.Max(1, (int)Math.Round(t.overshoot));

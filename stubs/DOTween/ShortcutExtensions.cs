@@ -12,7 +12,7 @@ namespace DG.Tweening
     {
         static Vector3 L(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
         static Tweener V3(Component c, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration) =>
-            TweenManager.Make(get, set, duration, (s, e) => L(s, end, e), c);
+            RunningTweens.Make(get, set, duration, (s, e) => L(s, end, e), c);
 
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
@@ -25,7 +25,7 @@ namespace DG.Tweening
         public static Tweener DOBlendableMoveBy(this Transform t, Vector3 byValue, float duration, bool snapping = false)
         {
             Vector3 applied = Vector3.zero;
-            return TweenManager.Make(() => Vector3.zero, v => { t.position += v - applied; applied = v; }, duration, (s, e) => byValue * e, t);
+            return RunningTweens.Make(() => Vector3.zero, v => { t.position += v - applied; applied = v; }, duration, (s, e) => byValue * e, t);
         }
 
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
@@ -37,9 +37,9 @@ namespace DG.Tweening
         {
             switch (mode)
             {
-                case RotateMode.LocalAxisAdd: return TweenManager.Make(get, set, duration, (s, e) => s * Quaternion.Euler(end * e), t);
+                case RotateMode.LocalAxisAdd: return RunningTweens.Make(get, set, duration, (s, e) => s * Quaternion.Euler(end * e), t);
                 case RotateMode.WorldAxisAdd:
-                    return TweenManager.Make(get, set, duration, (s, e) =>
+                    return RunningTweens.Make(get, set, duration, (s, e) =>
                     {   // a world-space turn; for a local rotation it is taken through the parent's frame
                         var turn = Quaternion.Euler(end * e);
                         if (!local || t.parent == null) return turn * s;
@@ -47,7 +47,7 @@ namespace DG.Tweening
                         return Quaternion.Inverse(p) * turn * p * s;
                     }, t);
                 default:
-                    return TweenManager.Make(() => get().eulerAngles, v => set(Quaternion.Euler(v)), duration, (s, e) =>
+                    return RunningTweens.Make(() => get().eulerAngles, v => set(Quaternion.Euler(v)), duration, (s, e) =>
                     {
                         var d = end - s;
                         if (mode == RotateMode.Fast) d = new Vector3(Shortest(d.x), Shortest(d.y), Shortest(d.z));
@@ -66,7 +66,7 @@ namespace DG.Tweening
         static Sequence Jump(Transform t, Func<Vector3> get, Action<Vector3> set, Vector3 end, float power, int jumps, float duration)
         {
             jumps = Math.Max(1, jumps);
-            var move = TweenManager.Make(get, set, duration, (s, e) =>
+            var move = RunningTweens.Make(get, set, duration, (s, e) =>
                 L(s, end, e) + Vector3.up * (power * MathF.Abs(MathF.Sin(e * MathF.PI * jumps))), t).SetEase(Ease.Linear);
             return DOTween.Sequence().Append(move).SetTarget(t);
         }
@@ -75,23 +75,23 @@ namespace DG.Tweening
         public static Tweener DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear)
         {
             var p = new Path(pathType, path);
-            return TweenManager.Make(() => t.localPosition, v => t.localPosition = v, duration, (s, e) => p.GetPoint(s, e), t);
+            return RunningTweens.Make(() => t.localPosition, v => t.localPosition = v, duration, (s, e) => p.GetPoint(s, e), t);
         }
 
         /// <summary>Shakes the scale around its start value, fading out, and ends on the start value.</summary>
         public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true) =>
-            TweenManager.Make(() => t.localScale, v => t.localScale = v, duration, (s, e) =>
+            RunningTweens.Make(() => t.localScale, v => t.localScale = v, duration, (s, e) =>
                 e >= 1f ? s : s + Vector3.one * (strength * (fadeOut ? 1f - e : 1f) * MathF.Sin(e * vibrato * 2f * MathF.PI)), t);
     }
 
     public static class DOTweenModuleUI
     {
         static Tweener V2(Component c, Func<Vector2> get, Action<Vector2> set, Vector2 end, float duration) =>
-            TweenManager.Make(get, set, duration, (s, e) => s + (end - s) * e, c);
+            RunningTweens.Make(get, set, duration, (s, e) => s + (end - s) * e, c);
         static Tweener Col(Component c, Func<Color> get, Action<Color> set, Color end, float duration) =>
-            TweenManager.Make(get, set, duration, (s, e) => s + (end - s) * e, c);
+            RunningTweens.Make(get, set, duration, (s, e) => s + (end - s) * e, c);
         static Tweener Alpha(Component c, Func<Color> get, Action<Color> set, float end, float duration) =>
-            TweenManager.Make(get, set, duration, (s, e) => { s.a += (end - s.a) * e; return s; }, c);
+            RunningTweens.Make(get, set, duration, (s, e) => { s.a += (end - s.a) * e; return s; }, c);
 
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false) =>
             V2(t, () => t.anchoredPosition, v => t.anchoredPosition = v, endValue, duration);

@@ -9,23 +9,22 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public bool isBackwards;
         public object target;
         public TweenCallback onUpdate, onStepComplete, onComplete;
         internal TweenCallback onStart;
 
-        internal float duration, delay, elapsedDelay, position;
-        internal int loops = 1, completedLoops;
+        internal float duration, delay, delayWaited, position;
+        internal int loops = 1, loopsDone;
         internal LoopType loopType;
         internal Ease easeType = Ease.OutQuad;
         internal AnimationCurve easeCurve;
         internal float overshoot = 1.70158f, period;
-        internal bool autoKill = true, active = true, isPlaying = true, isComplete, started, delayComplete, isSequenced;
+        internal bool autoKill = true, active = true, isPlaying = true, isComplete, started, delayDone, inSequence, reversed;
 
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * Math.Max(1, loops);
 
         /// <summary>Captures start values the first time the tween is rendered.</summary>
-        protected virtual void Startup() { }
+        protected virtual void CaptureStart() { }
         /// <summary>Shows the tween at <paramref name="local"/> seconds into loop <paramref name="loop"/>.</summary>
         protected abstract void Render(float local, int loop);
         protected virtual void OnKilled() { }
@@ -34,7 +33,7 @@ namespace DG.Tweening
         internal void Goto(float pos)
         {
             if (!active) return;
-            if (!started) { started = true; Startup(); onStart?.Invoke(); }
+            if (!started) { started = true; CaptureStart(); onStart?.Invoke(); }
             float full = FullDuration;
             position = pos = pos < 0f ? 0f : pos > full ? full : pos;
             int loop; float t;
@@ -49,7 +48,7 @@ namespace DG.Tweening
             onUpdate?.Invoke();
             bool complete = loops >= 0 && pos >= full;
             int done = complete ? Math.Max(1, loops) : loop;
-            if (done != completedLoops) { bool forward = done > completedLoops; completedLoops = done; if (forward) onStepComplete?.Invoke(); }
+            if (done != loopsDone) { bool forward = done > loopsDone; loopsDone = done; if (forward) onStepComplete?.Invoke(); }
             if (complete && !isComplete) { isComplete = true; onComplete?.Invoke(); }
             else if (!complete) isComplete = false;
         }
@@ -58,22 +57,22 @@ namespace DG.Tweening
         internal void Update(float dt)
         {
             if (!active || !isPlaying) return;
-            if (!delayComplete && !isBackwards)
+            if (!delayDone && !reversed)
             {
-                elapsedDelay += dt;
-                if (elapsedDelay < delay) return;
-                dt = elapsedDelay - delay; delayComplete = true;
+                delayWaited += dt;
+                if (delayWaited < delay) return;
+                dt = delayWaited - delay; delayDone = true;
             }
-            Goto(isBackwards ? position - dt : position + dt);
+            Goto(reversed ? position - dt : position + dt);
             if (!active) return;
-            if (isBackwards && position <= 0f) isPlaying = false;
-            else if (!isBackwards && isComplete) { isPlaying = false; if (autoKill) DoKill(); }
+            if (reversed && position <= 0f) isPlaying = false;
+            else if (!reversed && isComplete) { isPlaying = false; if (autoKill) DoKill(); }
         }
 
         internal void DoComplete()
         {
-            if (!active || loops < 0 || isSequenced) return;
-            delayComplete = true; isBackwards = false;
+            if (!active || loops < 0 || inSequence) return;
+            delayDone = true; reversed = false;
             Goto(FullDuration);
             isPlaying = false;
             if (autoKill) DoKill();
@@ -89,23 +88,23 @@ namespace DG.Tweening
         internal void SetPlaying(bool play, bool? backwards = null)
         {
             if (!active) return;
-            if (backwards.HasValue) isBackwards = backwards.Value;
-            isPlaying = play && (isBackwards ? position > 0f : !isComplete);
+            if (backwards.HasValue) reversed = backwards.Value;
+            isPlaying = play && (reversed ? position > 0f : !isComplete);
         }
     }
 
     public abstract class Tweener : Tween { }
 
     /// <summary>A tweener over a value of type T: start captured from the getter, value = evaluate(start, eased time).</summary>
-    internal sealed class TweenerCore<T> : Tweener
+    internal sealed class ValueTweener<T> : Tweener
     {
         readonly Func<T> getter; readonly Action<T> setter; readonly Func<T, float, T> evaluate;
         T startValue;
 
-        internal TweenerCore(Func<T> getter, Action<T> setter, Func<T, float, T> evaluate)
+        internal ValueTweener(Func<T> getter, Action<T> setter, Func<T, float, T> evaluate)
         { this.getter = getter; this.setter = setter; this.evaluate = evaluate; }
 
-        protected override void Startup() => startValue = getter();
+        protected override void CaptureStart() => startValue = getter();
 
         protected override void Render(float local, int loop)
         {
@@ -125,8 +124,8 @@ namespace DG.Tweening
 
         internal void Add(float at, Tween t)
         {
-            if (t == null || !t.active || t.isSequenced || t == this || started) return;
-            t.isSequenced = true;
+            if (t == null || !t.active || t.inSequence || t == this || started) return;
+            t.inSequence = true;
             if (t.loops < 0) t.loops = 1;
             lastInsertTime = at;
             Place(new Item { start = at + t.delay, tween = t });

@@ -13,10 +13,10 @@ namespace DG.Tweening
         public static T SetTarget<T>(this T t, object target) where T : Tween { if (Ok(t)) t.target = target; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            if (!Ok(t) || t.started || t.isSequenced) return t;
+            if (!Ok(t) || t.started || t.inSequence) return t;
             t.loops = loops < 0 ? -1 : loops == 0 ? 1 : loops; t.loopType = loopType; return t;
         }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (Ok(t) && !t.isSequenced) t.delay = delay; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (Ok(t) && !t.inSequence) t.delay = delay; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween => t.SetEase(ease, 1.70158f, 0f);
         public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
         {
@@ -25,7 +25,7 @@ namespace DG.Tweening
         }
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {
-            if (Ok(t)) { t.easeType = Ease.INTERNAL_Custom; t.easeCurve = animCurve; }
+            if (Ok(t)) { t.easeType = Ease.Curve; t.easeCurve = animCurve; }
             return t;
         }
 
@@ -47,7 +47,7 @@ namespace DG.Tweening
         public static void Complete(this Tween t) { if (Ok(t)) t.DoComplete(); }
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (!Ok(t) || t.isSequenced) return;
+            if (!Ok(t) || t.inSequence) return;
             if (complete) t.DoComplete();
             t.DoKill();
         }

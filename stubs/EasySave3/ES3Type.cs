@@ -23,12 +23,10 @@ namespace ES3Types
     {
         public Type type;
         public int priority = 0;
-        public bool isPrimitive, isValueType, isCollection, isDictionary, isEnum;
 
         protected ES3Type(Type type)
         {
             this.type = type;
-            isValueType = type != null && type.IsValueType;
         }
 
         /// <summary>True when a value of a derived class may stand where this type is declared (saved with its "__type").</summary>
@@ -67,7 +65,6 @@ namespace ES3Types
         public ES3ArrayType(Type type, ES3Type elementType) : base(type)
         {
             _elementType = elementType;
-            isCollection = true;
         }
 
         internal override object ToNode(object obj) =>
@@ -93,13 +90,13 @@ namespace ES3Types
         public ES3ReflectedType(Type type) : base(type)
         {
             if (type == typeof(string)) _kind = Kind.String;
-            else if (type.IsEnum) { _kind = Kind.Enum; isEnum = true; }
-            else if (type.IsPrimitive || type == typeof(decimal)) { _kind = Kind.Primitive; isPrimitive = true; }
-            else if (type.IsArray) { _kind = Kind.Array; _elem = type.GetElementType(); isCollection = true; }
+            else if (type.IsEnum) _kind = Kind.Enum;
+            else if (type.IsPrimitive || type == typeof(decimal)) _kind = Kind.Primitive;
+            else if (type.IsArray) { _kind = Kind.Array; _elem = type.GetElementType(); }
             else if (typeof(UnityEngine.Object).IsAssignableFrom(type)) _kind = Kind.UnityObject;
-            else if (GenericArgs(type, typeof(IDictionary<,>)) is Type[] kv) { _kind = Kind.Dictionary; _key = kv[0]; _elem = kv[1]; isDictionary = true; }
+            else if (GenericArgs(type, typeof(IDictionary<,>)) is Type[] kv) { _kind = Kind.Dictionary; _key = kv[0]; _elem = kv[1]; }
             else if (GenericArgs(type, typeof(IEnumerable<>)) is Type[] e && type.GetMethod("Add", new[] { e[0] }) != null)
-            { _kind = Kind.Collection; _elem = e[0]; isCollection = true; }
+            { _kind = Kind.Collection; _elem = e[0]; }
             else _kind = Kind.Object;
         }
 

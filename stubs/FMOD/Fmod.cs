@@ -14,8 +14,8 @@ namespace FMOD
     [StructLayout(LayoutKind.Sequential)]
     public struct StringWrapper
     {
-        IntPtr nativeUtf8Ptr;
+        IntPtr utf8;
         public static implicit operator string(StringWrapper w) =>
-            w.nativeUtf8Ptr == IntPtr.Zero ? "" : Marshal.PtrToStringUTF8(w.nativeUtf8Ptr);
+            w.utf8 == IntPtr.Zero ? "" : Marshal.PtrToStringUTF8(w.utf8);
     }
 }

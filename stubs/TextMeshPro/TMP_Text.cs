@@ -6,11 +6,11 @@ namespace TMPro
 {
     public abstract class TMP_Text : MaskableGraphic
     {
-        [SerializeField] protected string m_text = "";
-        [SerializeField] protected TMP_ColorGradient m_fontColorGradientPreset;
+        [SerializeField] protected string shownText = "";
+        [SerializeField] protected TMP_ColorGradient gradient;
 
-        public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public TMP_ColorGradient colorGradientPreset { get => m_fontColorGradientPreset; set => m_fontColorGradientPreset = value; }
+        public virtual string text { get => shownText; set => shownText = value ?? ""; }
+        public TMP_ColorGradient colorGradientPreset { get => gradient; set => gradient = value; }
     }
 
     /// <summary>TextMeshPro text on a UI canvas.</summary>

@@ -18,7 +18,6 @@ namespace Yarn.Unity
 
         public delegate void CommandHandler(string[] parameters);
 
-        public YarnProgram[] yarnScripts = new YarnProgram[0];
         public VariableStorageBehaviour variableStorage;
         public DialogueUIBehaviour dialogueUI;
         public string startNode = "Start";
@@ -45,7 +44,6 @@ namespace Yarn.Unity
         #region Setup
         private void Start()
         {
-            if (yarnScripts != null) foreach (var s in yarnScripts) if (s != null) Add(s);
             if (startAutomatically && !_running && NodeExists(startNode)) StartDialogue(startNode);
         }
 

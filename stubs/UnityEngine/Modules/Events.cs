@@ -17,25 +17,20 @@ namespace UnityEngine.Events
     [Serializable]
     public class PersistentCall
     {
-        [SerializeField] private Object m_Target;
-        [SerializeField] private string m_TargetAssemblyTypeName;
-        [SerializeField] private string m_MethodName;
-        [SerializeField] private object m_Argument;
+        [SerializeField] private Object target;
+        [SerializeField] private string methodName;
+        [SerializeField] private object argument;
         public PersistentCall() { }
-        public PersistentCall(Object target, string methodName, object argument = null) { m_Target = target; m_MethodName = methodName; m_Argument = argument; }
-        /// <summary>The target; a GameObject given with a type name (as data gives "#path") stands for its component of that type.</summary>
-        public Object target => m_Target is GameObject go && !string.IsNullOrEmpty(m_TargetAssemblyTypeName)
-            ? go.GetComponent(Serialization.SerializedFields.FindType(m_TargetAssemblyTypeName)) : m_Target;
+        public PersistentCall(Object target, string methodName, object argument = null) { this.target = target; this.methodName = methodName; this.argument = argument; }
 
         internal void Invoke(object[] args)
         {
-            var target = this.target;
-            if (target == null || string.IsNullOrEmpty(m_MethodName)) return;
-            object[] use = m_Argument != null ? new[] { m_Argument } : args;
+            if (target == null || string.IsNullOrEmpty(methodName)) return;
+            object[] use = argument != null ? new[] { argument } : args;
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-            var methods = target.GetType().GetMethods(all).Where(m => m.Name == m_MethodName).ToList();
+            var methods = target.GetType().GetMethods(all).Where(m => m.Name == methodName).ToList();
             var method = methods.FirstOrDefault(m => Fits(m, use)) ?? methods.FirstOrDefault(m => m.GetParameters().Length == 0);
-            if (method == null) { Debug.LogError($"No method {m_MethodName} on {target.GetType().Name} for its persistent call."); return; }
+            if (method == null) { Debug.LogError($"No method {methodName} on {target.GetType().Name} for its persistent call."); return; }
             var ps = method.GetParameters();
             object[] pass = ps.Length == 0 ? null : use.Select((v, i) => Arg(v, ps[i].ParameterType)).ToArray();
             method.Invoke(method.IsStatic ? null : target, pass);
@@ -60,16 +55,16 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [SerializeField] private List<PersistentCall> wiredCalls = new List<PersistentCall>();
         [NonSerialized] private readonly List<Delegate> _listeners = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
         public void RemoveAllListeners() => _listeners.Clear();
         /// <summary>Stand-in: wires a call the way a scene does (Unity does this in the editor).</summary>
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
-            m_PersistentCalls.Add(new PersistentCall(target, methodName, argument));
+            wiredCalls.Add(new PersistentCall(target, methodName, argument));
         protected Delegate[] Calls(params object[] args)
         {
-            foreach (var c in m_PersistentCalls.ToArray()) c?.Invoke(args);
+            foreach (var c in wiredCalls.ToArray()) c?.Invoke(args);
             return _listeners.ToArray();
         }
     }

@@ -1,14 +1,13 @@
-// Stand-in for Unity's Input System (UnityEngine.InputSystem): actions, maps, assets, bindings, references and PlayerInput.
+// Stand-in for Unity's Input System (UnityEngine.InputSystem): actions, maps, bindings, references and PlayerInput.
 // No devices are read. THE HOST DRIVES INPUT through three stand-in methods on InputAction:
 //   Press(value)  - button down / value actuated: `started` (if idle) then `performed` (PassThrough: `performed` only);
 //   Release()     - back to rest: `canceled` (Button/Value actions);
 //   Fire(value)   - a tap: Press then Release.
 // They run callbacks only while the action is enabled (as real input would), and return whether they did.
-// PlayerInput routes its actions' callbacks to its per-action UnityEvents (actionEvents) or to onActionTriggered.
+// PlayerInput only tells its control scheme.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.InputSystem
 {
@@ -66,17 +65,17 @@ namespace UnityEngine.InputSystem
     {
         public struct CallbackContext
         {
-            private readonly object m_Value;
-            internal CallbackContext(InputAction action, InputActionPhase phase, object value) { this.action = action; this.phase = phase; m_Value = value; }
+            private readonly object value;
+            internal CallbackContext(InputAction action, InputActionPhase phase, object value) { this.action = action; this.phase = phase; this.value = value; }
             public InputAction action { get; }
             public InputActionPhase phase { get; }
             public bool started => phase == InputActionPhase.Started;
-            public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(m_Value);
-            public override string ToString() => $"{{ action={action?.name} phase={phase} value={m_Value} }}";
+            public TValue ReadValue<TValue>() where TValue : struct => Convert<TValue>(value);
+            public override string ToString() => $"{{ action={action?.name} phase={phase} value={value} }}";
         }
 
-        private readonly List<InputBinding> m_Bindings = new List<InputBinding>();
-        private object m_Value;
+        private readonly List<InputBinding> bindings = new List<InputBinding>();
+        private object value;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
@@ -86,7 +85,6 @@ namespace UnityEngine.InputSystem
 
         public string name { get; }
         public InputActionType type { get; }
-        public Guid id { get; } = Guid.NewGuid();
         public InputActionMap actionMap { get; internal set; }
         public bool enabled { get; private set; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
@@ -97,23 +95,23 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> canceled;
 
         public void AddBinding(string path, string interactions = null, string processors = null, string groups = null) =>
-            m_Bindings.Add(new InputBinding(path, name, groups));
+            bindings.Add(new InputBinding(path, name, groups));
 
         public void Enable() { if (enabled) return; enabled = true; phase = InputActionPhase.Waiting; }
         public void Disable()
         {
             if (!enabled) return;
-            if (inProgress) { m_Value = null; Raise(InputActionPhase.Canceled); }
+            if (inProgress) { value = null; Raise(InputActionPhase.Canceled); }
             enabled = false; phase = InputActionPhase.Disabled;
         }
 
         /// <summary>Index of the first binding the mask matches, or -1.</summary>
-        public int GetBindingIndex(InputBinding bindingMask) => m_Bindings.FindIndex(b => bindingMask.Matches(b));
+        public int GetBindingIndex(InputBinding bindingMask) => bindings.FindIndex(b => bindingMask.Matches(b));
 
         public string GetBindingDisplayString(int bindingIndex, out string deviceLayoutName, out string controlPath,
             InputBinding.DisplayStringOptions options = 0)
         {
-            var b = m_Bindings[bindingIndex];
+            var b = bindings[bindingIndex];
             b.Parse(out deviceLayoutName, out controlPath);
             return b.ToDisplayString(options);
         }
@@ -122,7 +120,7 @@ namespace UnityEngine.InputSystem
         public bool Press(object value = null)
         {
             if (!enabled) return false;
-            m_Value = value ?? 1f;
+            this.value = value ?? 1f;
             if (type != InputActionType.PassThrough && phase == InputActionPhase.Waiting) Raise(InputActionPhase.Started);
             Raise(InputActionPhase.Performed);
             return true;
@@ -130,7 +128,7 @@ namespace UnityEngine.InputSystem
         public bool Release()
         {
             if (!enabled) return false;
-            m_Value = null;
+            value = null;
             if (type != InputActionType.PassThrough && inProgress) Raise(InputActionPhase.Canceled);
             phase = InputActionPhase.Waiting;
             return true;
@@ -141,9 +139,8 @@ namespace UnityEngine.InputSystem
         private void Raise(InputActionPhase p)
         {
             phase = p;
-            var ctx = new CallbackContext(this, p, m_Value);
+            var ctx = new CallbackContext(this, p, value);
             (p == InputActionPhase.Started ? started : p == InputActionPhase.Performed ? performed : canceled)?.Invoke(ctx);
-            actionMap?.Triggered(ctx);
         }
 
         internal static T Convert<T>(object v) where T : struct
@@ -160,111 +157,32 @@ namespace UnityEngine.InputSystem
 
     public class InputActionMap
     {
-        private readonly List<InputAction> m_Actions = new List<InputAction>();
+        private readonly List<InputAction> actions = new List<InputAction>();
         public InputActionMap(string name = null) { this.name = name; }
         public string name { get; }
-        public event Action<InputAction.CallbackContext> actionTriggered;
 
         public InputAction AddAction(string name, InputActionType type = InputActionType.Value, string binding = null)
         {
             var a = new InputAction(name, type) { actionMap = this };
             if (binding != null) a.AddBinding(binding);
-            m_Actions.Add(a);
+            actions.Add(a);
             return a;
         }
-        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        {
-            var a = m_Actions.FirstOrDefault(x => string.Equals(x.name, actionNameOrId, StringComparison.OrdinalIgnoreCase) || x.id.ToString() == actionNameOrId);
-            if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in map '{name}'");
-            return a;
-        }
-        public void Enable() { foreach (var a in m_Actions) a.Enable(); }
-        public void Disable() { foreach (var a in m_Actions) a.Disable(); }
-        internal void Triggered(InputAction.CallbackContext ctx) => actionTriggered?.Invoke(ctx);
+        public void Enable() { foreach (var a in actions) a.Enable(); }
+        public void Disable() { foreach (var a in actions) a.Disable(); }
     }
 
-    public class InputActionAsset : ScriptableObject
-    {
-        private readonly List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
-        public IReadOnlyList<InputActionMap> actionMaps => m_ActionMaps;
-
-        public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false)
-        {
-            var m = m_ActionMaps.FirstOrDefault(x => string.Equals(x.name, nameOrId, StringComparison.OrdinalIgnoreCase));
-            if (m == null && throwIfNotFound) throw new ArgumentException($"No action map '{nameOrId}' in asset '{name}'");
-            return m;
-        }
-        /// <summary>"Map/Action" or just an action name (first map that has it).</summary>
-        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        {
-            int slash = actionNameOrId.IndexOf('/');
-            var a = slash >= 0
-                ? FindActionMap(actionNameOrId.Substring(0, slash))?.FindAction(actionNameOrId.Substring(slash + 1))
-                : m_ActionMaps.Select(m => m.FindAction(actionNameOrId)).FirstOrDefault(x => x != null);
-            if (a == null && throwIfNotFound) throw new ArgumentException($"No action '{actionNameOrId}' in asset '{name}'");
-            return a;
-        }
-    }
-
-    /// <summary>Names one action of an asset ("Map/Action"), or holds the action it was made from.</summary>
+    /// <summary>Names one action of an asset; no asset is read here, so it names none.</summary>
     public class InputActionReference : ScriptableObject
     {
-        [SerializeField] private InputActionAsset m_Asset;
-        [SerializeField] private string m_ActionId;
-        private InputAction m_Action;
-        public InputAction action => m_Action ??= m_Asset != null && m_ActionId != null ? m_Asset.FindAction(m_ActionId) : null;
+        public InputAction action => null;
     }
 
-    public enum PlayerNotifications { InvokeUnityEvents = 2, InvokeCSharpEvents = 3 }
-
-    /// <summary>Enables its asset's default map while enabled and routes action callbacks to its events.</summary>
+    /// <summary>Tells the control scheme a scene sets on it.</summary>
     public class PlayerInput : MonoBehaviour
     {
-        [Serializable]
-        public class ActionEvent : UnityEvent<InputAction.CallbackContext>
-        {
-            [SerializeField] private string m_ActionName;
-            public ActionEvent() { }
-            // "Map/Action" (or just the action's name)
-            internal bool For(InputAction a) => m_ActionName == a.ToString() || m_ActionName == a.name;
-        }
+        [SerializeField] private string controlScheme;
 
-        [SerializeField] private InputActionAsset m_Actions;
-        [SerializeField] private string m_DefaultControlScheme;
-        [SerializeField] private string m_DefaultActionMap;
-        [SerializeField] private PlayerNotifications m_NotificationBehavior = PlayerNotifications.InvokeUnityEvents;
-        [SerializeField] private List<ActionEvent> m_ActionEvents = new List<ActionEvent>();
-        [NonSerialized] private InputActionMap m_CurrentActionMap;
-        [NonSerialized] private bool m_Listening;
-
-        public string currentControlScheme => m_DefaultControlScheme;
-        public event Action<InputAction.CallbackContext> onActionTriggered;
-
-        private void OnEnable()
-        {
-            Hook();
-            if (m_CurrentActionMap == null && m_Actions != null)
-                m_CurrentActionMap = !string.IsNullOrEmpty(m_DefaultActionMap) ? m_Actions.FindActionMap(m_DefaultActionMap) : m_Actions.actionMaps.FirstOrDefault();
-            m_CurrentActionMap?.Enable();
-        }
-        private void OnDisable() { m_CurrentActionMap?.Disable(); Unhook(); }
-
-        private void Hook()
-        {
-            if (m_Listening || m_Actions == null) return;
-            foreach (var m in m_Actions.actionMaps) m.actionTriggered += Route;
-            m_Listening = true;
-        }
-        private void Unhook()
-        {
-            if (!m_Listening || m_Actions == null) return;
-            foreach (var m in m_Actions.actionMaps) m.actionTriggered -= Route;
-            m_Listening = false;
-        }
-        private void Route(InputAction.CallbackContext ctx)
-        {
-            if (m_NotificationBehavior == PlayerNotifications.InvokeCSharpEvents) { onActionTriggered?.Invoke(ctx); return; }
-            foreach (var e in m_ActionEvents.ToArray()) if (e != null && e.For(ctx.action)) e.Invoke(ctx);
-        }
+        public string currentControlScheme => controlScheme;
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
 
-        public static Material defaultGraphicMaterial => s_DefaultUI ??= new Material { name = "Default UI Material" };
+        public static Material defaultGraphicMaterial => s_DefaultUI ??= new Material { name = "UI" };
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set => m_Material = value; }
@@ -42,20 +42,16 @@ namespace UnityEngine.UI
     [Serializable]
     public struct Navigation
     {
-        [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-        [SerializeField] private Mode m_Mode;
         [SerializeField] private Selectable m_SelectOnUp, m_SelectOnDown, m_SelectOnLeft, m_SelectOnRight;
-        public Mode mode { get => m_Mode; set => m_Mode = value; }
         public Selectable selectOnUp { get => m_SelectOnUp; set => m_SelectOnUp = value; }
         public Selectable selectOnDown { get => m_SelectOnDown; set => m_SelectOnDown = value; }
         public Selectable selectOnLeft { get => m_SelectOnLeft; set => m_SelectOnLeft = value; }
         public Selectable selectOnRight { get => m_SelectOnRight; set => m_SelectOnRight = value; }
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
     public class Selectable : UIBehaviour
     {
-        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] private Navigation m_Navigation;
         [SerializeField] private bool m_Interactable = true;
         public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
