@@ -30,8 +30,23 @@ public class DevOverworldTests
         Assert.Contains("Shop room", screen);
         Assert.Equal(new[] { "Boyle", "Burnout" }, run.playerData.CharactersInParty.Select(c => c.Character.characterName).OrderBy(n => n));
 
+        string shop = Program.Command("click Shopkeeper"); // the first room's shop lists its items and closes
+        Assert.All(run.CurrentZoneData.ShopDataArray[0].shopItems.OfType<ShopItemData>(), s => Assert.Contains("[button " + s.item.wearableName, shop));
+        Assert.Contains("[button Close]", shop);
+        Program.Command("press Close");
+        Assert.DoesNotContain("[button Close]", Program.Screen(true));
+
         int enemyRoom = run.CurrentZoneData.RoomsData.First(r => r.RoomType == RoomType.Enemy).RoomID;
-        for (int i = 1; i <= enemyRoom; i++) Program.Command("click MiniMapRoom_" + i);
+        int bonfire = run.CurrentZoneData.RoomsData.First(r => r.RoomPrefabName == "BonfireRoom").RoomID; // on the way, every roll
+        for (int i = 1; i <= enemyRoom; i++)
+        {
+            Program.Command("click MiniMapRoom_" + i);
+            if (i != bonfire) continue;
+            Assert.Contains("[button Close]", Program.Command("click Bonfire")); // the rank-up menu: the members' slots, a member's next rank price
+            Assert.Contains("\n" + CharacterRankUtils.GetRankPrice(run.playerData.CharacterListData[0].Rank + 1) + "\n", Program.Command("press Member 1") + "\n");
+            Program.Command("press Close");
+            Assert.DoesNotContain("[button Member 1]", Program.Screen(true));
+        }
         Assert.Equal(enemyRoom, run.CurrentCardID);
         Assert.Null(Program.Find("MiniMapRoom_" + (enemyRoom + 1))); // beyond a room not won yet
 

@@ -1,5 +1,5 @@
 // "OW_Scene": the first overworld, OverworldNewManager with its mini map (one room a room of the zone's map, clicked
-// to travel there; a label shows the room's icon), the world transition and the menus it initializes, closed; its starting
+// to travel there; a label shows the room's icon), the world transition and its menus (as the main overworld's), closed; its starting
 // characters, two of which start a run when the scene is loaded with none (on its own, or after a developer combat).
 using System.Linq;
 using UnityEngine;
@@ -19,8 +19,12 @@ public static class OWScene
         room.gameObject.SetActive(false);
         ((Component)SceneKit.Get(miniMap, "_roomConnectionTemplate")).gameObject.SetActive(false);
         OverworldScene.BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler")); // as the main overworld's
-        foreach (var menu in new[] { "_mainUIHandler", "_extraUIHandler", "_confirmDialogHandler" })
-            ((Component)SceneKit.Get(manager, menu)).gameObject.SetActive(false);
+        OverworldScene.BuildMainMenus((OverworldMainUIHandler)SceneKit.Get(manager, "_mainUIHandler"));
+        OverworldScene.BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
+        var extra = (OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler");
+        OverworldScene.BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(extra, "_itemExMenu"));
+        OverworldScene.BuildCharacterExchange(extra);
+        extra.gameObject.SetActive(false);
     }
 
     // Nothing is drawn: a mini map room's label shows the name of its icon (its type once known).

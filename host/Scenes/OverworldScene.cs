@@ -78,7 +78,7 @@ public static class OverworldScene
         }
     }
 
-    static void BuildMainMenus(OverworldMainUIHandler main)
+    internal static void BuildMainMenus(OverworldMainUIHandler main)
     {
         var shop = (ShopMenuUIHandler)SceneKit.Get(main, "_shopMenu");
         Own<PriceUILayout>(shop, "_playerCurrency", "Coins");
@@ -164,7 +164,7 @@ public static class OverworldScene
     }
 
     // The item exchange (loot that doesn't fit): the inventory's slots, the loot row (made from its template), "Done".
-    static void BuildItemExchange(ItemExchangeUIMenu exchange)
+    internal static void BuildItemExchange(ItemExchangeUIMenu exchange)
     {
         Slots<ExchangeItemUILayout>(exchange, "_itemsHandler", "_itemUILayouts", "Slot", 14);
         var loot = (LootListUIHandler)SceneKit.Get(exchange, "_lootHandler");
@@ -181,7 +181,7 @@ public static class OverworldScene
 
     // The character exchange: the party's ten member slots, the outsiders row (made from its template), "Done". The game
     // opens it only from OverworldExtraUIHandler.TestCharMenu, with the outsiders its scene lists: the "Exchange" button.
-    static void BuildCharacterExchange(OverworldExtraUIHandler extra)
+    internal static void BuildCharacterExchange(OverworldExtraUIHandler extra)
     {
         var exchange = (CharacterExchangeUIMenu)SceneKit.Get(extra, "_characterExMenu");
         Slots<ExchangeCharacterUILayout>(exchange, "_membersHandler", "_characterUILayouts", "Exchange", 10);
@@ -208,7 +208,7 @@ public static class OverworldScene
         loot.gameObject.SetActive(false);
     }
 
-    static void BuildConfirmDialog(ConfirmDialogHandler dialog)
+    internal static void BuildConfirmDialog(ConfirmDialogHandler dialog)
     {
         var confirm = SceneKit.Make<Button>("Confirm", dialog.transform);
         confirm.onClick.AddListener(dialog.Confirm);
