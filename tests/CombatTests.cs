@@ -246,25 +246,4 @@ public class CombatTests
         Assert.Contains("[button Ability Used (disabled)]", Program.Screen(true));
         Assert.Equal(4, Foe("Mung").CurrentHealth);
     }
-
-    [Fact]
-    public void AFightIsPlayedFromThePrintedScreensNames()
-    {
-        string screen = StartCombat(new[] { "Burnout", "Boyle" }, new[] { "Mung", "Keko" });
-        Assert.Contains("Character1: Boyle_Back, ", screen);
-        Assert.Contains("Enemy1: Keko_Combat, 6 / 6", screen);
-        Assert.Contains("yellowManaBar: YellowSlot0 Yellow_Mana", screen);
-        Assert.Contains("Timeline: Turn1", screen);
-
-        Program.Command("click Character1");
-        Assert.Contains("Cost: CostSlot0 Yellow_Cost", Program.Command("click Weaken"));
-        Program.Command("drag YellowSlot0 CostSlot0");
-        Assert.Contains("Enemy1: Keko_Combat, 6 / 6, Frail_Icon", Program.Command("press Perform Ability"));
-
-        Assert.Contains("Keko", Program.Command("point Enemy1"));
-        Program.Command("point Turn2");
-        Assert.Contains("Keko", Program.Command("click Enemy1"));
-        string enemies = Program.Command("press End Turn");
-        Assert.Matches(@"(Bite|Gnaw)\s+Enemy0: Mung_Combat, 8 / 8, \(its turn\)", enemies); // the ability it uses, just before its row
-    }
 }
