@@ -2,7 +2,6 @@ using System.Linq;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class CinematicsTests
@@ -27,16 +26,15 @@ public class CinematicsTests
         var zone = Holder.Run.CurrentZoneData;
         var boss = zone.ZoneCards.First(c => c.CardType == CardType.Boss);
         Card Ahead() => zone.ZonePiles.First(p => p.Cards.Contains(boss)).GetFirstUnsolvedCard();
-        string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
-        for (int i = 0; i < 4 && Ahead() != boss; i++) Do("press " + Label(Ahead()), "press Bosch");
-        Do("press " + Label(boss), "click BossPortal");
+        for (int i = 0; i < 4 && Ahead() != boss; i++) Do("press " + GameTest.Label(Ahead()), "press Bosch");
+        Do("press " + GameTest.Label(boss), "click BossPortal");
     }
 
     /// <summary>A new run (hard mode on in the options, if asked; Start, Boyle, Embark), the same every time, walked
     /// to its first zone's boss room.</summary>
     internal static void NewRunToTheBossRoom(bool hardMode = false)
     {
-        MainMenuTests.BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         if (hardMode)
         {
             SaveManager.TryUnlockHardMode();   // as the good ending leaves it
@@ -64,12 +62,15 @@ public class CinematicsTests
         .All(i => { i.getPlaybackState(out var s); return s == PLAYBACK_STATE.STOPPED; });
 
     [Fact]
-    public void IntroPlaysOnceFromTheTutorialButtonThenOffersSkip()
+    public void TheTutorialButtonPreparesATutorialRunWhoseIntroPlaysOnceThenOffersSkip()
     {
         GameTest.ClearSaves();
         Program.Boot();
         string intro = Program.Command("press Play Tutorial");
         Assert.Contains("[scene Intro]", intro);
+        Assert.Equal("Intro", Program.Command("scene"));
+        Assert.True(Holder.IsATutorialRun);
+        Assert.Equal(new[] { "Burnout_CH" }, Holder.Run.playerData.CharactersInParty.Select(c => c.Character.name));
         Assert.DoesNotContain("[button Skip]", intro);
         Assert.Contains(RuntimeManager.CreatedInstances, i => i.Path == "event:/Music/Cinematics/Intro");
 
@@ -141,17 +142,19 @@ public class CinematicsTests
     }
 
     [Fact]
-    public void TheStoryContinuesOnTheGoodEndingOverworldUntilItsFarewell()
+    public void TheMainMenusContinueStoryGoesOnOnTheGoodEndingOverworldUntilItsFarewell()
     {
-        GameTest.ClearSaves();
-        Program.Boot();
+        GameTest.BootAfterTutorial();
         SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.OnOverworld);
-        Program.Boot();
+        string menu = Program.Boot();
+        Assert.Contains("[button Continue Story]", menu);
+        Assert.DoesNotContain("[button Start]", menu);   // in place of a new run
         string start = Program.Command("press Continue Story");
         Assert.Contains("[scene GoodEndingOWBG_Scene]", start);
+        Assert.Equal("GoodEndingOWBG_Scene", Program.Command("scene"));
         Assert.Contains("Bosch: The way is open.", start);
 
-        string farewell = string.Join("\n", new[] { "press Continue", "press Stranger", "click Stranger" }.Select(Program.Command));
+        string farewell = Do("press Continue", "press Stranger", "click Stranger");
         Assert.Contains("Bosch: This is where the story ends.", farewell);
         Assert.Contains("[scene MainMenu_Scene]", Program.Command("press Continue"));
         Assert.Equal(GoodEasyEndingState.NoState, SaveManager.LoadGoodEasyEndingState());

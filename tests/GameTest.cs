@@ -28,6 +28,19 @@ public static class GameTest
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
     }
 
+    /// <summary>A player who has done the first tutorial: versions written by a first boot, then the game's saves.</summary>
+    public static string BootAfterTutorial()
+    {
+        ClearSaves();
+        Program.Boot();
+        SaveManager.SaveFirstTutorialState(true);
+        SaveManager.FullSaveGameData(null);   // the game's default unlocks: Nowak, Boyle and Hans
+        return Program.Boot();
+    }
+
+    /// <summary>The sign a card's portal shows in the overworld: the button pressed to travel to its room.</summary>
+    public static string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
+
     static CombatStats Stats => (CombatStats)SceneKit.Get(UnityEngine.Object.FindObjectOfType<CombatManager>(), "_stats");
     public static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
 

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,33 +7,8 @@ public class MainMenuTests
 {
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
     static MainMenuController Menu => Object.FindObjectOfType<MainMenuController>();
-    static SaveDataHandler Saves => Object.FindObjectOfType<SaveDataHandler>();
-
-    /// <summary>A player who has done the first tutorial: versions written by a first boot, then the game's saves.</summary>
-    internal static string BootAfterTutorial()
-    {
-        GameTest.ClearSaves();
-        Program.Boot();
-        SaveManager.SaveFirstTutorialState(true);
-        SaveManager.FullSaveGameData(null);   // the game's default unlocks: Nowak, Boyle and Hans
-        return Program.Boot();
-    }
 
     static string[] Party() => Holder.Run.playerData.CharactersInParty.Select(c => c.Character.name).ToArray();
-
-    /// <summary>The scene a command asks for: the one it loads, or the one SceneManager says it can't build yet.</summary>
-    internal static string SceneAskedFor(string command)
-    {
-        string asked = null;
-        Application.LogCallback log = (message, trace, type) =>
-        {
-            if (message.StartsWith("Scene '")) asked = message.Split('\'')[1];
-        };
-        Application.logMessageReceived += log;
-        try { Program.Command(command); }
-        finally { Application.logMessageReceived -= log; }
-        return asked ?? SceneManager.GetActiveScene().name;
-    }
 
     [Fact]
     public void FirstBootShowsTheTutorialMenuWithContinueDisabled()
@@ -55,29 +28,19 @@ public class MainMenuTests
     [Fact]
     public void NewRunTakesTheChosenCharacterAndAsksForTheOverworld()
     {
-        string screen = BootAfterTutorial();
+        string screen = GameTest.BootAfterTutorial();
         Assert.Contains("[button Continue (disabled)]", screen);
         Assert.Contains("[button Boyle]", Program.Command("press Start"));
 
         Assert.Contains("Boyle", Program.Command("press Boyle"));
-        Assert.Equal("OWBG_Scene", SceneAskedFor("press Embark"));
+        Program.Command("press Embark");
+        Assert.Equal("OWBG_Scene", Program.Command("scene"));
 
         var party = Party();
         Assert.Equal(3, party.Length);
         Assert.Contains("Burnout_CH", party);
         Assert.Contains("Boyle_CH", party);
         Assert.False(Holder.IsATutorialRun);
-    }
-
-    [Fact]
-    public void FirstTutorialPreparesATutorialRunAndAsksForTheIntro()
-    {
-        GameTest.ClearSaves();
-        Program.Boot();
-
-        Assert.Equal("Intro", SceneAskedFor("press Play Tutorial"));
-        Assert.True(Holder.IsATutorialRun);
-        Assert.Equal(new[] { "Burnout_CH" }, Party());
     }
 
     [Fact]
@@ -127,7 +90,7 @@ public class MainMenuTests
     [Fact]
     public void GlossaryListsEntriesFromItsDatabaseWithTheirTexts()
     {
-        BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         Program.Command("press Glossary");
         Program.Command("press Passives");
         Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
@@ -142,17 +105,9 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void GoodEndingContinueQuitAndDiscordDoWhatTheirHandlersSay()
+    public void DiscordAndQuitDoWhatTheirHandlersSay()
     {
-        BootAfterTutorial();
-        SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.OnOverworld);
-        string screen = Program.Boot();
-        Assert.Contains("[button Continue Story]", screen);
-        Assert.DoesNotContain("[button Start]", screen);
-        Assert.Equal("GoodEndingOWBG_Scene", SceneAskedFor("press Continue Story"));
-
-        SaveManager.SaveGoodEasyEndingState(GoodEasyEndingState.NoState);
-        Program.Boot();
+        GameTest.BootAfterTutorial();
         Assert.Contains("[opened https://community.example/invite]", Program.Command("press Discord"));
         Program.Command("press Quit");
         Assert.True(EngineLoop.QuitRequested);

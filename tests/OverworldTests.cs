@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // "OWBG_Scene" (OverworldManagerBG): zone start, moving, combat rooms, shop, fools, chests, rank up, party menus,
@@ -14,11 +13,7 @@ public class OverworldTests
     // A new run from the main menu, as a player who has done the first tutorial starts it: Start, Boyle, Embark.
     static string NewRun()
     {
-        GameTest.ClearSaves();
-        Program.Boot();
-        SaveManager.SaveFirstTutorialState(true);
-        SaveManager.FullSaveGameData(null);
-        Program.Boot();
+        GameTest.BootAfterTutorial();
         Do("press Start", "press Boyle", "press Embark", "wait 240");
         return Program.Screen(true);
     }
@@ -27,15 +22,13 @@ public class OverworldTests
 
     static Card CardOf(CardType type) => Run.CurrentZoneData.ZoneCards.First(c => c.CardType == type);
 
-    static string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
-
     // Enters a card's room as a player reaches it: through the (non-combat) room ahead of it in its pile, then Bosch.
     static string Enter(Card card)
     {
         var pile = Run.CurrentZoneData.ZonePiles.OrderBy(p => System.Array.IndexOf(p.Cards, card) < 0 ? 99 : System.Array.IndexOf(p.Cards, card)).First();
         var ahead = pile.GetFirstUnsolvedCard();
-        if (ahead != card) Do("press " + Label(ahead), "press Bosch");
-        return Program.Command("press " + Label(card));
+        if (ahead != card) Do("press " + GameTest.Label(ahead), "press Bosch");
+        return Program.Command("press " + GameTest.Label(card));
     }
 
     [Fact]
@@ -64,7 +57,7 @@ public class OverworldTests
         Assert.Equal(prize.CardID, Run.CurrentCardID);
         Assert.True(Run.IsCurrentCardSolved());
         var behind = Run.CurrentZoneData.ZonePiles.First(p => p.Cards[0] == prize).GetFirstUnsolvedCard();
-        Assert.Contains($"[button {Label(behind)}]", next);
+        Assert.Contains($"[button {GameTest.Label(behind)}]", next);
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -241,7 +234,7 @@ public class OverworldTests
     }
 
     [Fact]
-    public void TalkingToAStrangerRunsTheRoomsDialogue()
+    public void TalkingToAStrangerRunsTheRoomsDialogueThenItsOverworldTutorialOnlyTheFirstTime()
     {
         NewRun();
         string line = Do("press Stranger", "click Stranger");
@@ -249,8 +242,16 @@ public class OverworldTests
         Assert.Contains("Anton: Hello, traveller.", line);
         Assert.Contains("[button Refuse]", Program.Command("press Continue"));
         Assert.Contains("Anton: Then go on your way, and mind the crows.", Program.Command("press Refuse"));
-        Program.Command("press Continue");
+        Assert.Contains("Bosch: Not everyone out here wants to fight.", Program.Command("press Continue"));   // the first talk's tutorial
         Assert.Contains("[button Bosch]", Program.Screen(true));
+        Program.Command("press Continue");
+
+        Assert.Equal(new[] { (int)OverworldTutorialID.FirstFlavourNPC }, SaveManager.LoadOWTutorialSaveData());
+        Program.Boot();
+        var tutorials = Object.FindObjectOfType<SaveDataHandler>().OWTutorialData;
+        Assert.Null(tutorials.TryTriggerTutorial(OverworldTutorialID.FirstFlavourNPC, Tools.NtfUtils.notifications));
+        Assert.NotNull(tutorials.TryTriggerTutorial(OverworldTutorialID.FirstItem, Tools.NtfUtils.notifications));
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
@@ -283,9 +284,8 @@ public class OverworldTests
         string sounds = Program.Command("sounds");
         foreach (var sound in new[] { "event:/Music/Zone01", "event:/Ambience/Zones", "bus:/Music volume 0.5" })
             Assert.Contains(sound, sounds);
-        Do("press Back", "press Glossary", "press Passives");
-        Assert.Contains("This unit can't fall below 1 health.", Program.Command("point Passive 2"));
-        Do("press Back", "press Close", "press Resume");
+        Assert.Contains("[button Passives]", Do("press Back", "press Glossary"));   // its entries: see MainMenuTests' glossary
+        Do("press Close", "press Resume");
         Assert.DoesNotContain("[button Resume]", Program.Screen(true));
 
         Assert.Contains("[scene MainMenu_Scene]", Do("press Esc", "press Main Menu"));

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // A run played through its scenes as typed: main menu → overworld → an enemy room's fight in "CombatScene", played
@@ -10,23 +9,21 @@ public class PlaythroughTests
     static GameInformationHolder Holder => SceneKit.Asset<GameInformationHolder>();
     static PlayerInGameData Player => Holder.Run.playerData;
     static CombatStats Stats => (CombatStats)SceneKit.Get(Object.FindObjectOfType<CombatManager>(), "_stats");
-    static bool InCombat => SceneManager.GetActiveScene().name == "CombatScene";
 
     static string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
 
     // A new run (Start, Boyle, Embark), then the zone's easy enemy room, through the room ahead of it in its pile.
     internal static void NewRunToTheEnemyRoom(System.Action<CharacterInGameData> party = null)
     {
-        MainMenuTests.BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         Random.InitState(1); // the same party, deck and enemy turns every time
         Do("press Start", "press Boyle", "press Embark", "wait 240");
         foreach (var member in Player.CharacterListData.OfType<CharacterInGameData>()) party?.Invoke(member);
         var zone = Holder.Run.CurrentZoneData;
         var enemy = zone.ZoneCards.First(c => c.CardType == CardType.EnemyEasy);
         var ahead = zone.ZonePiles.First(p => p.Cards.Contains(enemy)).GetFirstUnsolvedCard();
-        string Label(Card card) => SceneKit.Asset<PortalSignsDataBaseSO>().TryGetSignIcon(card.SignIconType).name;
-        if (ahead != enemy) Do("press " + Label(ahead), "press Bosch");
-        Do("press " + Label(enemy), "click Enemy");
+        if (ahead != enemy) Do("press " + GameTest.Label(ahead), "press Bosch");
+        Do("press " + GameTest.Label(enemy), "click Enemy");
     }
 
     [Fact]
@@ -34,30 +31,16 @@ public class PlaythroughTests
     {
         NewRunToTheEnemyRoom();
         int coins = Player.PlayerCurrency;
-        var health = Stats.Characters.Values.ToDictionary(c => c.Name, c => c.CurrentHealth);
-        for (int turn = 0; turn < 6 && InCombat && Stats.InCombat; turn++)
-        {
-            // each member in turn steps before the weakest enemy and slaps it
-            for (int i = 0; i < 3 && Stats.InCombat; i++)
-            {
-                GameTest.PlayerTurn();
-                var foe = Stats.EnemiesOnField.Values.Where(e => e.IsAlive).OrderBy(e => e.CurrentHealth).FirstOrDefault();
-                if (foe == null) break;
-                var member = Stats.CharactersOnField.Values.FirstOrDefault(c => c.FieldID == i);
-                if (member != null) Do($"drag Character{member.SlotID} Position{foe.SlotID}", $"click Character{foe.SlotID}", "click Slap", "press Fill All", "press Perform Ability");
-                health = Stats.Characters.Values.ToDictionary(c => c.Name, c => c.CurrentHealth);
-            }
-            if (Stats.InCombat) { GameTest.PlayerTurn(); Program.Command("press End Turn"); }
-        }
-        EngineLoop.RunUntil(() => !InCombat, 3000);
-        string loot = Program.Command("wait 240");
+        var members = Stats.Characters.Values.ToList();   // their health is what the fight leaves them
+        string fight = GameTest.Fight("Slap");
+        Assert.Contains("[scene OWBG_Scene]", fight);
+        string loot = fight[fight.LastIndexOf("[scene OWBG_Scene]")..];   // the overworld's screen after the fight
         Program.Command("press Continue");
 
-        Assert.Contains("[scene OWBG_Scene]", loot);
         Assert.Contains(Player.PlayerCurrency.ToString(), loot);
         Assert.True(Player.PlayerCurrency > coins);
         // the fallen are gone, the others keep the health the fight left them
-        Assert.Equal(health.Where(h => h.Value > 0).OrderBy(h => h.Key).Select(h => $"{h.Key} {h.Value}"),
+        Assert.Equal(members.Where(c => c.CurrentHealth > 0).OrderBy(c => c.Name).Select(c => $"{c.Name} {c.CurrentHealth}"),
             Player.CharacterListData.OfType<CharacterInGameData>().Select(c => $"{c.Character.characterName} {c.CurrentHealth}").OrderBy(h => h));
         Assert.True(Holder.Run.IsCurrentCardSolved());
         Assert.Equal(Player.PlayerCurrency, SaveManager.LoadRunData(false).playerSaveData.currency);
@@ -70,7 +53,7 @@ public class PlaythroughTests
     {
         NewRunToTheEnemyRoom(member => member.SetCurrentHealth(1));
         Assert.NotNull(SaveManager.LoadRunData(false));
-        for (int turn = 0; turn < 8 && InCombat && Stats.InCombat; turn++)
+        for (int turn = 0; turn < 8 && GameTest.InCombat && Stats.InCombat; turn++)
         {
             GameTest.PlayerTurn();
             if (!Stats.InCombat) break;

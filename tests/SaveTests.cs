@@ -11,9 +11,9 @@ public class SaveTests
     [Fact]
     public void RunGameOptionsAndTutorialDataAreReadBackAfterARestart()
     {
-        MainMenuTests.BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         Program.Command("press Start");
-        MainMenuTests.SceneAskedFor("press Embark");
+        Program.Command("press Embark");
         var run = Holder.Run;
         run.playerData.AddCurrency(7);
         SaveManager.FullSaveRunData(run);
@@ -42,7 +42,7 @@ public class SaveTests
     [Fact]
     public void AnUnreadableSaveIsDeletedAndTheGameStartsAfresh()
     {
-        MainMenuTests.BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         var file = Directory.GetFiles(GameTest.SaveFolder, "*.es3").Single();
         File.WriteAllText(file, "not a save {");
 
@@ -58,7 +58,7 @@ public class SaveTests
     [Fact]
     public void GameDataOfAnOlderVersionIsDropped()
     {
-        MainMenuTests.BootAfterTutorial();
+        GameTest.BootAfterTutorial();
         SaveManager.UpdateGameVersionSaveData(0);
 
         Program.Boot();
