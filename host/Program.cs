@@ -178,7 +178,8 @@ public static class Program
         var lines = Lines();
         foreach (var line in New(lines))
         {
-            s_appeared.RemoveAll(l => l.Length < line.Length && line.StartsWith(l)); // a text being typed out shows once, whole
+            // A text being typed out shows once, whole: the earlier line it replaced since the last look (not another object's, still on screen).
+            s_appeared.RemoveAll(l => l.Length < line.Length && line.StartsWith(l) && s_lastScreen.Contains(l) && !lines.Contains(l));
             s_appeared.Add(line);
         }
         s_lastScreen = lines;

@@ -113,12 +113,17 @@ public static class MainMenuScene
         SceneKit.Make<Text>("Text", ((GameObject)SceneKit.Get(selection, "_noCharacterInformation")).transform).text = "A random party member joins you.";
 
         var info = (SelectableCharacterInformationLayout)SceneKit.Get(selection, "_charInfo");
+        Replace(info, "_basicAbilityUILayout", ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Basic Ability", info.transform)));
+        var passives = new PassiveUIMainMenuLayout[2];
+        for (int i = 0; i < passives.Length; i++)
+            passives[i] = ImageRow(SceneKit.Make<PassiveUIMainMenuLayout>("Passive " + (i + 1), info.transform));
+        SceneKit.Set(info, "_passiveUILayouts", passives);
         var abilities = new AbilityUIMainMenuLayout[3];
         var choices = new AbilityOptionUILayout[3];
         for (int i = 0; i < 3; i++)
         {
             int id = i;
-            abilities[i] = SceneKit.Make<AbilityUIMainMenuLayout>("Ability " + (i + 1), info.transform);
+            abilities[i] = ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Ability " + (i + 1), info.transform));
             choices[i] = SceneKit.Make<AbilityOptionUILayout>("Ability Choice " + (i + 1), info.transform);
             SceneKit.Button("Leave out ability " + (i + 1), ((GameObject)SceneKit.Get(choices[i], "_holder")).transform, () => info.OnOptionSelected(id));
         }
@@ -126,6 +131,14 @@ public static class MainMenuScene
         SceneKit.Set(info, "_options", choices);
         SceneKit.Button("Embark", t, menu.OnEmbarkPressed);
         SceneKit.Button("Back", t, () => selection.OnEscapePressed());
+    }
+
+    // An ability's or passive's image, shown while its holder is: a row named after the layout, with its sprite's name.
+    static T ImageRow<T>(T layout) where T : Component
+    {
+        layout.gameObject.AddComponent<HorizontalLayoutGroup>();
+        SceneKit.Make<SpriteName>("Label", ((GameObject)SceneKit.Get(layout, "_holder")).transform).Image = (Image)SceneKit.Get(layout, "_image");
+        return layout;
     }
 
     static SelectableCharacterLayout CharacterLayout(string label, Transform parent, Action onClick)
