@@ -32,7 +32,11 @@ public class MainMenuTests
         Assert.Contains("[button Continue (disabled)]", screen);
         Assert.Contains("[button Boyle]", Program.Command("press Start"));
 
-        Assert.Contains("Boyle", Program.Command("press Boyle"));
+        string boyle = Program.Command("press Boyle");
+        Assert.Contains("Boyle", boyle);
+        Assert.Contains("Basic Ability: Slap_Icon", boyle);   // the abilities' images, but the one left out (the first, until another is chosen)
+        Assert.Contains("Ability 3: Ward_Icon", boyle);
+        Assert.DoesNotContain("Ability 1:", boyle);
         Program.Command("press Embark");
         Assert.Equal("OWBG_Scene", Program.Command("scene"));
 

@@ -42,6 +42,7 @@ public class TutorialTests
         Assert.Contains("[button Start]", menu);
         Assert.Contains("New party member unlocked", menu); // the tutorial unlocked the second party member a run needs
         Do("press Start", "press Boyle", "press Leave out ability 2");
+        Assert.DoesNotContain("Ability 2: Weaken_Icon", Program.Screen(true)); // the left-out ability's image is hidden
         Assert.Contains("[scene OWBG_Scene]", Program.Command("press Embark"));
         var boyle = SaveManager.LoadRunData(false).playerSaveData.characterList.Single(c => c?.characterPathName == "Boyle_CH");
         var abilities = LoadedAssetsHandler.GetCharacter("Boyle_CH").rankedData[0].rankAbilities;

@@ -114,7 +114,9 @@ public static class CombatScene
         {
             var list = (AttackListLayout)SceneKit.Get(ui, field);
             list.gameObject.AddComponent<Text>().text = title;
-            SceneKit.Set(list, "_attackSlots", Many<AttackSlotLayout>(title.Replace(" ", ""), AttackSlots, list.transform));
+            var slots = Many<AttackSlotLayout>(title.Replace(" ", ""), AttackSlots, list.transform);
+            foreach (var slot in slots) Label(slot, (Image)SceneKit.Get(slot, "_attackImage"), false); // an ability shows its image, not its name
+            SceneKit.Set(list, "_attackSlots", slots);
         }
         var nextTurn = (NextTurnLayout)SceneKit.Get(ui, "_nextTurnLayout");
         var endTurn = (Button)SceneKit.Get(nextTurn, "_endTurnButton");
