@@ -18,13 +18,8 @@ public static class OWScene
         SceneKit.Make<RoomIcon>("Label", room.transform).Image = (Image)SceneKit.Get(room, "_roomContentImage");
         room.gameObject.SetActive(false);
         ((Component)SceneKit.Get(miniMap, "_roomConnectionTemplate")).gameObject.SetActive(false);
-        OverworldScene.BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler")); // as the main overworld's
-        OverworldScene.BuildMainMenus((OverworldMainUIHandler)SceneKit.Get(manager, "_mainUIHandler"));
-        OverworldScene.BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
-        var extra = (OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler");
-        OverworldScene.BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(extra, "_itemExMenu"));
-        OverworldScene.BuildCharacterExchange(extra);
-        extra.gameObject.SetActive(false);
+        OverworldScene.BuildMenus(manager); // as the main overworld's
+        ((Component)SceneKit.Get(manager, "_extraUIHandler")).gameObject.SetActive(false);
     }
 
     // Nothing is drawn: a mini map room's label shows the name of its icon (its type once known).

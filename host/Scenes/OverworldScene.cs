@@ -21,11 +21,7 @@ public static class OverworldScene
 
         BuildHud((OverworldUIHandler)SceneKit.Get(manager, "_overworldUIHandler"));
         BuildParty((OverworldCharactersManager)SceneKit.Get(manager, "_characterVisuals"));
-        BuildMainMenus((OverworldMainUIHandler)SceneKit.Get(manager, "_mainUIHandler"));
-        BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler"));
-        BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
-        BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(SceneKit.Get(manager, "_extraUIHandler"), "_itemExMenu"));
-        BuildCharacterExchange((OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler"));
+        BuildMenus(manager);
         if (!(manager is GoodEndingOverworldManagerBG)) // the good ending's has no unlock getter
             MainMenuScene.AchievementGetter((AchievementGetterUIHandler)SceneKit.Get(manager, "_achievementGetterHandler")); // as in the main menu
         BuildPause(manager, canvas);
@@ -78,7 +74,17 @@ public static class OverworldScene
         }
     }
 
-    internal static void BuildMainMenus(OverworldMainUIHandler main)
+    // The menus an overworld manager holds (the developer overworld's too): main menus, loot, confirm dialog, item and member exchange.
+    internal static void BuildMenus(Component manager)
+    {
+        BuildMainMenus((OverworldMainUIHandler)SceneKit.Get(manager, "_mainUIHandler"));
+        BuildLoot((OverworldLootUIHandler)SceneKit.Get(manager, "_lootUIHandler"));
+        BuildConfirmDialog((ConfirmDialogHandler)SceneKit.Get(manager, "_confirmDialogHandler"));
+        BuildItemExchange((ItemExchangeUIMenu)SceneKit.Get(SceneKit.Get(manager, "_extraUIHandler"), "_itemExMenu"));
+        BuildCharacterExchange((OverworldExtraUIHandler)SceneKit.Get(manager, "_extraUIHandler"));
+    }
+
+    static void BuildMainMenus(OverworldMainUIHandler main)
     {
         var shop = (ShopMenuUIHandler)SceneKit.Get(main, "_shopMenu");
         Own<PriceUILayout>(shop, "_playerCurrency", "Coins");
@@ -164,7 +170,7 @@ public static class OverworldScene
     }
 
     // The item exchange (loot that doesn't fit): the inventory's slots, the loot row (made from its template), "Done".
-    internal static void BuildItemExchange(ItemExchangeUIMenu exchange)
+    static void BuildItemExchange(ItemExchangeUIMenu exchange)
     {
         Slots<ExchangeItemUILayout>(exchange, "_itemsHandler", "_itemUILayouts", "Slot", 14);
         var loot = (LootListUIHandler)SceneKit.Get(exchange, "_lootHandler");
@@ -181,7 +187,7 @@ public static class OverworldScene
 
     // The character exchange: the party's ten member slots, the outsiders row (made from its template), "Done". The game
     // opens it only from OverworldExtraUIHandler.TestCharMenu, with the outsiders its scene lists: the "Exchange" button.
-    internal static void BuildCharacterExchange(OverworldExtraUIHandler extra)
+    static void BuildCharacterExchange(OverworldExtraUIHandler extra)
     {
         var exchange = (CharacterExchangeUIMenu)SceneKit.Get(extra, "_characterExMenu");
         Slots<ExchangeCharacterUILayout>(exchange, "_membersHandler", "_characterUILayouts", "Exchange", 10);
@@ -200,7 +206,7 @@ public static class OverworldScene
         SceneKit.Button("Exchange", extra.transform.parent, extra.TestCharMenu);
     }
 
-    internal static void BuildLoot(OverworldLootUIHandler loot)
+    static void BuildLoot(OverworldLootUIHandler loot)
     {
         foreach (var field in new[] { "_gainedCurrencyLayout", "_playerCurrencyLayout", "_withLootGainedCurrencyLayout", "_withLootPlayerCurrencyLayout" })
             Own<PriceUILayout>(loot, field, field.TrimStart('_'));
@@ -210,7 +216,7 @@ public static class OverworldScene
         loot.gameObject.SetActive(false);
     }
 
-    internal static void BuildConfirmDialog(ConfirmDialogHandler dialog)
+    static void BuildConfirmDialog(ConfirmDialogHandler dialog)
     {
         var confirm = SceneKit.Make<Button>("Confirm", dialog.transform);
         confirm.onClick.AddListener(dialog.Confirm);
