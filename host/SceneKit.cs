@@ -71,6 +71,15 @@ public static class SceneKit
         return button;
     }
 
+    /// <summary>An EventTrigger entry on target, whose pointer event calls the handler the scene names.</summary>
+    public static void OnPointer(Component target, EventTriggerType type, Action call)
+    {
+        var trigger = target.GetComponent<EventTrigger>() ?? target.gameObject.AddComponent<EventTrigger>();
+        var entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(_ => call());
+        trigger.triggers.Add(entry);
+    }
+
     /// <summary>Fills the empty serialized references of target: components (one of each type in the scene, or a new
     /// child), GameObjects (a new inactive child), ScriptableObjects (the data file "Scenes/TypeName" under Resources,
     /// or a new instance). Prefab fields get a prefab asset that never wakes.</summary>

@@ -43,7 +43,7 @@ public class DevOverworldTests
             Program.Command("click MiniMapRoom_" + i);
             if (i != bonfire) continue;
             Assert.Contains("[button Close]", Program.Command("click Bonfire")); // the rank-up menu: the members' slots, a member's next rank price
-            Assert.Contains("\n" + CharacterRankUtils.GetRankPrice(run.playerData.CharacterListData[0].Rank + 1) + "\n", Program.Command("press Member 1") + "\n");
+            Assert.Contains("\n" + CharacterRankUtils.GetRankPrice(run.playerData.CharacterListData[0].Rank + 1) + "\n", "\n" + Program.Command("press Member 1") + "\n");
             Program.Command("press Close");
             Assert.DoesNotContain("[button Member 1]", Program.Screen(true));
         }
@@ -61,6 +61,12 @@ public class DevOverworldTests
         Assert.Contains("[button Continue]", Fight()); // won: the loot screen, then the map
         Program.Command("press Continue");
         Assert.DoesNotContain("[button Continue]", Program.Screen(true));
+
+        int last = run.CurrentZoneData.RoomsData.Length - 1;
+        Assert.Null(Program.Find("MiniMapRoom_" + last));
+        Program.Command("press Unlock Map"); // the developer's button: every room shows, and can be travelled to
+        Program.Command("click MiniMapRoom_" + last);
+        Assert.Equal(last, run.CurrentCardID);
         Assert.Empty(EngineLoop.Errors);
     }
 

@@ -109,6 +109,29 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void TheDeveloperButtonsDeleteTheSavesUnlockEveryCharacterAndStartWithTheCheaterCharacter()
+    {
+        GameTest.BootAfterTutorial();
+        Program.Command("press Start");
+        Program.Command("press Embark");   // a saved run
+        Assert.Contains("[button Continue]", Program.Boot());
+
+        Assert.Contains("[button Continue (disabled)]", Program.Command("press Delete Save"));
+        Assert.Null(SaveManager.LoadRunData(false));
+        Assert.DoesNotContain("Boyle_CH", SaveManager.LoadGameData(false).unlockedCharacters);
+        Assert.Contains("[button Boyle (disabled)]", Program.Command("press Start"));
+
+        Program.Command("press Back");
+        Program.Command("press Unlock Characters");
+        string selection = Program.Command("press Start");
+        Assert.All(new[] { "Nowak", "Boyle", "Hans" }, name => Assert.Contains($"[button {name}]", selection));
+
+        Program.Command("press Back");
+        Assert.Contains("[scene OWBG_Scene]", Program.Command("press Cheater Start"));
+        Assert.Equal("Hans_CH", Holder.Run.playerData.CharactersInParty.First(c => c.IsMainCharacter).Character.name);
+    }
+
+    [Fact]
     public void DiscordAndQuitDoWhatTheirHandlersSay()
     {
         GameTest.BootAfterTutorial();

@@ -186,6 +186,26 @@ public class OverworldTests
     }
 
     [Fact]
+    public void AMembersInformationShowsInThePartyMenuAndAtTheBonfireWithItsNextRank()
+    {
+        NewRun();
+        string party = Do("press Party", "click Party" + (Player.CharacterListData[0].PartySlot + 1)); // Burnout, the main character
+
+        Assert.Contains("Character: Burnout_Front, Burnout, 14 / 14", party);
+        Assert.Contains("Ability 1: Scorch_Icon, Scorch", party);
+        Assert.Contains("Passive 1: Focus_Icon", party);
+        Assert.Contains("After taking damage equal to its maximum health, this unit becomes Focused.", Program.Command("point Passive 1"));
+
+        string rank = Do("press Close", "press Bonfire", "click Bonfire", "press Member 1");
+        Assert.Contains("Rank: 1, 2", rank);
+        Assert.Contains("Character: Burnout_Front, Burnout, 14 / 14", rank);
+        Assert.Contains("Next Rank Character: Burnout_Front, Burnout, 16 / 16", rank);
+        Assert.Contains("Next Rank Ability 2: Sap_Icon, Sap", rank);
+        Assert.Contains("Deal 2 damage to the opposing enemy and produce 2 pigment.", Program.Command("point Next Rank Ability 2"));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void ItemsAndMembersMovedInThePartyMenuStayMoved()
     {
         NewRun();

@@ -2,6 +2,7 @@
 // unlocked items and achievements, achievement getter, glossary, splash and black screen), with their buttons.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -27,6 +28,13 @@ public static class MainMenuScene
         SceneKit.Button("Glossary", basic, glossary.OpenGlossaryMenu);
         SceneKit.Button("Discord", basic, menu.OnDiscordPressed);
         SceneKit.Button("Quit", basic, menu.OnQuitPressed);
+        // For testing purposes: the developer's buttons, the cheater start's character and every character to unlock
+        SceneKit.Button("Delete Save", basic, menu.OnDeleteSavePressed);
+        SceneKit.Button("Unlock Characters", basic, menu.OnUnlockCharactersPressed);
+        SceneKit.Button("Cheater Start", basic, menu.OnCheaterStartPressed);
+        SceneKit.Make<Toggle>("Make Videos", basic).onValueChanged.AddPersistentListener(menu, nameof(menu.OnMakeVideosToggled));
+        SceneKit.Set(menu, "_cheaterCharacter", LoadedAssetsHandler.GetCharacter("Hans_CH"));
+        SceneKit.Set(menu, "_allCharacters", Resources.LoadAll<CharacterSO>("Characters"));
 
         var firstTutorial = ((GameObject)SceneKit.Get(menu, "_firstTutorialUI")).transform;
         SceneKit.Button("Play Tutorial", firstTutorial, menu.OnStartGameTutorialPressed);
@@ -113,17 +121,21 @@ public static class MainMenuScene
         SceneKit.Make<Text>("Text", ((GameObject)SceneKit.Get(selection, "_noCharacterInformation")).transform).text = "A random party member joins you.";
 
         var info = (SelectableCharacterInformationLayout)SceneKit.Get(selection, "_charInfo");
-        Replace(info, "_basicAbilityUILayout", ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Basic Ability", info.transform)));
+        SceneKit.Set(info, "_extraInfo", ExtraPanel(info.transform));
+        Replace(info, "_basicAbilityUILayout", ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Basic Ability", info.transform), info, () => info.OnAbilityEnter(-1)));
         var passives = new PassiveUIMainMenuLayout[2];
         for (int i = 0; i < passives.Length; i++)
-            passives[i] = ImageRow(SceneKit.Make<PassiveUIMainMenuLayout>("Passive " + (i + 1), info.transform));
+        {
+            int id = i;
+            passives[i] = ImageRow(SceneKit.Make<PassiveUIMainMenuLayout>("Passive " + (i + 1), info.transform), info, () => info.OnPassiveEnter(id));
+        }
         SceneKit.Set(info, "_passiveUILayouts", passives);
         var abilities = new AbilityUIMainMenuLayout[3];
         var choices = new AbilityOptionUILayout[3];
         for (int i = 0; i < 3; i++)
         {
             int id = i;
-            abilities[i] = ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Ability " + (i + 1), info.transform));
+            abilities[i] = ImageRow(SceneKit.Make<AbilityUIMainMenuLayout>("Ability " + (i + 1), info.transform), info, () => info.OnAbilityEnter(id));
             choices[i] = SceneKit.Make<AbilityOptionUILayout>("Ability Choice " + (i + 1), info.transform);
             SceneKit.Button("Leave out ability " + (i + 1), ((GameObject)SceneKit.Get(choices[i], "_holder")).transform, () => info.OnOptionSelected(id));
         }
@@ -133,9 +145,12 @@ public static class MainMenuScene
         SceneKit.Button("Back", t, () => selection.OnEscapePressed());
     }
 
-    // An ability's or passive's image, shown while its holder is: a row named after the layout, with its sprite's name.
-    static T ImageRow<T>(T layout) where T : Component
+    // An ability's or passive's image, shown while its holder is: a row named after the layout, with its sprite's name;
+    // pointing at it shows its information (enter), leaving it hides it.
+    static T ImageRow<T>(T layout, SelectableCharacterInformationLayout info, Action enter) where T : Component
     {
+        SceneKit.OnPointer(layout, EventTriggerType.PointerEnter, enter);
+        SceneKit.OnPointer(layout, EventTriggerType.PointerExit, info.OnPassiveOrAbilityExit);
         layout.gameObject.AddComponent<HorizontalLayoutGroup>();
         SceneKit.Make<SpriteName>("Label", ((GameObject)SceneKit.Get(layout, "_holder")).transform).Image = (Image)SceneKit.Get(layout, "_image");
         return layout;
@@ -186,7 +201,7 @@ public static class MainMenuScene
     }
 
     // The information panel a menu shows for the icon the pointer is on, with its own layouts.
-    static ExtraInformationUIHandler ExtraPanel(Transform parent)
+    internal static ExtraInformationUIHandler ExtraPanel(Transform parent)
     {
         var panel = SceneKit.Make<ExtraInformationUIHandler>("Information", parent);
         SceneKit.Set(panel, "_attackLayout", SceneKit.Make<Info_AttackLayout>("Attack", panel.transform));

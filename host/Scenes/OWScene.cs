@@ -1,6 +1,7 @@
 // "OW_Scene": the first overworld, OverworldNewManager with its mini map (one room a room of the zone's map, clicked
-// to travel there; a label shows the room's icon), the world transition and its menus (as the main overworld's), closed; its starting
-// characters, two of which start a run when the scene is loaded with none (on its own, or after a developer combat).
+// to travel there; a label shows the room's icon), the world transition and its menus (as the main overworld's), closed,
+// the "Unlock Map" button; its starting characters, two of which start a run when the scene is loaded with none (on its
+// own, or after a developer combat).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,6 +20,7 @@ public static class OWScene
         room.gameObject.SetActive(false);
         ((Component)SceneKit.Get(miniMap, "_roomConnectionTemplate")).gameObject.SetActive(false);
         OverworldScene.BuildMenus(manager); // as the main overworld's
+        SceneKit.Button("Unlock Map", canvas, manager.OnUnlockMapPressed); // a developer's HUD button
         ((Component)SceneKit.Get(manager, "_extraUIHandler")).gameObject.SetActive(false);
     }
 

@@ -2,6 +2,7 @@
 // the party, shop, fools and rank-up menus, the item exchange and loot screens, the confirm dialog, the unlock getter and the pause menu.
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
 
@@ -95,10 +96,13 @@ public static class OverworldScene
             items[i] = SceneKit.Make<ShopItemUILayout>("ShopItem" + i, shop.transform);
             var button = (Button)SceneKit.Get(items[i], "_itemButton");
             button.onClick.AddListener(() => shop.TryBuyItem(slot));
+            SceneKit.OnPointer(button, EventTriggerType.PointerEnter, () => shop.TryShowItem(slot));
+            SceneKit.OnPointer(button, EventTriggerType.PointerExit, shop.TryHideItem);
             SceneKit.Set(items[i], "_name", SceneKit.Make<TextMeshProUGUI>("Name", button.transform));
             Own<PriceUILayout>(items[i], "_priceLayout", "Price");
         }
         SceneKit.Set(shop, "_shopItemUILayouts", items);
+        SceneKit.Set(shop, "_extraInfoHandler", MainMenuScene.ExtraPanel(shop.transform));
 
         var fools = (FoolsMenuUIHandler)SceneKit.Get(main, "_foolsMenu");
         Own<PriceUILayout>(fools, "_playerCurrency", "Coins");
@@ -112,8 +116,12 @@ public static class OverworldScene
             var character = Own<CharacterUILayout>(foolLayouts[i], "_characterUILayout", "Character");
             SceneKit.Set(character, "_name", SceneKit.Make<TextMeshProUGUI>("Name", button.transform));
             Own<PriceUILayout>(foolLayouts[i], "_priceLayout", "Price");
+            var info = ((GameObject)SceneKit.Get(foolLayouts[i], "_infoHolder")).transform;
+            SceneKit.Set(foolLayouts[i], "_abilityUILayouts", Rows<AbilityUILayout>(info, $"Fool {i + 1} Ability ", 3, OverworldExtraInfoType.FoolsInfoAbility, OverworldHideExtraInfoType.FoolsHide));
+            SceneKit.Set(foolLayouts[i], "_passiveUILayouts", Rows<PassiveUILayout>(info, $"Fool {i + 1} Passive ", 2, OverworldExtraInfoType.FoolsInfoPassive, OverworldHideExtraInfoType.FoolsHide));
         }
         SceneKit.Set(fools, "_foolUILayouts", foolLayouts);
+        SceneKit.Set(fools, "_extraInfoHandler", MainMenuScene.ExtraPanel(fools.transform));
 
         var rank = (RankUpMenuUIHandler)SceneKit.Get(main, "_rankUpMenu");
         Own<PriceUILayout>(rank, "_playerPriceLayout", "Coins");
@@ -124,8 +132,23 @@ public static class OverworldScene
             int slot = i;
             members[i] = SceneKit.Make<RankUpCharacterUILayout>("Member" + i, rank.transform);
             SceneKit.Button("Member " + (i + 1), members[i].transform, () => rank.SelectPartySlot(slot));
+            SceneKit.Make<SpriteName>("Label", members[i].transform).Image = (Image)SceneKit.Get(members[i], "_image");
         }
         SceneKit.Set(rank, "_simpleCharUILayouts", members);
+        var ranks = SceneKit.Make<HorizontalLayoutGroup>("Rank", rank.transform).transform; // the member's rank and the next
+        foreach (var text in new[] { "_lowRankText", "_highRankText" })
+            ((Component)SceneKit.Get(rank, text)).transform.SetParent(ranks, false);
+        foreach (var (info, extra, prefix) in new[] { ("_lowRankInfoHandler", "_lowRankExtraInfoHandler", ""), ("_highRankInfoHandler", "_highRankExtraInfoHandler", "Next Rank ") })
+        {
+            var abilities = MemberInfo<SimplePartyCharacterInformationUIHandler>(rank, info, prefix, OverworldExtraInfoType.None, OverworldExtraInfoType.None, OverworldExtraInfoType.None, OverworldHideExtraInfoType.None);
+            for (int i = 0; i < abilities.Length; i++)
+            {
+                int slot = i;
+                SceneKit.OnPointer(abilities[i], EventTriggerType.PointerEnter, () => rank.TryShowInfoAbilityExtra(slot));
+                SceneKit.OnPointer(abilities[i], EventTriggerType.PointerExit, rank.TryHideExtraInformation);
+            }
+            SceneKit.Set(rank, extra, MainMenuScene.ExtraPanel(rank.transform));
+        }
         var rankUp = SceneKit.Button("Rank Up", rank.transform, rank.RankUpCharacter);
         rankUp.interactable = false;
         Replace(rank, "_rankUpButton", rankUp);
@@ -144,14 +167,93 @@ public static class OverworldScene
     static void BuildPartyMenu(PartyMenuUIHandler party)
     {
         Own<PriceUILayout>(party, "_playerPrice", "Coins");
-        Slots<InteractablePartyCharacterUILayout>(party, "_activePartyHandler", "_characterUILayouts", "Party", 5);
-        Slots<InteractablePartyCharacterUILayout>(party, "_partyMembersHandler", "_characterUILayouts", "Member", 10);
+        var partySlots = Slots<InteractablePartyCharacterUILayout>(party, "_activePartyHandler", "_characterUILayouts", "Party", 5);
+        var memberSlots = Slots<InteractablePartyCharacterUILayout>(party, "_partyMembersHandler", "_characterUILayouts", "Member", 10);
+        for (int i = 0; i < memberSlots.Length; i++)
+        {
+            int slot = i;
+            if (i < partySlots.Length) SceneKit.OnPointer(partySlots[i], EventTriggerType.PointerClick, () => party.TryShowPartySlotInformation(slot));
+            SceneKit.OnPointer(memberSlots[i], EventTriggerType.PointerClick, () => party.TryShowMemberInformation(slot));
+        }
         Slots<InteractableItemUILayout>(party, "_itemsHandler", "_itemUILayouts", "Item", 14);
         SceneKit.Button("Unequip All", party.transform, party.UnequipAllItems);
+        SceneKit.Button("Party Tab", party.transform, () => party.OnTabButtonSelected(true));
+        SceneKit.Button("Items Tab", party.transform, () => party.OnTabButtonSelected(false));
+        MemberInfo<PartyCharacterInformationUIHandler>(party, "_charInfoHandler", "", OverworldExtraInfoType.PartyInfoAbility, OverworldExtraInfoType.PartyInfoPassive, OverworldExtraInfoType.PartyInfoItem, OverworldHideExtraInfoType.PartyHide);
+        SceneKit.Set(party, "_extraInfoHandler", MainMenuScene.ExtraPanel(party.transform));
+    }
+
+    // A member's information panel of its own (the kit would share one by all the menus): the member's row (image,
+    // name, health, held item), its item, abilities and passives (those the handler has), each a row naming its image,
+    // which posts the menu's extra information types when pointed at. Returns the ability rows.
+    static AbilityUILayout[] MemberInfo<T>(Component menu, string field, string prefix, OverworldExtraInfoType ability, OverworldExtraInfoType passive, OverworldExtraInfoType item, OverworldHideExtraInfoType hide) where T : Component
+    {
+        var info = SceneKit.Make<T>(prefix + "Member Information", menu.transform);
+        Replace(menu, field, info);
+        var member = Row(Mine<PartyCharacterUILayout>(info, "_characterUILayout", prefix + "Character"));
+        var health = Mine<HealthBarLayout>(member, "_healthBar", "Health");
+        var full = ((GameObject)SceneKit.Get(health, "_fullHealthGroup")).transform;
+        ((Component)SceneKit.Get(health, "_unitCurrentHealthText")).transform.SetParent(full, false);
+        SceneKit.Make<Text>("Slash", full).text = "/";
+        ((Component)SceneKit.Get(health, "_unitMaxHealthText")).transform.SetParent(full, false);
+        ((Component)SceneKit.Get(health, "_centeredMaxHealth")).transform.SetParent(((GameObject)SceneKit.Get(health, "_maxHealthGroup")).transform, false);
+        health.transform.SetAsLastSibling();
+        MemberParts(member);
+        var holder = info is SimplePartyCharacterInformationUIHandler ? ((GameObject)SceneKit.Get(info, "_abilityHolder")).transform : info.transform;
+        var abilities = Rows<AbilityUILayout>(holder, prefix + "Ability ", 3, ability, hide);
+        SceneKit.Set(info, "_abilityUILayouts", abilities);
+        if (info is PartyCharacterInformationUIHandler)
+        {
+            var itemLayout = Row(Mine<ItemUILayout>(info, "_itemUILayout", prefix + "Item"));
+            SceneKit.Set(itemLayout, "_showExtra", item);
+            SceneKit.Set(itemLayout, "_hideExtra", hide);
+            SceneKit.Set(info, "_passiveUILayouts", Rows<PassiveUILayout>(info.transform, prefix + "Passive ", 2, passive, hide));
+        }
+        return abilities;
+    }
+
+    // Layouts named prefix1..prefixN under parent, each a row naming its image; pointed at, one posts show, then hide.
+    static T[] Rows<T>(Transform parent, string prefix, int count, OverworldExtraInfoType show, OverworldHideExtraInfoType hide) where T : Component
+    {
+        var rows = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            rows[i] = Row(SceneKit.Make<T>(prefix + (i + 1), parent));
+            SceneKit.Set(rows[i], "_showExtra", show);
+            SceneKit.Set(rows[i], "_hideExtra", hide);
+        }
+        return rows;
+    }
+
+    // Nothing is drawn: a row lists what its children show, first the name of its image's sprite.
+    static T Row<T>(T row) where T : Component
+    {
+        row.gameObject.AddComponent<HorizontalLayoutGroup>();
+        var label = SceneKit.Make<SpriteName>("Label", row.transform);
+        label.Image = (Image)SceneKit.Get(row, "_image");
+        label.transform.SetAsFirstSibling();
+        return row;
+    }
+
+    // A member's held item (its sprite's name), name and party number, shown and hidden with their holders.
+    static void MemberParts(Component member)
+    {
+        SceneKit.Make<SpriteName>("HeldItem", member.transform).Image = (Image)SceneKit.Get(member, "_itemImage");
+        foreach (var (part, holder) in new[] { ("_name", "_nameHolder"), ("_partyNumber", "_inPartyHolder"), ("_itemImage", "_itemHolder") })
+            ((Component)SceneKit.Get(member, part)).transform.SetParent(((GameObject)SceneKit.Get(member, holder)).transform, false);
+    }
+
+    // owner's field gets a part of its own under it: the one the kit made there, or a new one for the scene's shared one.
+    static T Mine<T>(Component owner, string field, string name) where T : Component
+    {
+        var part = SceneKit.Get(owner, field) as T;
+        if (part == null || part.transform.parent != owner.transform) SceneKit.Set(owner, field, part = SceneKit.Make<T>(name, owner.transform));
+        part.name = name;
+        return part;
     }
 
     // Slots named prefix1..prefixN under the handler the owner's field holds, each showing its image's sprite.
-    static void Slots<T>(object owner, string handlerField, string field, string prefix, int count) where T : DraggableOWLayout
+    static T[] Slots<T>(object owner, string handlerField, string field, string prefix, int count) where T : DraggableOWLayout
     {
         var handler = (Component)SceneKit.Get(owner, handlerField);
         var slots = new T[count];
@@ -159,14 +261,10 @@ public static class OverworldScene
         {
             slots[i] = SceneKit.Make<T>(prefix + (i + 1), handler.transform);
             SceneKit.Make<SpriteName>("Label", slots[i].transform).Image = slots[i].SlotImage;
-            if (slots[i] is InteractablePartyCharacterUILayout)
-            {
-                SceneKit.Make<SpriteName>("HeldItem", slots[i].transform).Image = (Image)SceneKit.Get(slots[i], "_itemImage");
-                foreach (var (part, holder) in new[] { ("_name", "_nameHolder"), ("_partyNumber", "_inPartyHolder"), ("_itemImage", "_itemHolder") })
-                    ((Component)SceneKit.Get(slots[i], part)).transform.SetParent(((GameObject)SceneKit.Get(slots[i], holder)).transform, false); // shown and hidden with its holder
-            }
+            if (slots[i] is InteractablePartyCharacterUILayout) MemberParts(slots[i]);
         }
         SceneKit.Set(handler, field, slots);
+        return slots;
     }
 
     // The item exchange (loot that doesn't fit): the inventory's slots, the loot row (made from its template), "Done".
@@ -200,6 +298,8 @@ public static class OverworldScene
         Replace(outsiders, "_characterUILayoutTemplate", template);
         SceneKit.Make<ExtraDropHandler>("OutsiderZone", outsiders.transform).dropType = OWLayoutType.OutsiderSlot;
         Replace(exchange, "_completeButton", SceneKit.Button("Done", exchange.transform, exchange.TryCompleteExchange));
+        MemberInfo<PartyCharacterInformationUIHandler>(exchange, "_charInfoHandler", "", OverworldExtraInfoType.ExInfoAbility, OverworldExtraInfoType.ExInfoPassive, OverworldExtraInfoType.ExInfoItem, OverworldHideExtraInfoType.ExCharacterHide);
+        SceneKit.Set(exchange, "_extraInfoHandler", MainMenuScene.ExtraPanel(exchange.transform));
         exchange.gameObject.SetActive(false);
         SceneKit.Set(extra, "_testCharList", new[] { LoadedAssetsHandler.GetCharacter("Hans_CH") });
         SceneKit.Set(extra, "_testCharRankList", new[] { 0 });

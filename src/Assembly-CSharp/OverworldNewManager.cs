@@ -1009,8 +1009,6 @@ public class OverworldNewManager : MonoBehaviour
         {
             RoomData room = aux[i];
 
-            room.IsAccessible = true;
-            room.IsHidden = false;
             room.IsKnown = true;
             room.HasBeenSolved = true;
         }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem (current, selection), event data, the handler
-// interfaces and ExecuteEvents, which the host uses to send clicks, hovers, drags and drops to objects.
+// interfaces and ExecuteEvents, which the host uses to send clicks, hovers, drags and drops to objects, and the
+// EventTrigger a scene puts on an object to call its handlers on the pointer's events.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -109,6 +110,33 @@ namespace UnityEngine.EventSystems
     }
 
     public abstract class BaseInputModule : UIBehaviour { }
+
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerClick = 4 }
+
+    /// <summary>Calls the callbacks its entries list for the pointer event it gets (the calls a scene wires).</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    {
+        [System.Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+
+        [System.Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerEnter;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
+        public List<Entry> triggers { get => m_Delegates; set => m_Delegates = value; }
+
+        private void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in m_Delegates.Where(e => e.eventID == id).ToList()) entry.callback.Invoke(eventData);
+        }
+
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
+    }
 }
 
 namespace UnityEngine.InputSystem.UI
