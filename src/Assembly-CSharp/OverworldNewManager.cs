@@ -683,6 +683,7 @@ public class OverworldNewManager : MonoBehaviour
         _informationHolder.Run.playerData.UpdateItemList(newLoot, newInvetory);
 
         _extraUIHandler.CloseMenu();
+        _extraItemMenuIsOpen = false;
     }
 
     public void FinishExchangeCharacters(object sender, object args)
