@@ -231,6 +231,7 @@ public class PlayerInGameData : IPlayerPartyData, IPlayerDialogueData
         if (toMaintain == null)
         { return; }
 
+        _partySlotsCharIndex = Helpers.Populate(new int[MAXPARTYSLOTS], -1);
         CharacterInGameData[] updated_list = Helpers.Populate(new CharacterInGameData[_characterList.Length], null);
         for (int i = 0; i < toMaintain.Length; i++)
         {
