@@ -171,7 +171,7 @@ public class CharacterCombatUI : MonoBehaviour
         {
             if (statusEffectIcons[i].gameObject.activeInHierarchy == false)
             {
-                for (int j = currentIndex + 1; j < statusEffectIcons.Length; j++)
+                for (int j = Mathf.Max(currentIndex, i) + 1; j < statusEffectIcons.Length; j++)
                 {
                     currentIndex = j;
                     if (statusEffectIcons[j].gameObject.activeInHierarchy)
@@ -180,6 +180,7 @@ public class CharacterCombatUI : MonoBehaviour
                         statusEffectTexts[i].text = statusEffectTexts[j].text;
                         statusEffectIcons[i].gameObject.SetActive(true);
                         statusEffectIcons[j].gameObject.SetActive(false);
+                        break;
                     }
                 }
 
