@@ -165,7 +165,7 @@ public class TooltipLayout : MonoBehaviour
         bool flag_Y = false;
 
         // Test width boundaries in rect position
-        if ((tooltipPosition.x + tooltipHalfWidthInRect) > Screen.width)
+        if ((tooltipPosition.x + tooltipHalfWidthInRect) > Screen.width / _canvas.scaleFactor)
         {
             flag_X = true;
             tooltipPivot.x = 1f; // Pivot should be at right side
@@ -179,7 +179,7 @@ public class TooltipLayout : MonoBehaviour
         }
 
         // Test height boundaries in rect position
-        if ((tooltipPosition.y + tooltipHalfHeightInRect) > Screen.height)
+        if ((tooltipPosition.y + tooltipHalfHeightInRect) > Screen.height / _canvas.scaleFactor)
         {
             flag_Y = true;
             tooltipPivot.y = 1f; // Pivot should be at upper side
