@@ -1150,7 +1150,7 @@ public class CharacterCombat : IUnit, IStatusEffector, IPassiveEffector, IEffect
     public bool ResetToDefaultPassives()
     {
         //Remove external passives
-        ExternalPassives.Clear();
+        ExternalPassives?.Clear();
         ExternalPassives = null;
 
         //Remove and disconnect current ones
