@@ -299,6 +299,7 @@ public class EnemySideUI : PointerSelectableHandler {
             EventInstance instance = RuntimeManager.CreateInstance(swapSound);
             instance.set3DAttributes(RuntimeUtils.To3DAttributes(Vector3.zero));
             instance.start();
+            instance.release();
         }
     }
 
@@ -310,6 +311,7 @@ public class EnemySideUI : PointerSelectableHandler {
             EventInstance instance = RuntimeManager.CreateInstance(typeDamageSound);
             instance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             instance.start();
+            instance.release();
         }
 
         yield return _waitForDamageSeparation;
@@ -323,7 +325,7 @@ public class EnemySideUI : PointerSelectableHandler {
 
     private void PlayHealSounds (HealType healType) {
         string healSound = _unitSoundsHandler.TryGetHealEventName(healType);
-        if (healSound != "") { RuntimeManager.CreateInstance(healSound).start(); }
+        if (healSound != "") { EventInstance instance = RuntimeManager.CreateInstance(healSound); instance.start(); instance.release(); }
     }
     #endregion
     #endregion
