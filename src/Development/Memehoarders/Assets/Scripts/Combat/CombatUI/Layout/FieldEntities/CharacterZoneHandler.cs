@@ -118,6 +118,7 @@ public class CharacterZoneHandler : MonoBehaviour
             EventInstance evt = RuntimeManager.CreateInstance(deathSound);
             evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             evt.start();
+            evt.release();
         }
 
         yield return _characters[fieldID].FieldEntity.PlayCharacterDeathAnimation();
@@ -325,6 +326,7 @@ public class CharacterZoneHandler : MonoBehaviour
             EventInstance evt = RuntimeManager.CreateInstance(damageEventName);
             evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             evt.start();
+            evt.release();
         }
 
         yield return _waitForDamageSeparation;
@@ -339,6 +341,7 @@ public class CharacterZoneHandler : MonoBehaviour
             EventInstance evt = RuntimeManager.CreateInstance(tempDamageEventName);
             evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             evt.start();
+            evt.release();
         }
 
         yield return _waitForDamageSeparation;
@@ -357,6 +360,7 @@ public class CharacterZoneHandler : MonoBehaviour
         {
             EventInstance evt = RuntimeManager.CreateInstance(healEventName);
             evt.start();
+            evt.release();
         }
     }
 
@@ -368,6 +372,7 @@ public class CharacterZoneHandler : MonoBehaviour
         {
             EventInstance soundInstance = RuntimeManager.CreateInstance(soundEventPath);
             soundInstance.start();
+            soundInstance.release();
         }
     }
     #endregion
