@@ -469,6 +469,8 @@ public class CombatStats
         }
 
         int newCharacterID = Characters.Count;
+        while (Characters.ContainsKey(newCharacterID))
+            newCharacterID++;
 
         CharacterCombat newCharacter = new CharacterCombat(newCharacterID, firstEmptyCharacterID, character, 
                                                             false, rank, firstAbility, secondAbility, currentHealth, null, new WearableStaticModifiers(), nameAddition);
