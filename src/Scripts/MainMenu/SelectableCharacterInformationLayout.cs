@@ -148,8 +148,11 @@ public class SelectableCharacterInformationLayout : MonoBehaviour
         if (!_character || _character.Equals(null)) return;
 
         bool usesAllAbilities = _character.usesAllAbilities;
-        int currRank = _character.ClampRank(0);
-        SetAbilities(_character, currRank, usesAllAbilities);
+        if (_character.HasRankedData)
+        {
+            int currRank = _character.ClampRank(0);
+            SetAbilities(_character, currRank, usesAllAbilities);
+        }
         SetOptions(usesAllAbilities);
     }
 
