@@ -77,12 +77,12 @@ public class OverworldCharactersManager : MonoBehaviour, IOWCharManagerFunctions
 		_charactersMovableHolder.SetParent(world);
 		_charactersMovableHolder.localPosition = Vector3.zero;
 		_charactersMovableHolder.localRotation = Quaternion.identity;
-		_charactersMovableHolder.Rotate(world.right, worldOffsetRotation); //We offset the move holder instead.
+		_charactersMovableHolder.Rotate(world.right, worldOffsetRotation, Space.World); //We offset the move holder instead.
 
 		_characterStationaryHolder.SetParent(world);
 		_characterStationaryHolder.localPosition = Vector3.zero;
 		_characterStationaryHolder.localRotation = Quaternion.identity;
-		_characterStationaryHolder.Rotate(world.right, worldOffsetRotation);
+		_characterStationaryHolder.Rotate(world.right, worldOffsetRotation, Space.World);
 
 		Vector3 largeHeight = Vector3.up * height; //We split the offset in two to rotate the objects
 		foreach(CharacterInOverworld movableChar in _movableCharacters)
