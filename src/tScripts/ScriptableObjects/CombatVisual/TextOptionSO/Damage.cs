@@ -66,7 +66,7 @@ public class DamageTextOptions : BaseCombatTextOptions
 
         Sequence sequence = DOTween.Sequence();
 
-        Tween jump = trans.DOLocalJump(trans.position, (_jumpForce * textHolder.Scale), 1, _jumpTime).SetEase(Ease.Linear);
+        Tween jump = trans.DOLocalJump(trans.localPosition, (_jumpForce * textHolder.Scale), 1, _jumpTime).SetEase(Ease.Linear);
         sequence.Append(jump); 
         
         
