@@ -38,7 +38,7 @@ public class ExtraTextOptions : BaseCombatTextOptions
         sequencetwo.Join(goUp);
         sequencetwo.Join(sequence);
 
-        return sequence;
+        return sequencetwo;
     }
 
     [Header("Move Data")] 
