@@ -16,7 +16,7 @@ public class StatusTextOptions : BaseCombatSpriteTextOptions
 
         var trans = textHolder.transform;
         Sequence sequence = DOTween.Sequence();
-        sequence.Append(trans.DOLocalJump(trans.position, _jumpForce * textHolder.Scale, 1, _jumpTime).SetEase(Ease.Linear));
+        sequence.Append(trans.DOLocalJump(trans.localPosition, _jumpForce * textHolder.Scale, 1, _jumpTime).SetEase(Ease.Linear));
         return sequence;
     }
 }
