@@ -316,6 +316,7 @@ public class EnemyZoneHandler : MonoBehaviour
 
             currentInstance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             currentInstance.start();
+            currentInstance.release();
         }
 
         yield return _waitForDamageSeparation;
@@ -331,6 +332,7 @@ public class EnemyZoneHandler : MonoBehaviour
 
             currentInstance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
             currentInstance.start();
+            currentInstance.release();
         }
 
         yield return _waitForDamageSeparation;
@@ -348,7 +350,9 @@ public class EnemyZoneHandler : MonoBehaviour
 
         if (healSound != "")
         {
-            RuntimeManager.CreateInstance(healSound).start();
+            EventInstance currentInstance = RuntimeManager.CreateInstance(healSound);
+            currentInstance.start();
+            currentInstance.release();
         }
     }
 
@@ -357,7 +361,9 @@ public class EnemyZoneHandler : MonoBehaviour
         string swapSound = _unitSoundsHandler.GetSwapInstance(swapType);
         if (swapSound != "")
         {
-            RuntimeManager.CreateInstance(swapSound).start();
+            EventInstance currentInstance = RuntimeManager.CreateInstance(swapSound);
+            currentInstance.start();
+            currentInstance.release();
         }
     }
 }
