@@ -102,18 +102,18 @@ public class OverworldNewManager : MonoBehaviour
 
     private void HandleUIDrop(object sender, object args)
     {
-        DraggableOWLayout dragSlot = (DraggableOWLayout)sender;
-        DraggableOWLayout dropSlot = (DraggableOWLayout)args;
+        DraggableOWLayout dropSlot = (DraggableOWLayout)sender;
+        DraggableOWLayout dragSlot = (DraggableOWLayout)args;
 
         PlayerInGameData playerData = _informationHolder.Run.playerData;
         bool attachedItem;
 
-        switch (dragSlot.LayoutType)
+        switch (dropSlot.LayoutType)
         {
             case OWLayoutType.PartySlot:
-                if (dropSlot.LayoutType == OWLayoutType.PartyMemberSlot || dropSlot.LayoutType == OWLayoutType.PartySlot)
+                if (dragSlot.LayoutType == OWLayoutType.PartyMemberSlot || dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    attachedItem = playerData.SetCharacterPartySlot(dropSlot.ItemID, dragSlot.UISlotID);
+                    attachedItem = playerData.SetCharacterPartySlot(dragSlot.ItemID, dropSlot.UISlotID);
 
                     if (attachedItem)
                     {
@@ -127,9 +127,9 @@ public class OverworldNewManager : MonoBehaviour
 
             case OWLayoutType.ItemSlot:
 
-                if (dropSlot.LayoutType == OWLayoutType.ItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    attachedItem = playerData.SetItemSlot(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = playerData.SetItemSlot(dragSlot.UISlotID, dropSlot.UISlotID);
 
                     if(attachedItem)
                     {
@@ -137,9 +137,9 @@ public class OverworldNewManager : MonoBehaviour
                     }
                 }
 
-                if (dropSlot.LayoutType == OWLayoutType.PartyMemberSlot)
+                if (dragSlot.LayoutType == OWLayoutType.PartyMemberSlot)
                 {
-                    attachedItem = playerData.TryDettachItemFromCharacter(dropSlot.ItemID);
+                    attachedItem = playerData.TryDettachItemFromCharacter(dragSlot.ItemID);
                     
                     if(attachedItem)
                     {
@@ -151,9 +151,9 @@ public class OverworldNewManager : MonoBehaviour
                 break;
 
             case OWLayoutType.PartyMemberSlot:
-                if (dropSlot.LayoutType == OWLayoutType.PartySlot)
+                if (dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    attachedItem = playerData.SetCharacterPartySlot(dropSlot.ItemID, -1);
+                    attachedItem = playerData.SetCharacterPartySlot(dragSlot.ItemID, -1);
 
                     if (attachedItem)
                     {
@@ -161,9 +161,9 @@ public class OverworldNewManager : MonoBehaviour
                     }
                 }
 
-                else if(dropSlot.LayoutType == OWLayoutType.ItemSlot)
+                else if(dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    attachedItem = playerData.TryAttachItemToCharacter(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = playerData.TryAttachItemToCharacter(dragSlot.UISlotID, dropSlot.UISlotID);
                     
                     if (attachedItem)
                     {
@@ -171,9 +171,9 @@ public class OverworldNewManager : MonoBehaviour
                     }
                 }
 
-                else if (dropSlot.LayoutType == OWLayoutType.PartyMemberSlot)
+                else if (dragSlot.LayoutType == OWLayoutType.PartyMemberSlot)
                 {
-                    attachedItem = playerData.SetCharacterSlot(dropSlot.ItemID, dragSlot.UISlotID);
+                    attachedItem = playerData.SetCharacterSlot(dragSlot.ItemID, dropSlot.UISlotID);
 
                     if (attachedItem)
                     {
@@ -188,14 +188,14 @@ public class OverworldNewManager : MonoBehaviour
             case OWLayoutType.ExchangeItemSlot:
                 attachedItem = false;
 
-                if (dropSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
                 {
-                    attachedItem = _extraUIHandler.SwapInventoryItems(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = _extraUIHandler.SwapInventoryItems(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
 
-                else if (dropSlot.LayoutType == OWLayoutType.LootSlot)
+                else if (dragSlot.LayoutType == OWLayoutType.LootSlot)
                 {
-                    attachedItem = _extraUIHandler.MoveLootToInventory(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = _extraUIHandler.MoveLootToInventory(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
 
                 if (attachedItem)
@@ -210,9 +210,9 @@ public class OverworldNewManager : MonoBehaviour
             case OWLayoutType.LootSlot:
                 attachedItem = false;
 
-                if (dropSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
                 {
-                    attachedItem = _extraUIHandler.MoveInventoryToLoot(dropSlot.UISlotID);
+                    attachedItem = _extraUIHandler.MoveInventoryToLoot(dragSlot.UISlotID);
                 }
 
                 if (attachedItem)
@@ -227,14 +227,14 @@ public class OverworldNewManager : MonoBehaviour
             case OWLayoutType.ExchangeMemberSlot:
                 attachedItem = false;
 
-                if (dropSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
                 {
-                    attachedItem = _extraUIHandler.SwapCharacterMembers(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = _extraUIHandler.SwapCharacterMembers(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
 
-                else if (dropSlot.LayoutType == OWLayoutType.OutsiderSlot)
+                else if (dragSlot.LayoutType == OWLayoutType.OutsiderSlot)
                 {
-                    attachedItem = _extraUIHandler.TryMoveOutsiderToMembers(dropSlot.UISlotID, dragSlot.UISlotID);
+                    attachedItem = _extraUIHandler.TryMoveOutsiderToMembers(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
 
                 if (attachedItem)
@@ -248,9 +248,9 @@ public class OverworldNewManager : MonoBehaviour
             case OWLayoutType.OutsiderSlot:
                 attachedItem = false;
 
-                if (dropSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
                 {
-                    attachedItem = _extraUIHandler.TryMoveMemberToOutsiders(dropSlot.UISlotID);
+                    attachedItem = _extraUIHandler.TryMoveMemberToOutsiders(dragSlot.UISlotID);
                 }
 
                 if (attachedItem)

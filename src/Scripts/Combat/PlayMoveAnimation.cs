@@ -19,15 +19,15 @@ public class PlayAbilityAnimationAction : CombatAction
     public override IEnumerator Execute(CombatStats stats)
     {
         TargetSlotInfo[] targetSlots = null;
-        bool isEnemy = true;
+        bool areTargetSlots = true;
         if(_targetting != null)
         {
             targetSlots = _targetting.GetTargets(stats.combatSlots, 
                 _caster.SlotID, _caster.IsUnitCharacter);
-            isEnemy = _targetting.AreTargetSlots;
+            areTargetSlots = _targetting.AreTargetSlots;
         } 
 
         yield return stats.combatUI.PlayAbilityAnimation(_visuals, 
-            targetSlots, isEnemy);
+            targetSlots, areTargetSlots);
     }
 }

@@ -64,7 +64,7 @@ public class MiniMapManager : MonoBehaviour, IMiniCharacterHandler, IBeginDragHa
 
         //2. create UI connections
         _roomConnections = new MiniMapConnectionUI[roomConnections.Length];
-        var i1 = 0;
+        var connectionIndex = 0;
 
         foreach (var roomConnection in roomConnections) {
             var roomA = roomConnection.x;
@@ -80,13 +80,13 @@ public class MiniMapManager : MonoBehaviour, IMiniCharacterHandler, IBeginDragHa
             connectionUI.InitializeConnection(roomA, roomB, connectionPos);
 
 
-            _roomConnections[i1] = connectionUI;
+            _roomConnections[connectionIndex] = connectionUI;
 
             if (solvedRoomIDs.Contains(roomA) || solvedRoomIDs.Contains(roomB)) {
                 connectionUI.DiscoverConnection();
             }
 
-            i1++;
+            connectionIndex++;
         }
 
         //3. force mini map character to the front

@@ -630,8 +630,8 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
         ExchangeItemData[] loot = _extraUIHandler.CurrentLootList.ToArray();
         ExchangeItemData[] inventory = _extraUIHandler.CurrentInventoryList;
 
-        PlayerInGameData runSingleton = _informationHolder.Run.playerData;
-        runSingleton.UpdateItemList(loot, inventory);
+        PlayerInGameData playerData = _informationHolder.Run.playerData;
+        playerData.UpdateItemList(loot, inventory);
 
         _extraUIHandler.CloseMenu();
         _extraItemMenuIsOpen = false;
@@ -655,7 +655,7 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
         DraggableOWLayout dropSlot = (DraggableOWLayout)sender;
         DraggableOWLayout dragSlot = (DraggableOWLayout)args;
 
-        PlayerInGameData runSingleton = _informationHolder.Run.playerData;
+        PlayerInGameData playerData = _informationHolder.Run.playerData;
 
         switch (dropSlot.LayoutType)
         {
@@ -665,7 +665,7 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
                 if (dragSlot.LayoutType == OWLayoutType.Character ||
                     dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    charSwapped = runSingleton.SetCharacterPartySlot(
+                    charSwapped = playerData.SetCharacterPartySlot(
                         dragSlot.ItemID,
                         dropSlot.UISlotID);
                     if (charSwapped) { _soundManager.PlayOneshotSound(_soundManager.charToParty); }
@@ -679,14 +679,14 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
                 bool itemSwapped = false;
                 if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    itemSwapped = runSingleton.SetItemSlot(
+                    itemSwapped = playerData.SetItemSlot(
                         dragSlot.UISlotID,
                         dropSlot.UISlotID);
                     if (itemSwapped) { _soundManager.PlayOneshotSound(_soundManager.swapItems); }
                 }
                 else if (dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    itemSwapped = runSingleton.TryDettachItemFromCharacter(dragSlot.ItemID);
+                    itemSwapped = playerData.TryDettachItemFromCharacter(dragSlot.ItemID);
                     if (itemSwapped) { _soundManager.PlayOneshotSound(_soundManager.removeItemFromChar); }
                 }
 
@@ -698,19 +698,19 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
                 bool memberSlotFunctionUsed = false;
                 if (dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    memberSlotFunctionUsed = runSingleton.SetCharacterPartySlot(dragSlot.ItemID, -1);
+                    memberSlotFunctionUsed = playerData.SetCharacterPartySlot(dragSlot.ItemID, -1);
                     if (memberSlotFunctionUsed) { _soundManager.PlayOneshotSound(_soundManager.removeCharFromParty); }
                 }
                 else if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    memberSlotFunctionUsed = runSingleton.TryAttachItemToCharacter(
+                    memberSlotFunctionUsed = playerData.TryAttachItemToCharacter(
                         dragSlot.UISlotID,
                         dropSlot.UISlotID);
                     if (memberSlotFunctionUsed) { _soundManager.PlayOneshotSound(_soundManager.itemToChar); }
                 }
                 else if (dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    memberSlotFunctionUsed = runSingleton.SetCharacterSlot(
+                    memberSlotFunctionUsed = playerData.SetCharacterSlot(
                         dragSlot.ItemID,
                         dropSlot.UISlotID);
                     if (memberSlotFunctionUsed) { _soundManager.PlayOneshotSound(_soundManager.swapCharacters); }
@@ -820,12 +820,12 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
             return;
         }
 
-        PlayerInGameData runSingleton = _informationHolder.Run.playerData;
+        PlayerInGameData playerData = _informationHolder.Run.playerData;
 
         ConfirmDialogReference dialogReference;
         if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
         {
-            IMinimalItemInfo item = runSingleton.GetItem(dragSlot.UISlotID);
+            IMinimalItemInfo item = playerData.GetItem(dragSlot.UISlotID);
             if (item == null) { return; }
 
             _soundManager.PlayOneshotSound(_soundManager.uiSelect);
@@ -835,7 +835,7 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
         }
         else
         {
-            IMinimalCharacterInfo character = runSingleton.GetCharacter(dragSlot.UISlotID);
+            IMinimalCharacterInfo character = playerData.GetCharacter(dragSlot.UISlotID);
             if (character == null) { return; }
 
             _soundManager.PlayOneshotSound(_soundManager.uiSelect);
@@ -848,7 +848,7 @@ public class OverworldManagerBG : MonoBehaviour, IDialogueManagerData
                 NtfUtils.notifications.PostNotification(Utils.showConfirmDialogNtf, null, dialogReference);
                 return;
             }
-            else if (character.IsInParty && runSingleton.CharactersInPartyCount <= 1)
+            else if (character.IsInParty && playerData.CharactersInPartyCount <= 1)
             {
                 dialogReference =
                     new ConfirmDialogReference(

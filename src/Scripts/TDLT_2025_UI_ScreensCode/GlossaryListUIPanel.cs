@@ -120,11 +120,11 @@ public class GlossaryListUIPanel : MonoBehaviour
 
     public void ForceInitializeKeyword(IGlossaryCalls calls, GlossaryKeywords[] keywords)
     {
-        int fieldSize = keywords.Length;
+        int keywordSize = keywords.Length;
 
         for (int i = 0; i < _icons.Length; i++)
         {
-            if (i < fieldSize)
+            if (i < keywordSize)
             {
                 _icons[i].SetInformation(
                     calls,

@@ -104,11 +104,11 @@ public class EnemyWitheringAction : CombatAction
 {
     public override IEnumerator Execute(CombatStats stats)
     {
-        bool everyoneAlive = (stats.EnemiesOnField.Count > 0);
+        bool allHaveWithering = (stats.EnemiesOnField.Count > 0);
 
         var deadIDs = new System.Collections.Generic.List<int>();
         var deadIsCharacter = new System.Collections.Generic.List<bool>();
-        var deadIconSlugs = new System.Collections.Generic.List<string>();
+        var passiveNames = new System.Collections.Generic.List<string>();
 
         foreach (EnemyCombat enemy in stats.EnemiesOnField.Values)
         {
@@ -116,22 +116,22 @@ public class EnemyWitheringAction : CombatAction
             {
                 if (!enemy.ContainsPassiveAbility(PassiveAbilityTypes.Withering) || !enemy.CanPassiveTrigger)
                 {
-                    everyoneAlive = false;
+                    allHaveWithering = false;
                     break;
                 }
 
                 deadIsCharacter.Add(enemy.IsUnitCharacter);
                 deadIDs.Add(enemy.ID);
-                deadIconSlugs.Add(PassiveAbilityTypes.Withering.ToString());
+                passiveNames.Add(PassiveAbilityTypes.Withering.ToString());
             }
         }
 
         // everyone present has Withering
-        if (everyoneAlive)
+        if (allHaveWithering)
         {
             DeathReference deathReference = new DeathReference(null, true);
 
-            CombatManager.Instance.AddUIAction(new ShowMultiplePassiveInformationUIAction(deadIDs.ToArray(), deadIsCharacter.ToArray(), deadIconSlugs.ToArray()));
+            CombatManager.Instance.AddUIAction(new ShowMultiplePassiveInformationUIAction(deadIDs.ToArray(), deadIsCharacter.ToArray(), passiveNames.ToArray()));
 
             var dying = stats.EnemiesOnField.Values.Where(e => e.IsAlive).ToList();
             foreach (EnemyCombat enemy in dying)

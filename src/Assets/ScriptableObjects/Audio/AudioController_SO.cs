@@ -208,8 +208,8 @@ public class AudioControllerSO : ScriptableObject, IExtraCombatAmbienceOptions
 
     public float GetZanguangoParameter()
     {
-        MusicOverworldEvent.getParameterByName(zanguangoParameter, out float hi);
-        return hi;
+        MusicOverworldEvent.getParameterByName(zanguangoParameter, out float zanguangoValue);
+        return zanguangoValue;
     }
 
     public void MuteCombat()

@@ -88,10 +88,10 @@ public class RunDataSO : ScriptableObject, IRunDialogueData, IMinimalRunInfoData
 
     public IEnumerator InitializeDataBase(IGameCheckData gameDB, ItemPoolDataBaseSO poolDB)
     {   
-        foreach (var dataCenter in zoneData)
+        foreach (var runZoneData in zoneData)
         {
-            ZoneDataBaseSO zoneDB = dataCenter.LoadZoneDB();
-            yield return zoneDB.GenerateZoneDeck(this, dataCenter, gameDB, poolDB);
+            ZoneDataBaseSO zoneDB = runZoneData.LoadZoneDB();
+            yield return zoneDB.GenerateZoneDeck(this, runZoneData, gameDB, poolDB);
         }        
     }
     

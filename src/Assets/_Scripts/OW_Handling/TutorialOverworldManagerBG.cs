@@ -586,7 +586,7 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
         DraggableOWLayout targetSlot = (DraggableOWLayout)sender;
         DraggableOWLayout dragSlot = (DraggableOWLayout)args;
 
-        PlayerInGameData runData = _informationHolder.Run.playerData;
+        PlayerInGameData playerData = _informationHolder.Run.playerData;
         bool successfulTrade;
 
         switch(targetSlot.LayoutType)
@@ -594,7 +594,7 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.PartySlot:
                 if(dragSlot.LayoutType == OWLayoutType.Character || dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    successfulTrade = runData.SetCharacterPartySlot(dragSlot.ItemID, targetSlot.UISlotID);
+                    successfulTrade = playerData.SetCharacterPartySlot(dragSlot.ItemID, targetSlot.UISlotID);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.charToParty);
                 }    
@@ -604,13 +604,13 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.ItemSlot:
                 if(dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    successfulTrade = runData.SetItemSlot(dragSlot.UISlotID ,targetSlot.UISlotID);
+                    successfulTrade = playerData.SetItemSlot(dragSlot.UISlotID ,targetSlot.UISlotID);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.swapItems);
                 }
                 else if(dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    successfulTrade = runData.TryDettachItemFromCharacter(dragSlot.ItemID);
+                    successfulTrade = playerData.TryDettachItemFromCharacter(dragSlot.ItemID);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.removeItemFromChar);
                 }
@@ -620,19 +620,19 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.PartyMemberSlot:
                 if(dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    successfulTrade = runData.SetCharacterPartySlot(dragSlot.ItemID, -1);
+                    successfulTrade = playerData.SetCharacterPartySlot(dragSlot.ItemID, -1);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.removeCharFromParty);
                 }
                 else if(dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    successfulTrade = runData.TryAttachItemToCharacter(dragSlot.UISlotID, targetSlot.UISlotID);
+                    successfulTrade = playerData.TryAttachItemToCharacter(dragSlot.UISlotID, targetSlot.UISlotID);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.itemToChar);
                 }
                 else if(dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    successfulTrade = runData.SetCharacterSlot(dragSlot.ItemID ,targetSlot.UISlotID);
+                    successfulTrade = playerData.SetCharacterSlot(dragSlot.ItemID ,targetSlot.UISlotID);
                     if(successfulTrade)
                         _soundManager.PlayOneshotSound(_soundManager.swapCharacters);
                 }
@@ -747,12 +747,12 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
         if(dragSlot.LayoutType != OWLayoutType.ItemSlot && dragSlot.LayoutType != OWLayoutType.Character)
             return;
 
-        PlayerInGameData runData = _informationHolder.Run.playerData;
+        PlayerInGameData playerData = _informationHolder.Run.playerData;
         ConfirmDialogReference dialogueRef;
 
         if(dragSlot.LayoutType == OWLayoutType.ItemSlot)
         {
-            IMinimalItemInfo item = runData.GetItem(dragSlot.UISlotID);
+            IMinimalItemInfo item = playerData.GetItem(dragSlot.UISlotID);
 
             if(item == null)
                 return;
@@ -763,7 +763,7 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
         }
         else
         {
-            IMinimalCharacterInfo character = runData.GetCharacter(dragSlot.UISlotID);
+            IMinimalCharacterInfo character = playerData.GetCharacter(dragSlot.UISlotID);
             
             if(character == null)
                 return;
@@ -779,7 +779,7 @@ public class TutorialOverworldManagerBG : MonoBehaviour, IDialogueManagerData
                     StartCoroutine(WaitForConfirmation(dialogueRef));
                 return;
             }
-            else if(character.IsInParty && runData.CharactersInPartyCount <= 1)
+            else if(character.IsInParty && playerData.CharactersInPartyCount <= 1)
             {
                 dialogueRef = new(
                     $"You cannot kick the last character in your party!", "Back", "", character.Character.characterSprite, "");

@@ -438,18 +438,18 @@ public class CombatStats
     public bool ResurrectDeadCharacter(CharacterCombat character, int slot,  int startingHealth)
     {
         //try to get the first field ID, if none exist, return false
-        int firstEmptyCharacterID = GetFirstEmptyCharacterFieldID();
+        int firstEmptyCharacterFieldID = GetFirstEmptyCharacterFieldID();
 
-        if(firstEmptyCharacterID == -1)
+        if(firstEmptyCharacterFieldID == -1)
         {
             return false;
         }
 
         //revive character and add it to combat slot
-        character.ResurrectCharacterStart(firstEmptyCharacterID, slot, startingHealth);
+        character.ResurrectCharacterStart(firstEmptyCharacterFieldID, slot, startingHealth);
 
         //add to character on response field list
-        AddCharacterToField(character.ID, firstEmptyCharacterID);
+        AddCharacterToField(character.ID, firstEmptyCharacterFieldID);
         combatSlots.AddCharacterToSlot(character, character.SlotID);
         CombatManager.Instance.AddUIAction(new ResurrectCharacterUIAction(character.ID));
 
@@ -461,9 +461,9 @@ public class CombatStats
     public bool AddNewCharacter(CharacterSO character, int slot, string nameAddition, int rank, int firstAbility, int secondAbility, int currentHealth)
     {
         //try to get the first field ID, if none exist, return false
-        int firstEmptyCharacterID = GetFirstEmptyCharacterFieldID();
+        int firstEmptyCharacterFieldID = GetFirstEmptyCharacterFieldID();
 
-        if (firstEmptyCharacterID == -1)
+        if (firstEmptyCharacterFieldID == -1)
         {
             return false;
         }
@@ -472,13 +472,13 @@ public class CombatStats
         while (Characters.ContainsKey(newCharacterID))
             newCharacterID++;
 
-        CharacterCombat newCharacter = new CharacterCombat(newCharacterID, firstEmptyCharacterID, character, 
+        CharacterCombat newCharacter = new CharacterCombat(newCharacterID, firstEmptyCharacterFieldID, character, 
                                                             false, rank, firstAbility, secondAbility, currentHealth, null, new WearableStaticModifiers(), nameAddition);
 
         Characters.Add(newCharacterID, newCharacter);
 
         //add to character on response field list
-        AddCharacterToField(newCharacterID, firstEmptyCharacterID);
+        AddCharacterToField(newCharacterID, firstEmptyCharacterFieldID);
         combatSlots.AddCharacterToSlot(newCharacter, slot);
         CombatManager.Instance.AddUIAction(new CharacterSpawnUIAction(newCharacter.ID));
 

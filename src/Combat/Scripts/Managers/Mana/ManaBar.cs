@@ -610,7 +610,7 @@ public class ManaBar
             return;
 
 
-        var count = new List<int>();
+        var emptySlotIndexes = new List<int>();
         for (int i = 0; i < ManaSlotCount; i++)
         {
             if(_storedManaBox.StoredSlots.Count <= 0)
@@ -619,26 +619,26 @@ public class ManaBar
             }
             if (ManaBarSlots[i].IsEmpty)
             {
-                count.Add(i);
+                emptySlotIndexes.Add(i);
             }
         }
-        var manas = _storedManaBox.RetrieveManaAmount(count.Count);
-        for (int i = count.Count - 1; i >= 0; i--)
+        var manas = _storedManaBox.RetrieveManaAmount(emptySlotIndexes.Count);
+        for (int i = emptySlotIndexes.Count - 1; i >= 0; i--)
         {
             if (manas.Length > i)
             {
-                ManaBarSlots[count[i]].SetMana(manas[i]);
+                ManaBarSlots[emptySlotIndexes[i]].SetMana(manas[i]);
             }
             else
             {
-                count.RemoveAt(i);
+                emptySlotIndexes.RemoveAt(i);
                 continue;
             }
         }
 
-        if(count.Count > 0)
+        if(emptySlotIndexes.Count > 0)
         {
-            CombatManager.Instance.AddUIAction(new AddVariousManaToVariousSlotsUIAction(ID, count.ToArray(), manas, null));
+            CombatManager.Instance.AddUIAction(new AddVariousManaToVariousSlotsUIAction(ID, emptySlotIndexes.ToArray(), manas, null));
         }
     }
 }

@@ -13,13 +13,13 @@ public class HealByStoredValueEffect : EffectSO
     {
         exitAmount = 0;
 
-        int multiplier = entryVariable + caster.GetStoredValue(_valueName);
+        int healAmount = entryVariable + caster.GetStoredValue(_valueName);
 
         for (int i = 0; i < targets.Length; i++)
         {
             if (targets[i].HasUnit)
             {
-                exitAmount += targets[i].Unit.Heal(multiplier, HealType.Heal, _directHeal);
+                exitAmount += targets[i].Unit.Heal(healAmount, HealType.Heal, _directHeal);
             }
         }
 

@@ -511,10 +511,10 @@ public class EnemyCombat : IUnit, ITurn, IStatusEffector, IPassiveEffector, IEff
 
     public int WillApplyDamage(int amount, IUnit targetUnit)
     {
-        int wouldRemain = targetUnit.CurrentHealth;
-        bool wouldKill = CurrentHealth <= wouldRemain;
+        int targetHealth = targetUnit.CurrentHealth;
+        bool opponentHealthIsBigger = CurrentHealth <= targetHealth;
 
-        DamageDealtValueChangeException modifiedAmount = new DamageDealtValueChangeException(amount, wouldKill, targetUnit.Size);
+        DamageDealtValueChangeException modifiedAmount = new DamageDealtValueChangeException(amount, opponentHealthIsBigger, targetUnit.Size);
         CombatManager.Instance.PostNotification(TriggerCalls.OnWillApplyDamage.ToString(), this, modifiedAmount);
 
         return modifiedAmount.GetModifiedValue();

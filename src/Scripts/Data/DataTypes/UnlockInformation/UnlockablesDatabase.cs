@@ -77,9 +77,9 @@ public class UnlockablesDatabase : ScriptableObject
             _enemyIDs.Add(conn.enemyID, conn);
         }
 
-        foreach (CharacterDeathUnlockConnection deathType in _characterDeathConnections)
+        foreach (CharacterDeathUnlockConnection conn in _characterDeathConnections)
         {
-            _characterDeathIDs.Add(deathType.deathType, deathType.unlockID);
+            _characterDeathIDs.Add(conn.deathType, conn.unlockID);
         }
 
         foreach (UnlockableData data in _characterUnlockableData)

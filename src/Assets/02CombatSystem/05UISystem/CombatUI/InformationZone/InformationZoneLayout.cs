@@ -94,10 +94,10 @@ public class InformationZoneLayout : MonoBehaviour
             combinedFieldTexts.AddRange(enemySlots[i].FieldEffectTextArray);
 
             // Append [i] to distinguish from other enemies
-            string textEditor = $" [{i + 1}]";
+            string enemySuffix = $" [{i + 1}]";
             for (int j = previousTextCount; j < combinedFieldTexts.Count; j++)
             {
-                combinedFieldTexts[j] += textEditor;
+                combinedFieldTexts[j] += enemySuffix;
                 combinedFieldInfoIDs.Add(enemySlots[i].SlotID);
                 combinedFieldEffectIDs.Add(j - previousTextCount);
             }

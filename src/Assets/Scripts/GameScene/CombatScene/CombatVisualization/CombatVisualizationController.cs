@@ -208,12 +208,12 @@ public class CombatVisualizationController : MonoBehaviour {
     }
 
     public IEnumerator ResurrectCharacter(CharacterCombat resurrectedCharacter) {
-        if(_finalizedCharacters.TryGetValue(resurrectedCharacter.ID, out CharacterCombatUIInfo hoveringLayout)) {
-            hoveringLayout.Resurrect(resurrectedCharacter);
-            _finalizedCharacters.Remove(hoveringLayout.ID);
-            _charactersInCombat.Add(hoveringLayout.ID, hoveringLayout);
-            _characterZone.InitializeCharacter(hoveringLayout);
-            _characterZone.StartCombatForCharacter(hoveringLayout.FieldID);
+        if(_finalizedCharacters.TryGetValue(resurrectedCharacter.ID, out CharacterCombatUIInfo characterInfo)) {
+            characterInfo.Resurrect(resurrectedCharacter);
+            _finalizedCharacters.Remove(characterInfo.ID);
+            _charactersInCombat.Add(characterInfo.ID, characterInfo);
+            _characterZone.InitializeCharacter(characterInfo);
+            _characterZone.StartCombatForCharacter(characterInfo.FieldID);
         }
         yield break;
     }
@@ -1778,7 +1778,7 @@ public class CombatVisualizationController : MonoBehaviour {
 
     public IEnumerator TryUpdateCharacterVolatiles(int id, bool canSwap, bool canUseAbilities, bool shouldPopUp) {
         if (_charactersInCombat.TryGetValue(id, out CharacterCombatUIInfo character)) {
-            bool abilityStateWasDifferent = character.CanUseAbilities;
+            bool oldCanUseAbilities = character.CanUseAbilities;
             bool oldCanSwap = character.CanSwap;
             
             character.CanSwap = canSwap;
@@ -1787,7 +1787,7 @@ public class CombatVisualizationController : MonoBehaviour {
             _characterZone.UpdateCharacterAbilityUse(character);
             UpdateCharacterSwapStates();
 
-            if (abilityStateWasDifferent != character.CanUseAbilities) {
+            if (oldCanUseAbilities != character.CanUseAbilities) {
                 TryUpdateNextTurnPanelStateFromAbilityUse();
             } else if (oldCanSwap != character.CanSwap) {
                 TryUpdateNextTurnPanelStateFromSwap();
@@ -1796,7 +1796,7 @@ public class CombatVisualizationController : MonoBehaviour {
             if (shouldPopUp) {
                 Vector3 characterPosition = _characterZone.GetCharacterPosition(character.FieldID);
 
-                if (abilityStateWasDifferent != character.CanUseAbilities) {
+                if (oldCanUseAbilities != character.CanUseAbilities) {
                     string text = character.CanUseAbilities ? "Refreshed" : "Exhausted";
                     IntentType type = character.CanUseAbilities ? IntentType.Other_CharRecover : IntentType.Other_CharExhausted;
                     IntentInfo intentInfo = _intentHandler.TryGetIntentInfo(type);

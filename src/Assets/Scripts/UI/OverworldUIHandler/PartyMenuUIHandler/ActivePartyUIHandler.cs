@@ -26,7 +26,7 @@ public class ActivePartyUIHandler : MonoBehaviour
 
 	public void SetInformation(IPlayerPartyData data)
 	{
-		var partyslots = data.CharacterListData;
+		var characterList = data.CharacterListData;
 
 		for(int i = 0; i < _characterUILayouts.Length; ++i)
 		{
@@ -38,7 +38,7 @@ public class ActivePartyUIHandler : MonoBehaviour
 			}
 			else
 			{
-				_characterUILayouts[i].SetInformation(partyslots[memberId], true, false, false);
+				_characterUILayouts[i].SetInformation(characterList[memberId], true, false, false);
 			}
 		}
 	}

@@ -233,9 +233,9 @@ public class CharacterInFieldLayout : DraggableCombatLayout, IClickable, IPointe
 
     private void TryUpdateLookAnimation()
     {
-        var protectedFromFlip = LookingAtPlayer;
+        var wasLookingAtPlayer = LookingAtPlayer;
         LookingAtPlayer = MouseSelected || InformationSelected;
-        if (!_animator.GetBool("TurningAround") && protectedFromFlip != LookingAtPlayer)
+        if (!_animator.GetBool("TurningAround") && wasLookingAtPlayer != LookingAtPlayer)
             _animator.SetBool("TurningAround", true);
     }
 

@@ -27,8 +27,8 @@ public class AbilityUILayout : MonoBehaviour, IExtraInfoTriggerable, IPointerEnt
         if (AbilityID == -1)
             return;
 
-        IntegerReference passiveID = new IntegerReference(AbilityID);
-        NtfUtils.notifications.PostNotification(ShowExtraInfoType.ToString(), this, passiveID);
+        IntegerReference abilityID = new IntegerReference(AbilityID);
+        NtfUtils.notifications.PostNotification(ShowExtraInfoType.ToString(), this, abilityID);
     }
 
     public void OnPointerExit(PointerEventData eventData)

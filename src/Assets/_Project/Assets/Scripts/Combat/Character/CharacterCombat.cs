@@ -190,11 +190,11 @@ public class CharacterCombat : IUnit, IStatusEffector, IPassiveEffector, IEffect
     {
         get
         {
-            BooleanReference preventOverflow = new BooleanReference(true);
+            BooleanReference canOverflowTrigger = new BooleanReference(true);
 
-            CombatManager.Instance.PostNotification(TriggerCalls.CanOverflowTrigger.ToString(), this, preventOverflow);
+            CombatManager.Instance.PostNotification(TriggerCalls.CanOverflowTrigger.ToString(), this, canOverflowTrigger);
 
-            return preventOverflow.value;
+            return canOverflowTrigger.value;
         }
     }
     public bool ShouldAbsorbOverflow
@@ -826,11 +826,11 @@ public class CharacterCombat : IUnit, IStatusEffector, IPassiveEffector, IEffect
         }
 
         //Make sure refreshes can actually happen before updating things
-        bool alreadyCanUseAbility = !CanUseAbilitiesNoTrigger;
+        bool couldNotUseAbility = !CanUseAbilitiesNoTrigger;
         CanUseAbilities = true;
         SetVolatileUpdateUIAction(true);
 
-        return alreadyCanUseAbility && CanUseAbilitiesNoTrigger;
+        return couldNotUseAbility && CanUseAbilitiesNoTrigger;
     }
 
     /// <summary>
@@ -918,11 +918,11 @@ public class CharacterCombat : IUnit, IStatusEffector, IPassiveEffector, IEffect
         }
 
         //Make sure refreshes can actually happen before updating things
-        bool canSwap = !CanSwapNoTrigger;
+        bool couldNotSwap = !CanSwapNoTrigger;
         CanSwap = true;
-        SetVolatileUpdateUIAction(canSwap && CanSwapNoTrigger);
+        SetVolatileUpdateUIAction(couldNotSwap && CanSwapNoTrigger);
 
-        return canSwap && CanSwapNoTrigger;
+        return couldNotSwap && CanSwapNoTrigger;
     }
 
     /// <summary>
@@ -1637,17 +1637,17 @@ public class CharacterCombat : IUnit, IStatusEffector, IPassiveEffector, IEffect
             else if (Character.passiveAbilities != null)
             {
                 //If it's not in the character's passive database, it wasn't original
-                bool isNotOriginal = false;
+                bool isOriginal = false;
                 foreach (BasePassiveAbilitySO passive in Character.passiveAbilities)
                 {
                     if (passive == charPassive)
                     {
-                        isNotOriginal = true;
+                        isOriginal = true;
                         break;
                     }
                 }
 
-                if (!isNotOriginal)
+                if (!isOriginal)
                 {
                     PassiveAbilities.Remove(charPassive);
                     charPassive.OnTriggerDettached(this);

@@ -302,9 +302,9 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
         yield return _lootUIHandler.PresentCombatLoot(results.casualtiesInfo.ToArray(), results.gainedCurrency,
             results.playerCurrency, lootInfo);
 
-        int canGetItems = run.playerData.PlayerItemCount + results.lootedItems.Count;
+        int totalItemCount = run.playerData.PlayerItemCount + results.lootedItems.Count;
 
-        if (canGetItems > run.playerData.MaxItems)
+        if (totalItemCount > run.playerData.MaxItems)
         {
             string explanation = "You don't have enough space...";
 
@@ -612,20 +612,20 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
     #region Drag functions
     private void HandleUIDrop(object sender, object args)
     {
-        DraggableOWLayout beingDropped = (DraggableOWLayout)sender;
-        DraggableOWLayout receivingDrop = (DraggableOWLayout)args;
+        DraggableOWLayout dropSlot = (DraggableOWLayout)sender;
+        DraggableOWLayout dragSlot = (DraggableOWLayout)args;
 
         PlayerInGameData playerData = _informationHolder.Run.playerData;
 
-        switch (beingDropped.LayoutType)
+        switch (dropSlot.LayoutType)
         {
             case OWLayoutType.PartySlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.Character ||
-                    receivingDrop.LayoutType == OWLayoutType.PartySlot)
+                if (dragSlot.LayoutType == OWLayoutType.Character ||
+                    dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    changeSucceded = playerData.SetCharacterPartySlot(receivingDrop.ItemID, beingDropped.UISlotID);
+                    changeSucceded = playerData.SetCharacterPartySlot(dragSlot.ItemID, dropSlot.UISlotID);
                     if (changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.charToParty);
@@ -638,18 +638,18 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.ItemSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.ItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    changeSucceded = playerData.SetItemSlot(receivingDrop.UISlotID, beingDropped.UISlotID);
+                    changeSucceded = playerData.SetItemSlot(dragSlot.UISlotID, dropSlot.UISlotID);
                     if (changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.swapItems);
                     }
                 }
 
-                if (receivingDrop.LayoutType == OWLayoutType.Character)
+                if (dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    changeSucceded = playerData.TryDettachItemFromCharacter(receivingDrop.ItemID);
+                    changeSucceded = playerData.TryDettachItemFromCharacter(dragSlot.ItemID);
                     if (changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.removeItemFromChar);
@@ -662,27 +662,27 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.PartyMemberSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.PartySlot)
+                if (dragSlot.LayoutType == OWLayoutType.PartySlot)
                 {
-                    changeSucceded = playerData.SetCharacterPartySlot(receivingDrop.ItemID, -1);
+                    changeSucceded = playerData.SetCharacterPartySlot(dragSlot.ItemID, -1);
                     if(changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.removeCharFromParty);
                     }
 
                 }
-                else if (receivingDrop.LayoutType == OWLayoutType.ItemSlot)
+                else if (dragSlot.LayoutType == OWLayoutType.ItemSlot)
                 {
-                    changeSucceded = playerData.TryAttachItemToCharacter(receivingDrop.UISlotID,
-                        beingDropped.UISlotID);
+                    changeSucceded = playerData.TryAttachItemToCharacter(dragSlot.UISlotID,
+                        dropSlot.UISlotID);
                     if (changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.itemToChar);
                     }
                 }
-                else if (receivingDrop.LayoutType == OWLayoutType.Character)
+                else if (dragSlot.LayoutType == OWLayoutType.Character)
                 {
-                    changeSucceded = playerData.SetCharacterSlot(receivingDrop.ItemID, beingDropped.UISlotID);
+                    changeSucceded = playerData.SetCharacterSlot(dragSlot.ItemID, dropSlot.UISlotID);
                     if (changeSucceded)
                     {
                         _soundManager.PlayOneshotSound(_soundManager.swapCharacters);
@@ -695,13 +695,13 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.ExchangeItemSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.ExchangeItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
                 {
-                    changeSucceded = _extraUIHandler.SwapInventoryItems(receivingDrop.UISlotID, beingDropped.UISlotID);
+                    changeSucceded = _extraUIHandler.SwapInventoryItems(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
-                else if(receivingDrop.LayoutType == OWLayoutType.LootSlot)
+                else if(dragSlot.LayoutType == OWLayoutType.LootSlot)
                 {
-                    changeSucceded = _extraUIHandler.MoveLootToInventory(receivingDrop.UISlotID, beingDropped.UISlotID);
+                    changeSucceded = _extraUIHandler.MoveLootToInventory(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
                 
                 if(changeSucceded)
@@ -714,9 +714,9 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.LootSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.ExchangeItemSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeItemSlot)
                 {
-                    changeSucceded = _extraUIHandler.MoveInventoryToLoot(receivingDrop.UISlotID);
+                    changeSucceded = _extraUIHandler.MoveInventoryToLoot(dragSlot.UISlotID);
                 }
                 
                 if(changeSucceded)
@@ -729,13 +729,13 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.ExchangeMemberSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.ExchangeMemberSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
                 {
-                    changeSucceded = _extraUIHandler.SwapCharacterMembers(receivingDrop.UISlotID, beingDropped.UISlotID);
+                    changeSucceded = _extraUIHandler.SwapCharacterMembers(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
-                else if (receivingDrop.LayoutType == OWLayoutType.OutsiderSlot)
+                else if (dragSlot.LayoutType == OWLayoutType.OutsiderSlot)
                 {
-                    changeSucceded = _extraUIHandler.TryMoveOutsiderToMembers(receivingDrop.UISlotID, beingDropped.UISlotID);
+                    changeSucceded = _extraUIHandler.TryMoveOutsiderToMembers(dragSlot.UISlotID, dropSlot.UISlotID);
                 }
 
                 if (changeSucceded)
@@ -748,9 +748,9 @@ public class GoodEndingOverworldManagerBG : MonoBehaviour, IDialogueManagerData
             case OWLayoutType.OutsiderSlot:
             {
                 bool changeSucceded = false;
-                if (receivingDrop.LayoutType == OWLayoutType.ExchangeMemberSlot)
+                if (dragSlot.LayoutType == OWLayoutType.ExchangeMemberSlot)
                 {
-                    changeSucceded = _extraUIHandler.TryMoveMemberToOutsiders(receivingDrop.UISlotID);
+                    changeSucceded = _extraUIHandler.TryMoveMemberToOutsiders(dragSlot.UISlotID);
                 }
 
                 if (changeSucceded)
