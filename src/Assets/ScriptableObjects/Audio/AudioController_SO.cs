@@ -315,8 +315,7 @@ public class AudioControllerSO : ScriptableObject, IExtraCombatAmbienceOptions
 
         if(prevEnabled != isEnabled)
         {
-            EventInstance ev = MusicCombatEvent;
-            ev.setParameterByName(revolaStandParameter, isEnabled ? 1 : 0);
+            MusicCombatEvent.setParameterByName(revolaStandParameter, isEnabled ? 1 : 0);
         }
     }
 
@@ -337,8 +336,7 @@ public class AudioControllerSO : ScriptableObject, IExtraCombatAmbienceOptions
 
         if (prevEnabled != isEnabled)
         {
-            EventInstance ev = MusicCombatEvent;
-            ev.setParameterByName(ungodWrigglingParameter, isEnabled ? 0 : 1);
+            MusicCombatEvent.setParameterByName(ungodWrigglingParameter, isEnabled ? 0 : 1);
         }
     }
 
@@ -485,15 +483,13 @@ public class AudioControllerSO : ScriptableObject, IExtraCombatAmbienceOptions
 
         if (prevEnabled != isEnabled)
         {
-            EventInstance ev = MusicCombatEvent;
-            ev.setParameterByName(charcarrionDeadParameter, isEnabled ? 1 : 0);
+            MusicCombatEvent.setParameterByName(charcarrionDeadParameter, isEnabled ? 1 : 0);
         }
     }
 
     private void TreatOsmanParameter(bool toSilence)
     {
-        EventInstance ev = MusicCombatEvent;
-        ev.setParameterByName(osmanSilenceParameter, toSilence ? 1 : 0);
+        MusicCombatEvent.setParameterByName(osmanSilenceParameter, toSilence ? 1 : 0);
     }
     #endregion
 

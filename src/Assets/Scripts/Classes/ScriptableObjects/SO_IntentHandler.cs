@@ -26,22 +26,22 @@ public class IntentHandlerSO : ScriptableObject
         _intentDB.Clear();
 
         foreach (IntentInfoBasic intent in _healIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _swapIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _manaIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _otherIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _miscIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _statusFieldIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
         foreach (IntentInfoBasic intent in _removeStatusFieldIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
 
         foreach (IntentInfoDamage intent in _damageIntentData)
-        { _intentDB.Add(intent.Type, (IntentInfo)intent); }
+        { _intentDB.Add(intent.Type, intent); }
     }
 
     public IntentInfo TryGetIntentInfo(IntentType type)

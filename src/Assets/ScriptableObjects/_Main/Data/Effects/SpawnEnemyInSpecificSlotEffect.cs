@@ -12,8 +12,7 @@ public class SpawnEnemyInSpecificSlotEffect : EffectSO
 
     public override bool PerformEffect(CombatStats stats, IUnit caster, TargetSlotInfo[] targets, bool areTargetSlots, int entryVariable, out int exitAmount)
     {
-        int rightSpawnSlot = spawnSlot;
-        CombatManager.Instance.AddSubAction(new SpawnEnemyAction(enemy, rightSpawnSlot, givesExperience, trySpawnAnywhereIfFail, _spawnType));
+        CombatManager.Instance.AddSubAction(new SpawnEnemyAction(enemy, spawnSlot, givesExperience, trySpawnAnywhereIfFail, _spawnType));
 
         exitAmount = 1;
         

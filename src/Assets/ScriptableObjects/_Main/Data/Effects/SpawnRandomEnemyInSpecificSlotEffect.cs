@@ -18,8 +18,7 @@ public class SpawnRandomEnemyInSpecificSlotEffect : EffectSO
             return false;
         }
         var randomIndex = Random.Range(0, _enemies.Length);
-        int rightSpawnSlot = spawnSlot;
-        CombatManager.Instance.AddSubAction(new SpawnEnemyAction(_enemies[randomIndex], rightSpawnSlot, givesExperience, trySpawnAnywhereIfFail, _spawnType));
+        CombatManager.Instance.AddSubAction(new SpawnEnemyAction(_enemies[randomIndex], spawnSlot, givesExperience, trySpawnAnywhereIfFail, _spawnType));
 
         exitAmount = 1;
         

@@ -37,7 +37,7 @@ public class TriggerFingersIntEnvHandler : InteractiveEnvironmentHandler
 
     private void MusicEventTriggered(object sender, object args)
     {
-        var marker = (string)((args as MusicTimelineEventHandler.MusicTimelineInfo).lastMarker);
+        var marker = (args as MusicTimelineEventHandler.MusicTimelineInfo).lastMarker;
         var strings = marker.Split(' ');
         if (strings.Length < 2)
         {
