@@ -39,7 +39,7 @@ public class MiniMapManager : MonoBehaviour, IMiniCharacterHandler, IBeginDragHa
             }
 
             var gridPos = (Vector2)rooms[i].GridPosition;
-            var roomPos = gridPos * 150;
+            var roomPos = gridPos * MiniMapRoomUI.roomUISize;
 
             var roomUI = Instantiate(_roomTemplate, _placeholderContent);
             roomUI.gameObject.name = "MiniMapRoom_" + i;
@@ -56,7 +56,7 @@ public class MiniMapManager : MonoBehaviour, IMiniCharacterHandler, IBeginDragHa
             else if (roomPos.y > highestRightPosition.y) { highestRightPosition.y = roomPos.y; }
         }
 
-        var contentSize = highestRightPosition - lowerLeftPosition + new Vector2(150, 150);
+        var contentSize = highestRightPosition - lowerLeftPosition + new Vector2(MiniMapRoomUI.roomUISize, MiniMapRoomUI.roomUISize);
         _contentPanel.sizeDelta = contentSize;
 
         var middlePos = (highestRightPosition - lowerLeftPosition) * 0.5f + lowerLeftPosition;
@@ -72,7 +72,7 @@ public class MiniMapManager : MonoBehaviour, IMiniCharacterHandler, IBeginDragHa
 
             var roomARelativeSpace = (Vector2)(rooms[roomB].GridPosition - rooms[roomA].GridPosition);
             var connectionPos = roomARelativeSpace * 0.5f + (Vector2)rooms[roomA].GridPosition;
-            connectionPos *= 150;
+            connectionPos *= MiniMapRoomUI.roomUISize;
 
             var connectionUI = Instantiate(_roomConnectionTemplate, _placeholderContent);
             connectionUI.gameObject.name = "Connection_" + roomA + "_" + roomB;

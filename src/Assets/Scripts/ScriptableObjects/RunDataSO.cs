@@ -345,7 +345,7 @@ public class RunDataSO : ScriptableObject, IRunDialogueData, IMinimalRunInfoData
         int prizeCount = availablePrizes.Count;
         int shopCount = availableShops.Count;
 
-        int itemsPerShop = 6;
+        int itemsPerShop = ShopContentData.MAXITEMS;
 
         int totalContent = prizeCount + shopCount * itemsPerShop;
 

@@ -125,10 +125,10 @@ public class RunZoneData : IMinimalZoneInfoData
 
         foreach(ShopSaveData shopData in data.zoneShopData)
         {
-            ShopItemData[] items = Helpers.Populate<ShopItemData>(new ShopItemData[6], null);
+            ShopItemData[] items = Helpers.Populate<ShopItemData>(new ShopItemData[ShopContentData.MAXITEMS], null);
             ShopContentData newShopData = new ShopContentData(items, shopData.hasBeenVisited);
 
-            for (int i = 0; i < shopData.itemPathNames.Length && i<shopData.itemsInShop.Length && i < 6; i ++)
+            for (int i = 0; i < shopData.itemPathNames.Length && i<shopData.itemsInShop.Length && i < ShopContentData.MAXITEMS; i ++)
             {
                 if(shopData.itemPathNames[i] != "")
                 {                    
@@ -144,7 +144,7 @@ public class RunZoneData : IMinimalZoneInfoData
 
         foreach (FoolsSaveData foolsData in data.zoneFoolsData)
         {
-            FoolData[] fools = Helpers.Populate<FoolData>(new FoolData[3], null);
+            FoolData[] fools = Helpers.Populate<FoolData>(new FoolData[FoolsContentData.MAXFOOLS], null);
             FoolsContentData newFoolsData = new FoolsContentData(fools);
 
             int characterPathsNamesL = foolsData.characterPathNames.Length;

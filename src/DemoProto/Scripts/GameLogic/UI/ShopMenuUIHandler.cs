@@ -44,7 +44,7 @@ public class ShopMenuUIHandler : MonoBehaviour
         
         ShopItemData[] itemsInfo = _shops[shopID].shopItems;
 
-        int itemSlots = 6;
+        int itemSlots = ShopContentData.MAXITEMS;
         for (int i = 0; i < _shopItemUILayouts.Length; i++)
         {
             if (i < itemSlots && itemsInfo[i] != null && !itemsInfo[i].Equals(null) && itemsInfo[i].inShop)

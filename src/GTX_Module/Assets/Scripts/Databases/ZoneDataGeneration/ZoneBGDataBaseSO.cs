@@ -172,7 +172,7 @@ public class ZoneBGDataBaseSO : ZoneDataBaseSO
             return;
 
         // Generate the shop items. Fill the shop with valid items.
-        ShopItemData[] shopItems = Helpers.Populate(new ShopItemData[6], null);
+        ShopItemData[] shopItems = Helpers.Populate(new ShopItemData[ShopContentData.MAXITEMS], null);
         ShopContentData newData = new ShopContentData(shopItems);
 
         bool hasItems = false;
@@ -200,7 +200,7 @@ public class ZoneBGDataBaseSO : ZoneDataBaseSO
     private void GenerateFoolsCard(CardInfo info)
     {
         // Generate the fool items. Fill the fools with characters not previously used in the run.
-        FoolData[] foolItems = Helpers.Populate(new FoolData[3], null);
+        FoolData[] foolItems = Helpers.Populate(new FoolData[FoolsContentData.MAXFOOLS], null);
         FoolsContentData newData = new FoolsContentData(foolItems);
 
         List<int> statsIndex = new List<int>() { 0, 1, 2 };

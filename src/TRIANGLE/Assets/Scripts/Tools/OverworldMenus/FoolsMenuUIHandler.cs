@@ -61,7 +61,7 @@ public class FoolsMenuUIHandler : MonoBehaviour
         _maxCharactersText.color = hasCharacterSpace ? Color.white : Color.red;
 
         FoolData[] foolChoices = _fools[foolsID].fools;
-        int foolsCount = 3;
+        int foolsCount = FoolsContentData.MAXFOOLS;
 
         for (int i = 0; i < _foolUILayouts.Length; i++)
         {
