@@ -296,10 +296,7 @@ public class EnemySideUI : PointerSelectableHandler {
     public void PlaySwapSound (SwapType swapType) {
         string swapSound = _unitSoundsHandler.GetSwapInstance(swapType);
         if (swapSound != "") {
-            EventInstance instance = RuntimeManager.CreateInstance(swapSound);
-            instance.set3DAttributes(RuntimeUtils.To3DAttributes(Vector3.zero));
-            instance.start();
-            instance.release();
+            RuntimeManager.PlayOneShot(swapSound, Vector3.zero);
         }
     }
 
@@ -308,10 +305,7 @@ public class EnemySideUI : PointerSelectableHandler {
 
         string typeDamageSound = _unitSoundsHandler.TryGetDamageEventName(damageType);
         if (typeDamageSound != "") {
-            EventInstance instance = RuntimeManager.CreateInstance(typeDamageSound);
-            instance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            instance.start();
-            instance.release();
+            RuntimeManager.PlayOneShot(typeDamageSound, soundPosition);
         }
 
         yield return _waitForDamageSeparation;
@@ -325,7 +319,7 @@ public class EnemySideUI : PointerSelectableHandler {
 
     private void PlayHealSounds (HealType healType) {
         string healSound = _unitSoundsHandler.TryGetHealEventName(healType);
-        if (healSound != "") { EventInstance instance = RuntimeManager.CreateInstance(healSound); instance.start(); instance.release(); }
+        if (healSound != "") { RuntimeManager.PlayOneShot(healSound); }
     }
     #endregion
     #endregion

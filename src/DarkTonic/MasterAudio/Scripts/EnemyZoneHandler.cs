@@ -312,11 +312,7 @@ public class EnemyZoneHandler : MonoBehaviour
         
         if (damageSound != "")
         {
-            EventInstance currentInstance = RuntimeManager.CreateInstance(damageSound);
-
-            currentInstance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            currentInstance.start();
-            currentInstance.release();
+            RuntimeManager.PlayOneShot(damageSound, soundPosition);
         }
 
         yield return _waitForDamageSeparation;
@@ -328,11 +324,7 @@ public class EnemyZoneHandler : MonoBehaviour
 
         if (damageSound != "")
         {
-            EventInstance currentInstance = RuntimeManager.CreateInstance(damageSound);
-
-            currentInstance.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            currentInstance.start();
-            currentInstance.release();
+            RuntimeManager.PlayOneShot(damageSound, soundPosition);
         }
 
         yield return _waitForDamageSeparation;
@@ -350,9 +342,7 @@ public class EnemyZoneHandler : MonoBehaviour
 
         if (healSound != "")
         {
-            EventInstance currentInstance = RuntimeManager.CreateInstance(healSound);
-            currentInstance.start();
-            currentInstance.release();
+            RuntimeManager.PlayOneShot(healSound);
         }
     }
 
@@ -361,9 +351,7 @@ public class EnemyZoneHandler : MonoBehaviour
         string swapSound = _unitSoundsHandler.GetSwapInstance(swapType);
         if (swapSound != "")
         {
-            EventInstance currentInstance = RuntimeManager.CreateInstance(swapSound);
-            currentInstance.start();
-            currentInstance.release();
+            RuntimeManager.PlayOneShot(swapSound);
         }
     }
 }

@@ -115,10 +115,7 @@ public class CharacterZoneHandler : MonoBehaviour
         if (deathSound != "")
         {
             Vector3 soundPosition = _characters[fieldID].FieldPosition;
-            EventInstance evt = RuntimeManager.CreateInstance(deathSound);
-            evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            evt.start();
-            evt.release();
+            RuntimeManager.PlayOneShot(deathSound, soundPosition);
         }
 
         yield return _characters[fieldID].FieldEntity.PlayCharacterDeathAnimation();
@@ -323,10 +320,7 @@ public class CharacterZoneHandler : MonoBehaviour
 
         if (damageEventName != "")
         {
-            EventInstance evt = RuntimeManager.CreateInstance(damageEventName);
-            evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            evt.start();
-            evt.release();
+            RuntimeManager.PlayOneShot(damageEventName, soundPosition);
         }
 
         yield return _waitForDamageSeparation;
@@ -338,10 +332,7 @@ public class CharacterZoneHandler : MonoBehaviour
 
         if (tempDamageEventName != "")
         {
-            EventInstance evt = RuntimeManager.CreateInstance(tempDamageEventName);
-            evt.set3DAttributes(RuntimeUtils.To3DAttributes(soundPosition));
-            evt.start();
-            evt.release();
+            RuntimeManager.PlayOneShot(tempDamageEventName, soundPosition);
         }
 
         yield return _waitForDamageSeparation;
@@ -358,9 +349,7 @@ public class CharacterZoneHandler : MonoBehaviour
 
         if (healEventName != "")
         {
-            EventInstance evt = RuntimeManager.CreateInstance(healEventName);
-            evt.start();
-            evt.release();
+            RuntimeManager.PlayOneShot(healEventName);
         }
     }
 
@@ -370,9 +359,7 @@ public class CharacterZoneHandler : MonoBehaviour
 
         if (soundEventPath != "")
         {
-            EventInstance soundInstance = RuntimeManager.CreateInstance(soundEventPath);
-            soundInstance.start();
-            soundInstance.release();
+            RuntimeManager.PlayOneShot(soundEventPath);
         }
     }
     #endregion
