@@ -20,7 +20,7 @@ public class OnCharacterAttackTargetShowcaseAction : IImmediateAction
             Debug.Log("This should not be happening");
         }
 
-        EffectInfo[] effectsToCheck = null;
+        EffectInfo[] effectsToCheck = stats.TryGetCharacterOnField(_ID).CombatAbilities[stats.combatUI.TryGetCharacterInfo(_ID).SelectedAbility].ability.effects;
         List<EffectTargetInfo> effects = new();
 
         for (int i = 0; i < effectsToCheck.Length; i++)
